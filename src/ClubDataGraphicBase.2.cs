@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for club graphics; subclasses rotate the shared active club transform to show club data.
+/// </summary>
+abstract public class ClubDataGraphicBase : MonoBehaviour
+{
+    #region FIELDS
+
+    [SerializeField] protected Transform _activeClub;
+
+    #endregion
+}
