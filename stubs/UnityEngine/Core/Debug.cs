@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine: Debug and the log, kept in memory for the host and echoed to stderr when asked.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+    }
+
+    public static class Debug
+    {
+        internal static readonly List<string> s_Log = new List<string>();
+        internal static readonly List<Exception> s_Exceptions = new List<Exception>();
+        internal static bool s_Echo = Environment.GetEnvironmentVariable("ENGINE_LOG") == "1";
+
+        public static bool isDebugBuild { get; internal set; } = true;
+        public static bool developerConsoleVisible { get; set; }
+
+        internal static void Write(LogType type, object message)
+        {
+            string text = message?.ToString() ?? "Null";
+            s_Log.Add(type + ": " + text);
+            if (s_Echo) Console.Error.WriteLine(type + ": " + text);
+            Application.RaiseLog(text, type == LogType.Exception ? Environment.StackTrace : "", type);
+        }
+
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+
+        public static void LogException(Exception exception)
+        {
+            s_Exceptions.Add(exception);
+            Write(LogType.Exception, exception);
+        }
+
+        public static void LogException(Exception exception, Object context) => LogException(exception);
+
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+        public static void Break() { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
+    }
+}

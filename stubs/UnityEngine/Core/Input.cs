@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine: Input. Only keys that the host presses are reported; there is no pointer.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+
+        internal static void Press(KeyCode key) => s_Pending.Add(key);
+
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            s_Down.UnionWith(s_Pending);
+            s_Held.UnionWith(s_Pending);
+            s_Pending.Clear();
+        }
+
+        internal static void EndFrame()
+        {
+            s_Up.Clear();
+            s_Up.UnionWith(s_Down);
+            s_Held.ExceptWith(s_Down);
+            s_Down.Clear();
+        }
+
+        internal static void Reset() { s_Pending.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); }
+
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+        public static bool GetKeyDown(string name) => System.Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyDown(k);
+        public static bool GetKey(string name) => System.Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetButtonDown(string name) => false;
+        public static bool GetButton(string name) => false;
+        public static float GetAxis(string name) => 0f;
+        public static bool anyKeyDown => s_Down.Count > 0;
+        public static bool anyKey => s_Held.Count > 0;
+        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+        public static int touchCount => 0;
+        public static bool multiTouchEnabled { get; set; }
+        public static Touch GetTouch(int index) => default;
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public int fingerId { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Delete = 127, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Exclaim = 33, DoubleQuote, Hash, Dollar, Percent, Ampersand, Quote, LeftParen, RightParen, Asterisk, Plus, Comma, Minus, Period, Slash,
+        Colon = 58, Semicolon, Less, Equals, Greater, Question, At,
+        LeftBracket = 91, Backslash, RightBracket, Caret, Underscore, BackQuote,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+    }
+}
