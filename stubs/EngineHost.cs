@@ -123,24 +123,14 @@ public static partial class EngineHost
 
     // ---- input on the screen ---------------------------------------------------------------
 
-    /// <summary>Clicks an object as a pointer would: its click handlers run if it is active.</summary>
-    public static bool Click(GameObject go)
-    {
-        if (go == null || !go.activeInHierarchy) return false;
-        var data = new PointerEventData(EventSystem.current);
-        bool handled = false;
-        foreach (var h in go.GetComponents<IPointerClickHandler>())
-        {
-            if (h is Behaviour b && !b.isActiveAndEnabled) continue;
-            h.OnPointerClick(data);
-            handled = true;
-        }
-        return handled;
-    }
+    /// <summary>Clicks an object as a pointer would (enter, down, up, click, exit through the event system): the click
+    /// handler on it or its nearest parent runs if it is active. True if a click handler ran.</summary>
+    public static bool Click(GameObject go) => PointerClick(go);
 
     public static bool Click(Component c) => c != null && Click(c.gameObject);
 
-    /// <summary>The texts on the screen, in hierarchy order: active, enabled text components and what OnGUI drew.</summary>
+    /// <summary>The texts on the screen, in hierarchy order: active, enabled, not faded-out text components and what
+    /// OnGUI drew.</summary>
     public static List<string> ScreenTexts()
     {
         var texts = new List<string>();
@@ -150,7 +140,7 @@ public static partial class EngineHost
                 if (!go.activeInHierarchy || Hidden(go)) continue;
                 foreach (var c in go.m_Components)
                 {
-                    if (c is UnityEngine.UI.Text t && t.enabled && !string.IsNullOrEmpty(t.text)) texts.Add(t.text);
+                    if (c is UnityEngine.UI.Text t && TextShown(t)) texts.Add(t.text);
                     else if (c is TextMesh tm && !string.IsNullOrEmpty(tm.text)) texts.Add(tm.text);
                 }
             }

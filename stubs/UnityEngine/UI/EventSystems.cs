@@ -1,0 +1,461 @@
+// Stand-in for the Unity engine: the UI event system.
+// UIBehaviour, EventSystem, event data, handler interfaces, ExecuteEvents, EventTrigger, raycaster and input module
+// bases. Nothing is hit-tested: the host sends the events.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected UIBehaviour() { }
+
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnValidate() { }
+        protected virtual void Reset() { }
+        protected virtual void OnRectTransformDimensionsChange() { }
+        protected virtual void OnBeforeTransformParentChanged() { }
+        protected virtual void OnTransformParentChanged() { }
+        protected virtual void OnDidApplyAnimationProperties() { }
+        protected virtual void OnCanvasGroupChanged() { }
+        protected virtual void OnCanvasHierarchyChanged() { }
+
+        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsDestroyed() => this == null;
+    }
+
+    // ---- event data ------------------------------------------------------------------------
+
+    public abstract class AbstractEventData
+    {
+        protected bool m_Used;
+        public virtual void Reset() => m_Used = false;
+        public virtual void Use() => m_Used = true;
+        public virtual bool used => m_Used;
+    }
+
+    public class BaseEventData : AbstractEventData
+    {
+        private readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+
+        public BaseInputModule currentInputModule => m_EventSystem != null ? m_EventSystem.currentInputModule : null;
+
+        public GameObject selectedObject
+        {
+            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
+            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
+        }
+    }
+
+    public enum MoveDirection { Left, Up, Right, Down, None }
+
+    public class AxisEventData : BaseEventData
+    {
+        public Vector2 moveVector { get; set; }
+        public MoveDirection moveDir { get; set; }
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { moveVector = Vector2.zero; moveDir = MoveDirection.None; }
+    }
+
+    public struct RaycastResult
+    {
+        private GameObject m_GameObject;
+        public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
+        public BaseRaycaster module;
+        public float distance;
+        public float index;
+        public int depth;
+        public int sortingLayer;
+        public int sortingOrder;
+        public Vector3 worldPosition;
+        public Vector3 worldNormal;
+        public Vector2 screenPosition;
+        public int displayIndex;
+        public bool isValid => module != null && gameObject != null;
+        public void Clear() => this = default;
+        public override string ToString() => gameObject != null ? "Name: " + gameObject.name : "";
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
+
+        private GameObject m_PointerPress;
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+            eligibleForClick = false;
+            pointerId = -1;
+            clickCount = 0;
+            useDragThreshold = true;
+            button = InputButton.Left;
+        }
+
+        public GameObject pointerEnter { get; set; }
+        public GameObject lastPress { get; private set; }
+        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public GameObject pointerClick { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public List<GameObject> hovered = new List<GameObject>();
+        public bool eligibleForClick { get; set; }
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public float clickTime { get; set; }
+        public int clickCount { get; set; }
+        public Vector2 scrollDelta { get; set; }
+        public bool useDragThreshold { get; set; }
+        public bool dragging { get; set; }
+        public InputButton button { get; set; }
+        public Camera enterEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
+        public Camera pressEventCamera => pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null;
+        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
+        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
+
+        public GameObject pointerPress
+        {
+            get => m_PointerPress;
+            set
+            {
+                if (m_PointerPress == value) return;
+                lastPress = m_PointerPress;
+                m_PointerPress = value;
+            }
+        }
+    }
+
+    // ---- handler interfaces ------------------------------------------------------------------
+
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+
+    // ---- ExecuteEvents -----------------------------------------------------------------------
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static T ValidateEventData<T>(BaseEventData data) where T : class
+        {
+            if (!(data is T t)) throw new ArgumentException(string.Format("Invalid type: {0} passed to event expecting {1}", data?.GetType(), typeof(T)));
+            return t;
+        }
+
+        private static readonly EventFunction<IPointerEnterHandler> s_PointerEnter = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IPointerExitHandler> s_PointerExit = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IPointerDownHandler> s_PointerDown = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IPointerUpHandler> s_PointerUp = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IPointerClickHandler> s_PointerClick = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IInitializePotentialDragHandler> s_InitDrag = (h, d) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IBeginDragHandler> s_BeginDrag = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IDragHandler> s_Drag = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IEndDragHandler> s_EndDrag = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IDropHandler> s_Drop = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IScrollHandler> s_Scroll = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
+        private static readonly EventFunction<IUpdateSelectedHandler> s_UpdateSelected = (h, d) => h.OnUpdateSelected(d);
+        private static readonly EventFunction<ISelectHandler> s_Select = (h, d) => h.OnSelect(d);
+        private static readonly EventFunction<IDeselectHandler> s_Deselect = (h, d) => h.OnDeselect(d);
+        private static readonly EventFunction<IMoveHandler> s_Move = (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d));
+        private static readonly EventFunction<ISubmitHandler> s_Submit = (h, d) => h.OnSubmit(d);
+        private static readonly EventFunction<ICancelHandler> s_Cancel = (h, d) => h.OnCancel(d);
+
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler => s_PointerEnter;
+        public static EventFunction<IPointerExitHandler> pointerExitHandler => s_PointerExit;
+        public static EventFunction<IPointerDownHandler> pointerDownHandler => s_PointerDown;
+        public static EventFunction<IPointerUpHandler> pointerUpHandler => s_PointerUp;
+        public static EventFunction<IPointerClickHandler> pointerClickHandler => s_PointerClick;
+        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag => s_InitDrag;
+        public static EventFunction<IBeginDragHandler> beginDragHandler => s_BeginDrag;
+        public static EventFunction<IDragHandler> dragHandler => s_Drag;
+        public static EventFunction<IEndDragHandler> endDragHandler => s_EndDrag;
+        public static EventFunction<IDropHandler> dropHandler => s_Drop;
+        public static EventFunction<IScrollHandler> scrollHandler => s_Scroll;
+        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler => s_UpdateSelected;
+        public static EventFunction<ISelectHandler> selectHandler => s_Select;
+        public static EventFunction<IDeselectHandler> deselectHandler => s_Deselect;
+        public static EventFunction<IMoveHandler> moveHandler => s_Move;
+        public static EventFunction<ISubmitHandler> submitHandler => s_Submit;
+        public static EventFunction<ICancelHandler> cancelHandler => s_Cancel;
+
+        // The components of an active object that take the event: behaviours only when active and enabled.
+        private static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
+        {
+            var list = new List<T>();
+            if (go == null || !go.activeInHierarchy) return list;
+            foreach (var c in go.GetComponents<Component>())
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) list.Add(h);
+            return list;
+        }
+
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handlers = Handlers<T>(target);
+            foreach (var h in handlers)
+            {
+                try { functor(h, eventData); }
+                catch (Exception e) { Engine.ReportException(e); }
+            }
+            return handlers.Count > 0;
+        }
+
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+            return null;
+        }
+
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
+
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
+            return null;
+        }
+    }
+
+    // ---- EventSystem -------------------------------------------------------------------------
+
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
+
+        // Typed as Object so that the scene builder does not make a child for it; holds a GameObject.
+        [SerializeField] private Object m_FirstSelected;
+        [SerializeField] private bool m_sendNavigationEvents = true;
+        [SerializeField] private int m_DragThreshold = 10;
+
+        [NonSerialized] private GameObject m_CurrentSelected;
+        [NonSerialized] private bool m_SelectionGuard;
+        [NonSerialized] private BaseEventData m_DummyData;
+
+        protected EventSystem() { }
+
+        public static EventSystem current
+        {
+            get => s_EventSystems.Count > 0 ? s_EventSystems[0] : null;
+            set
+            {
+                int i = s_EventSystems.IndexOf(value);
+                if (i > 0) { s_EventSystems.RemoveAt(i); s_EventSystems.Insert(0, value); }
+            }
+        }
+
+        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
+        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
+        public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
+        public bool alreadySelecting => m_SelectionGuard;
+        public bool isFocused => true;
+
+        public GameObject firstSelectedGameObject
+        {
+            get => m_FirstSelected is Component c ? (c != null ? c.gameObject : null) : m_FirstSelected as GameObject;
+            set => m_FirstSelected = value;
+        }
+
+        public GameObject currentSelectedGameObject => m_CurrentSelected;
+
+        [Obsolete("lastSelectedGameObject is no longer supported")]
+        public GameObject lastSelectedGameObject => null;
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, m_DummyData ??= new BaseEventData(this));
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (m_SelectionGuard)
+            {
+                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
+                return;
+            }
+            m_SelectionGuard = true;
+            try
+            {
+                if (selected == m_CurrentSelected) return;
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+                m_CurrentSelected = selected;
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
+            }
+            finally { m_SelectionGuard = false; }
+        }
+
+        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject(int pointerId) => false;
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (var r in FindObjectsOfType<BaseRaycaster>())
+                if (r.IsActive()) r.Raycast(eventData, raycastResults);
+        }
+
+        public void UpdateModules() { }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!s_EventSystems.Contains(this)) s_EventSystems.Add(this);
+        }
+
+        protected override void OnDisable()
+        {
+            s_EventSystems.Remove(this);
+            base.OnDisable();
+        }
+
+        // Sends the update-selected event to the selection each frame, as Unity's does.
+        protected virtual void Update()
+        {
+            if (current != this || m_CurrentSelected == null) return;
+            ExecuteEvents.Execute(m_CurrentSelected, m_DummyData ??= new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
+        }
+
+        public override string ToString() => "<b>Selected:</b>" + currentSelectedGameObject;
+    }
+
+    // ---- raycasters and input modules (plain components) -------------------------------------
+
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+        public abstract Camera eventCamera { get; }
+        public virtual int sortOrderPriority => int.MinValue;
+        public virtual int renderOrderPriority => int.MinValue;
+        public BaseRaycaster rootRaycaster => this;
+    }
+
+    public class PhysicsRaycaster : BaseRaycaster
+    {
+        public override Camera eventCamera => GetComponent<Camera>();
+        public LayerMask eventMask { get; set; } = -1;
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+    }
+
+    [RequireComponent(typeof(EventSystem))]
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        public EventSystem eventSystem => GetComponent<EventSystem>();
+        public virtual bool IsModuleSupported() => true;
+        public virtual bool ShouldActivateModule() => enabled && gameObject.activeInHierarchy;
+        public virtual void ActivateModule() { }
+        public virtual void DeactivateModule() { }
+        public virtual void UpdateModule() { }
+        public virtual bool IsPointerOverGameObject(int pointerId) => false;
+        public abstract void Process();
+        protected BaseEventData GetBaseEventData() => new BaseEventData(eventSystem);
+    }
+
+    public abstract class PointerInputModule : BaseInputModule
+    {
+        public const int kMouseLeftId = -1;
+        public const int kMouseRightId = -2;
+        public const int kMouseMiddleId = -3;
+        public const int kFakeTouchesId = -4;
+    }
+
+    public class StandaloneInputModule : PointerInputModule
+    {
+        [SerializeField] private string m_HorizontalAxis = "Horizontal";
+        [SerializeField] private string m_VerticalAxis = "Vertical";
+        [SerializeField] private string m_SubmitButton = "Submit";
+        [SerializeField] private string m_CancelButton = "Cancel";
+        [SerializeField] private float m_InputActionsPerSecond = 10;
+        [SerializeField] private float m_RepeatDelay = 0.5f;
+        [SerializeField] private bool m_ForceModuleActive;
+
+        protected StandaloneInputModule() { }
+
+        public string horizontalAxis { get => m_HorizontalAxis; set => m_HorizontalAxis = value; }
+        public string verticalAxis { get => m_VerticalAxis; set => m_VerticalAxis = value; }
+        public string submitButton { get => m_SubmitButton; set => m_SubmitButton = value; }
+        public string cancelButton { get => m_CancelButton; set => m_CancelButton = value; }
+        public float inputActionsPerSecond { get => m_InputActionsPerSecond; set => m_InputActionsPerSecond = value; }
+        public float repeatDelay { get => m_RepeatDelay; set => m_RepeatDelay = value; }
+        public bool forceModuleActive { get => m_ForceModuleActive; set => m_ForceModuleActive = value; }
+        public override void Process() { }
+    }
+
+    // ---- EventTrigger ------------------------------------------------------------------------
+
+    public enum EventTriggerType
+    {
+        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
+        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
+        Submit = 15, Cancel = 16
+    }
+
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IDragHandler, IDropHandler,
+        IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler, IScrollHandler,
+        IMoveHandler, IUpdateSelectedHandler, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler,
+        ISubmitHandler, ICancelHandler
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        [SerializeField] private List<Entry> m_Delegates;
+
+        protected EventTrigger() { }
+
+        public List<Entry> triggers
+        {
+            get => m_Delegates ??= new List<Entry>();
+            set => m_Delegates = value;
+        }
+
+        private void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var e in triggers.ToArray())
+                if (e != null && e.eventID == id) e.callback?.Invoke(eventData);
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
+        public virtual void OnDrop(PointerEventData eventData) => Execute(EventTriggerType.Drop, eventData);
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
+        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
+        public virtual void OnScroll(PointerEventData eventData) => Execute(EventTriggerType.Scroll, eventData);
+        public virtual void OnMove(AxisEventData eventData) => Execute(EventTriggerType.Move, eventData);
+        public virtual void OnUpdateSelected(BaseEventData eventData) => Execute(EventTriggerType.UpdateSelected, eventData);
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => Execute(EventTriggerType.InitializePotentialDrag, eventData);
+        public virtual void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
+        public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
+        public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
+        public virtual void OnCancel(BaseEventData eventData) => Execute(EventTriggerType.Cancel, eventData);
+    }
+}
