@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 

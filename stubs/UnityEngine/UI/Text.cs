@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UI Text and a minimal TextGenerator.
-// A plain glyph layout: half the font size per character, one quad per character, lines split only at '\n'.
+// A plain glyph layout: half the font size per character, one quad per character (an empty one for '\n'), lines split only at '\n'.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -162,6 +162,13 @@ namespace UnityEngine.UI
                     q[3] = Vert(new Vector3(x, yBottom), color, new Vector2(0f, 0f));
                     quads.Add(q);
                     x += gw;
+                }
+                // The line break itself is an empty quad in the vertex stream, as the engine emits it.
+                if (li < lines.Length - 1)
+                {
+                    var nl = new UIVertex[4];
+                    for (int k = 0; k < 4; k++) nl[k] = Vert(new Vector3(x, yBottom), color, Vector2.zero);
+                    quads.Add(nl);
                 }
             }
             return quads;
