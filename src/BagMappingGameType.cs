@@ -1,4 +1,4 @@
-using SkyTrakWrapper;
+using DalviRelWrapper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Events.CloudProxyEvents;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base for club graphics; subclasses rotate the shared active club transform to show club data.
 /// </summary>
-abstract public class ClubDataGraphicBase : MonoBehaviour
+abstract public partial class ClubDataGraphicBase : MonoBehaviour
 {
     #region FIELDS
 

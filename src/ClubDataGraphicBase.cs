@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows one club graphic chosen by club type and mirrors it for left-handed players.
 /// </summary>
-public class ClubDataGraphicBase : MonoBehaviour
+public partial class ClubDataGraphicBase : MonoBehaviour
 {
     [SerializeField] private Transform _driverClub;
     [SerializeField] private Transform _woodClub;
@@ -23,7 +23,6 @@ public class ClubDataGraphicBase : MonoBehaviour
 
     #endregion
 
-    protected Transform _activeClub;
 
     private void Init()
     {

@@ -20,7 +20,7 @@ public class ClubSelectionDropdown : MonoBehaviour
 	[SerializeField]
 	private Text _clubNumber;
 	[SerializeField]
-	private ClubSelectionPanel _clubSelectionPanel;
+	private ClubSelectionPopup _clubSelectionPanel;
 
 	public string ClubName { get; private set; }
 
@@ -30,7 +30,7 @@ public class ClubSelectionDropdown : MonoBehaviour
 	/// </summary>
 	public void OnDropdownClick()
 	{
-		_clubSelectionPanel.OnClubSelected += OnClubSelected;
+		_clubSelectionPanel.OnClubSelectedEvent += OnClubSelected;
 
 		_clubSelectionPanel.gameObject.SetActive(true);
 	}
@@ -46,7 +46,7 @@ public class ClubSelectionDropdown : MonoBehaviour
 	public void OnClubSelected(string clubName)
 	{
 		// Unsubscribe first so an empty name still detaches this handler before the early return.
-		_clubSelectionPanel.OnClubSelected -= OnClubSelected;
+		_clubSelectionPanel.OnClubSelectedEvent -= OnClubSelected;
 
 		if (string.IsNullOrEmpty(clubName))
 			return;

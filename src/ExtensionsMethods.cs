@@ -10,4 +10,12 @@ public static class ExtensionsMethods
     {
         return Math.Abs(a - b) < Math.Pow(10, -digits);
     }
+
+    /// <summary>
+    /// Midnight of the given weekday on or before the date, e.g. Monday 00:00 of the date's week.
+    /// </summary>
+    public static DateTime StartOfWeek(this DateTime date, DayOfWeek startOfWeek)
+    {
+        return date.Date.AddDays(-((7 + (date.DayOfWeek - startOfWeek)) % 7));
+    }
 }

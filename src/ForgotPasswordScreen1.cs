@@ -1,6 +1,4 @@
 using System;
-using UI;
-using UI.Animations;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;

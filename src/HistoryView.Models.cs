@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Data.Activity;
+using static Data.Activity;
 using UnityEngine;
 
 /// <summary>

@@ -42,18 +42,18 @@ public class LineGraphManager : MonoBehaviour
 		{
 			if (flightData.trajectory.Count > 0)
 			{
-				component.RenderLine(flightData.trajectory);
+				component.RenderLine(flightData.trajectory, false);
 			}
 			else
 			{
 				List<TFlightPoint> points = TFlightData.GenerateMissingTrajectory(flightData);
-				component.RenderLine(points);
+				component.RenderLine(points, false);
 			}
 		}
 		else
 		{
 			List<TFlightPoint> points = TFlightData.GenerateMissingTrajectory(flightData);
-			component.RenderLine(points);
+			component.RenderLine(points, false);
 		}
 		if (!isReplay)
 		{
@@ -127,8 +127,8 @@ public class LineGraphManager : MonoBehaviour
 			{
 				graphCurve.SetZDepth(num + num2 * (float)i);
 				IList<TFlightPoint> flightPoint = graphCurve.FlightData;
-				graphCurve.RenderLine(flightPoint, Color.gray, showOnce: false, 1f, 1f, renderLatePoints: true, 350);
-				graphCurve.SetGraphColor(Color.gray, Color.gray);
+				graphCurve.RenderLine(flightPoint, Color.gray, false, 1f, 1f, true, 350);
+				graphCurve.SetGraphColor(Color.gray, Color.gray, false);
 			}
 			graphCurve.gameObject.SetActive(value: true);
 		}

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 
 using Utilities;
-using SimpleJSON;
 
 public class RegistrationScreen3 : MonoBehaviour
 {

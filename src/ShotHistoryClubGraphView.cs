@@ -17,7 +17,7 @@ public class ShotHistoryClubGraphView : MonoBehaviour
 		var swingType = (SwingTypes) data.swingLength;
 		// A full swing shows nothing, a partial swing shows "(name)", and any other swing shows
 		// "(name SWING)".
-		_swingLength.text = swingType == SwingTypes.Full ? "" : string.Format("({0}{1})", swingType.GetSwingTypeString(), swingType == SwingTypes.Partial ? "" : " SWING");
+		_swingLength.text = swingType == SwingTypes.Full ? "" : string.Format("({0}{1})", swingType.GetSwingTypeString(), swingType == SwingTypes.OneQuarter ? "" : " SWING");
 
 		_clubColor.color = data.flightColor;
 	}

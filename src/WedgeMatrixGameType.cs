@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Data;
-using LocationIcons;
-using MapLabels;
-using DalviRelDatabaseWrapper;
 using DalviRelWrapper;
 using UnityEngine;
-using UnityWrapper;
 
 public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameType
 {
