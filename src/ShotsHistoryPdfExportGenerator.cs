@@ -78,8 +78,8 @@ public static class ShotsHistoryPdfExportGenerator
             // Shot numbers start at 1. Odd indices, which are the even-numbered shots, get a light
             // gray background.
             for (var i = 0; i < data.dataListTFlightData.Count; i++)
-                service.AddRow(GetShotRowData(i + 1, data.dataListTFlightData[i]), iTextSharp.text.BaseColor.DARK_GRAY,
-                    0, i % 2 != 0 ? new iTextSharp.text.BaseColor(0.9f, 0.9f, 0.9f) : iTextSharp.text.BaseColor.WHITE,
+                service.AddRow(GetShotRowData(i + 1, data.dataListTFlightData[i]), iTextSharp.text.BaseColor.DarkGray,
+                    0, i % 2 != 0 ? new iTextSharp.text.BaseColor(0.9f, 0.9f, 0.9f) : iTextSharp.text.BaseColor.White,
                     columnWidths);
 
             // The average row closes each club block and uses a blue theme so it stands out from

@@ -128,6 +128,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PanelFadeOutTakesEveryGroupToZero()
+        {
+            var go = EngineHost.SpawnJson(@"{ ""name"": ""Panel"", ""components"": [
+                { ""type"": ""PanelFade"", ""fields"": { ""_canvasGroup"": [ ""a"", ""b"" ] } } ],
+                ""children"": [ { ""name"": ""a"", ""components"": [ ""UnityEngine.CanvasGroup"" ] },
+                                { ""name"": ""b"", ""components"": [ ""UnityEngine.CanvasGroup"" ] } ] }");
+            var groups = go.GetComponentsInChildren<CanvasGroup>();
+
+            go.GetComponent<PanelFade>().FadeOut();
+            EngineHost.RunFrames(2);
+            Assert.All(groups, g => Assert.InRange(g.alpha, 0.01f, 0.99f));
+            EngineHost.RunSeconds(1f);
+
+            Assert.All(groups, g => Assert.Equal(0f, g.alpha));
+        }
+
+        [Fact]
         public void LetterSpacingShiftsGlyphsAroundTheCentre()
         {
             var text = EngineHost.Spawn<Text>();
