@@ -26,6 +26,8 @@ namespace Example
         private static void BuildMainMenu()
         {
             MainCanvas();
+            // Hands the local database's history results back to the main thread.
+            EngineHost.Spawn<UnityMainThreadDispatcher>();
             var version = EngineHost.Spawn<ShowVersion>("Version");
             version.buildPlus = Resources.Load<BuildPlusSO>("BuildPlus");
         }

@@ -53,6 +53,17 @@ public class CGameManager : MonoBehaviour
         throw new NotImplementedException("[challenge]");
     }
 
+    /// <summary>
+    /// Keeps a received shot in the database when a user is signed in (the shot path calls this for each new flight,
+    /// not for replays, before handing the flight on: the flight's esnShotId becomes the stored shot's id). A deleted
+    /// flight of the session then marks its stored shot deleted.
+    /// </summary>
+    public void StoreShot(TFlightData flightData)
+    {
+        if (LoginManager.IsUserLoggedIn)
+            SessionAndActivityManager.Instance.AddShot(flightData);
+    }
+
     public string GetCurrentClubName()
     {
         throw new NotImplementedException("[range]");

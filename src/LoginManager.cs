@@ -23,6 +23,13 @@ public static class LoginManager
     public static bool RememberUser { get; private set; }
     public static User UserData { get; private set; }
 
+    /// <summary>Makes the user the signed-in one; null signs out. Sign-in ends here.</summary>
+    internal static void SetSignedInUser(User user)
+    {
+        UserData = user;
+        IsUserLoggedIn = user != null;
+    }
+
     public static void AuthenticateUser(string username, string password, bool remember, Action onComplete, Action<AuthErrorCode, string> onFail)
     {
         throw new NotImplementedException("[account]");
