@@ -7,7 +7,7 @@ namespace Example
     /// <summary>
     /// Starts the program without Unity: loads the scene named on the command line, runs its frames and prints what
     /// is on the screen.
-    ///   dotnet run --project example -- MainNew
+    ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     /// </summary>
     public static class Program
     {
@@ -17,9 +17,14 @@ namespace Example
             string data = Path.Combine(Path.GetTempPath(), "range-example");
             EngineHost.Reset(data);
             Scenes.RegisterAll();
+            // The sign-in server stand-in, on the port of the program's setting, with this machine's unit on record.
+            using var server = SignInServer.Start(new Uri(WebService.BaseAddress).Port);
+            server.AddUnit(Security.SecurityWrapperService.Instance.ESN);
             EngineHost.LoadScene(scene);
             EngineHost.RunSeconds(1f);
             Print("Scene " + scene);
+            int script = Array.IndexOf(args, "--script");
+            if (script > 0) Script.Run(args[script + 1]);
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
             return EngineHost.Exceptions.Count == 0 ? 0 : 1;
         }

@@ -6,7 +6,7 @@ namespace Example
     /// The scenes, built in code as the stand-in's host does it (Unity's scene files are not part of the project).
     /// The tests reuse these builders.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string MainMenu = "MainNew";
 
@@ -25,11 +25,12 @@ namespace Example
 
         private static void BuildMainMenu()
         {
-            MainCanvas();
+            var canvas = MainCanvas();
             // Hands the local database's history results back to the main thread.
             EngineHost.Spawn<UnityMainThreadDispatcher>();
             var version = EngineHost.Spawn<ShowVersion>("Version");
             version.buildPlus = Resources.Load<BuildPlusSO>("BuildPlus");
+            AccountScreens(canvas.transform);
         }
     }
 }

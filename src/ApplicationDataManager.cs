@@ -7,6 +7,9 @@ using UnityEngine;
 /// </summary>
 public class ApplicationDataManager : MonoBehaviour
 {
+    /// <summary>The player's hand, kept in PlayerPrefs under the key that the registration reads.</summary>
+    private const string LeftyKey = "OfflineModeIsLefty";
+
     public static ApplicationDataManager instance;
 
     private void Awake()
@@ -16,16 +19,16 @@ public class ApplicationDataManager : MonoBehaviour
 
     public bool GetPlayerHandednessIsLefty()
     {
-        throw new NotImplementedException("[account]");
+        return PlayerPrefsX.GetBool(LeftyKey);
     }
 
     public void SetUserDataFromRegistration(string email, bool isLeftHanded)
     {
-        throw new NotImplementedException("[account]");
+        PlayerPrefsX.SetBool(LeftyKey, isLeftHanded);
     }
 
     public void AssignTracerColorsToTFlightData(ref List<TFlightData> flights, bool isSwingLessLab)
     {
-        throw new NotImplementedException("[account]");
+        throw new NotImplementedException("[history]");
     }
 }

@@ -247,6 +247,13 @@ public static class DatabaseManager
             .Select(DataEntry.GetInstance<Shot>).ToArray();
     }
 
+    /// <summary>The user who signed in here before under this name, or null.</summary>
+    internal static User FindUser(string userName)
+    {
+        var row = Query("SELECT id FROM \"User\" WHERE userName = @name COLLATE NOCASE", ("@name", userName)).FirstOrDefault();
+        return row == null ? null : DataEntry.GetInstance<User>(Convert.ToInt32(row[0]));
+    }
+
     private static HistoryActivityData[] ReadHistory(string userId, QueryType type)
     {
         return Query($"SELECT id, typeId, subTypeId, startTime, endTime FROM Activity WHERE {MainActivitiesOfUser} AND typeId = @type ORDER BY startTime DESC, id DESC",

@@ -1,21 +1,35 @@
+using Data;
+
 /// <summary>
-/// The signed-in account.
+/// The signed-in account. It is kept in the local database, so that a user who signed in here before can sign in
+/// again while the server cannot be reached.
 /// </summary>
-public class User
+[DataTable("User")]
+public class User : DataEntry
 {
     public enum UserStatus
     {
+        Registered,
         DeviceOwner
     }
 
-    public int Id;
-    public string FirstName;
-    public string LastName;
+    public User(int id) : base(id)
+    {
+    }
 
-    private UserStatus _status;
+    [DataColumn("userName")]
+    public string UserName { get; set; }
+    [DataColumn("passwordHash")]
+    public string PasswordHash { get; set; }
+    [DataColumn("firstName")]
+    public string FirstName { get; set; }
+    [DataColumn("lastName")]
+    public string LastName { get; set; }
+    [DataColumn("status")]
+    public int Status { get; set; }
 
     public void SetUserStatus(UserStatus status)
     {
-        _status = status;
+        Status = (int)status;
     }
 }

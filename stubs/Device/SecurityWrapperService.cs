@@ -37,5 +37,8 @@ namespace Security
         {
             throw new NotImplementedException("[range]");
         }
+
+        /// <summary>The unit's serial number, made up once per device.</summary>
+        public string ESN { get; } = Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant();
     }
 }

@@ -21,7 +21,7 @@ namespace Game.Tests
             _storage = EngineHost.Spawn<CFlightDataStorage>();
             _game = EngineHost.Spawn<CGameManager>();
             _game.currentGameType = Rules.Practice;
-            LoginManager.SetSignedInUser(new User { Id = 7 });
+            LoginManager.SetSignedInUser(new User(7));
         }
 
         public override void Dispose()
@@ -179,7 +179,7 @@ namespace Game.Tests
             Assert.Empty(DatabaseManager.GetReportForAll());
             Assert.Empty(DatabaseManager.GetTopScores(Activity.ChallengesSubType.ClosestToPin, 8, DatabaseManager.QueryAggregateFunc.Min, false));
 
-            LoginManager.SetSignedInUser(new User { Id = 7 });
+            LoginManager.SetSignedInUser(new User(7));
             Assert.Empty(History(Rules.Practice));
         }
 
