@@ -6,13 +6,14 @@ namespace Example
     /// The scenes, built in code as the stand-in's host does it (Unity's scene files are not part of the project).
     /// The tests reuse these builders.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string MainMenu = "MainNew";
 
         public static void RegisterAll()
         {
             EngineHost.RegisterScene(MainMenu, BuildMainMenu);
+            EngineHost.RegisterScene(Range, BuildRange);
         }
 
         /// <summary>The canvas every scene has; the program finds it by its tag.</summary>

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The flights of the current session, oldest first.
+/// The flights of the current session, oldest first. The averages are in the user's distance units.
 /// </summary>
 public class CFlightDataStorage : MonoBehaviour
 {
@@ -15,14 +16,24 @@ public class CFlightDataStorage : MonoBehaviour
 
     public int ShotsCount => _flights.Count;
 
+    /// <summary>True when the newest flight is valid and its flight data complete.</summary>
     public bool IsLastFlightOk
     {
-        get { throw new NotImplementedException("[range]"); }
+        get
+        {
+            var last = GetMostRecentFlight();
+            return last != null && last.isValid && last.IsFlightDataComplete;
+        }
     }
 
     private void Awake()
     {
         instance = this;
+    }
+
+    public void AddFlight(TFlightData flightData)
+    {
+        _flights.Add(flightData);
     }
 
     public List<TFlightData> GetFlights()
@@ -42,26 +53,31 @@ public class CFlightDataStorage : MonoBehaviour
 
     public void DeleteFlight(TFlightData flightData)
     {
-        throw new NotImplementedException("[range]");
+        if (_flights.Remove(flightData))
+            OnFlightWasDeleted?.Invoke(flightData);
     }
 
     public void DeleteFlight(float timeOfHit)
     {
-        throw new NotImplementedException("[range]");
+        var flightData = _flights.Find(f => f.timeOfHit == timeOfHit);
+        if (flightData != null)
+            DeleteFlight(flightData);
     }
 
     public void ClearAllData()
     {
-        throw new NotImplementedException("[range]");
+        _flights.Clear();
     }
 
+    /// <summary>Carry and roll rounded apart and added, as the dials show a total.</summary>
     public float GetAVGTotalDistance()
     {
-        throw new NotImplementedException("[range]");
+        return _flights.Count == 0 ? 0f : (float)_flights.Average(f =>
+            Mathf.RoundToInt(UnitsConverter.Instance.GetDistance(f.carry)) + Mathf.RoundToInt(UnitsConverter.Instance.GetDistance(f.roll)));
     }
 
     public float GetAVGTotalCarry()
     {
-        throw new NotImplementedException("[range]");
+        return _flights.Count == 0 ? 0f : (float)_flights.Average(f => UnitsConverter.Instance.GetDistance(f.carry));
     }
 }

@@ -9,6 +9,9 @@ public class ClubPopUpManager : MonoBehaviour
 {
     public event Action OnClubWasChanged;
 
+    /// <summary>The club the next shots are named after (the driver until another is chosen).</summary>
+    public string CurrentClubName { get; private set; } = "Driver";
+
     public int ClubCompareIdx { get; private set; }
     public List<string> CompareClubNames { get; } = new List<string>();
 

@@ -12,7 +12,7 @@ public class GrassManager : MonoBehaviour
 
     public static GrassManager instance;
 
-    public GrassType CurrentGrassType { get; private set; }
+    public GrassType CurrentGrassType { get; set; }
 
     private void Awake()
     {

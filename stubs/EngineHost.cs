@@ -11,7 +11,7 @@ public static partial class EngineHost
 {
     public const float FrameTime = 1f / 60f;
 
-    /// <summary>Destroys everything and starts again from an empty scene, time zero and a fresh log.</summary>
+    /// <summary>Destroys everything and starts again from an empty scene, time zero, a fresh log and a fresh device.</summary>
     public static void Reset(string persistentDataPath = null)
     {
         Engine.Reset();
@@ -30,6 +30,7 @@ public static partial class EngineHost
         if (persistentDataPath != null) PersistentDataPath = persistentDataPath;
         PlayerPrefs.Forget();
         UnityEngine.Random.InitState(0);
+        Security.SecurityWrapperService.Instance.Reset();
     }
 
     public static string PersistentDataPath

@@ -1,4 +1,4 @@
-// Stands in for the launch monitor's wrapper types (namespace DalviRelWrapper): connection kinds, shot parameters, licence records.
+// Stands in for the launch monitor's wrapper types (namespace DalviRelWrapper): connection kinds, shot parameters and results, licence records.
 using System;
 using System.Collections;
 
@@ -30,6 +30,23 @@ namespace DalviRelWrapper
     {
         public float carry;
         public float maxHeight;
+    }
+
+    /// <summary>A shot as the device reports it: the launch it measured and the flight it worked out from it.
+    /// Distances in yards, speed in mph, angles in degrees; the trajectory in metres from the tee (x right, y up,
+    /// z downrange), evenly spaced in time from the strike to the landing.</summary>
+    public class RIPEShotResultType
+    {
+        public int shotId;
+        public RIPESpeedParamsType speed;
+        public RIPESpinParamsType spin;
+        public float carry;
+        public float roll;
+        public float offline;
+        public float maxHeight;
+        public float flightTime;
+        public float descentAngle;
+        public UnityEngine.Vector3[] trajectory;
     }
 
     public enum STSWMMSFeatureFlagType

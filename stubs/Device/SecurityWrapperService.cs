@@ -1,6 +1,12 @@
-// Stands in for the launch monitor's service (namespace Security): connection, battery, handedness, licence store and test shots.
+// Stands in for the launch monitor's service (namespace Security): a plain device that searches (discovering, then
+// connecting) and stays connected unless the host says otherwise; battery, handedness, shot modes, arm/disarm,
+// connection mode; a licence store that always refuses (IsLicenseChecked stays false, the membership record is an
+// unregistered one with no feature flag); and test shots, which FlightModel turns into flights reported through
+// OnShotResult.
 using System;
+using System.Collections;
 using DalviRelWrapper;
+using UnityEngine;
 
 namespace Security
 {
@@ -11,10 +17,48 @@ namespace Security
 
     public class SecurityWrapperService : IDalviRelSW
     {
+        public enum ConnectionStateType
+        {
+            Discovering,
+            Connecting,
+            Connected,
+            NotConnected
+        }
+
+        private const float DiscoveringSeconds = 1f;
+        private const float ConnectingSeconds = 1f;
+        private const int FeatureFlagCount = 112;
+
         public static SecurityWrapperService Instance { get; } = new SecurityWrapperService();
 
-        public bool IsConnected { get; private set; }
-        public bool IsLicenseChecked { get; private set; }
+        private float _searchStartTime;
+        private ConnectionStateType? _hostState;
+        private bool _isArmed;
+        private bool _isPuttingMode;
+
+        private SecurityWrapperService()
+        {
+            Reset();
+        }
+
+        /// <summary>Raised with each shot the device reports (while armed).</summary>
+        public event Action<RIPEShotResultType> OnShotResult;
+
+        /// <summary>Discovering, then connecting, then connected, counted on game time from the last search; the host
+        /// can hold any state instead.</summary>
+        public ConnectionStateType ConnectionState
+        {
+            get
+            {
+                if (_hostState.HasValue) return _hostState.Value;
+                float elapsed = Time.time - _searchStartTime;
+                if (elapsed < DiscoveringSeconds) return ConnectionStateType.Discovering;
+                return elapsed < DiscoveringSeconds + ConnectingSeconds ? ConnectionStateType.Connecting : ConnectionStateType.Connected;
+            }
+        }
+
+        public bool IsConnected => ConnectionState == ConnectionStateType.Connected;
+        public bool IsLicenseChecked => false;
         public RIPEBoxConnectionType ConnectionType { get; private set; }
         public float BoxBatteryPercent { get; private set; }
         public bool BatteryIsCharging { get; private set; }
@@ -23,19 +67,105 @@ namespace Security
         public int TotalShotsTaken { get; private set; }
         public STSWMMSDataType MMSData { get; private set; }
 
-        public void ConnectToDevice(string btDeviceName) { throw new NotImplementedException("[range]"); }
-        public void ArmBox() { throw new NotImplementedException("[range]"); }
-        public void DisarmBox() { throw new NotImplementedException("[range]"); }
-        public void ForceNetworkConnect() { throw new NotImplementedException("[range]"); }
-        public void ForceDirectConnect() { throw new NotImplementedException("[range]"); }
-        public void SetHandedness(bool isLefty) { throw new NotImplementedException("[range]"); }
-        public void UpdateMMS() { throw new NotImplementedException("[range]"); }
-        public void SetShotModeNormal() { throw new NotImplementedException("[range]"); }
-        public void SetShotModePutting() { throw new NotImplementedException("[range]"); }
+        /// <summary>For the host: holds the connection in this state (null searches again).</summary>
+        public void SetConnectionState(ConnectionStateType? state)
+        {
+            if (state.HasValue) _hostState = state;
+            else Search();
+        }
 
+        /// <summary>For the host: the battery's charge and whether it is charging.</summary>
+        public void SetBattery(float percent, bool charging)
+        {
+            BoxBatteryPercent = percent;
+            BatteryIsCharging = charging;
+        }
+
+        /// <summary>A fresh device, as the host's reset gives.</summary>
+        internal void Reset()
+        {
+            OnShotResult = null;
+            ConnectionType = RIPEBoxConnectionType.RIPE_BOX_CONNECTION_DIRECT_MODE;
+            BoxBatteryPercent = 100f;
+            BatteryIsCharging = false;
+            IsBoxForcedInAPMode = false;
+            IsLefty = false;
+            TotalShotsTaken = 0;
+            _isArmed = true;
+            _isPuttingMode = false;
+            Search();
+            UpdateMMS();
+        }
+
+        private void Search()
+        {
+            _hostState = null;
+            _searchStartTime = Time.time;
+        }
+
+        public void ConnectToDevice(string btDeviceName)
+        {
+            Search();
+        }
+
+        public void ArmBox()
+        {
+            _isArmed = true;
+        }
+
+        public void DisarmBox()
+        {
+            _isArmed = false;
+        }
+
+        public void ForceNetworkConnect()
+        {
+            ConnectionType = RIPEBoxConnectionType.RIPE_BOX_CONNECTION_NETWORK_MODE;
+            IsBoxForcedInAPMode = false;
+            Search();
+        }
+
+        public void ForceDirectConnect()
+        {
+            ConnectionType = RIPEBoxConnectionType.RIPE_BOX_CONNECTION_DIRECT_MODE;
+            IsBoxForcedInAPMode = true;
+            Search();
+        }
+
+        public void SetHandedness(bool isLefty)
+        {
+            IsLefty = isLefty;
+        }
+
+        /// <summary>Reads the membership record again: unregistered, no feature flag, the device's shot count.</summary>
+        public void UpdateMMS()
+        {
+            MMSData = new STSWMMSDataType
+            {
+                FeatureFlags = new BitArray(FeatureFlagCount),
+                NewUnit = true,
+                TotalShotsTaken = (short)TotalShotsTaken,
+                TotalShotsTakenLastUpdatedDate = DateTime.Now
+            };
+        }
+
+        public void SetShotModeNormal()
+        {
+            _isPuttingMode = false;
+        }
+
+        public void SetShotModePutting()
+        {
+            _isPuttingMode = true;
+        }
+
+        /// <summary>The flight parameters are the device's to work out, so those passed in are not used.</summary>
         void IDalviRelSW.MakeTestShot(RIPESpeedParamsType speed, RIPESpinParamsType spin, RIPEFlightParamsType flight)
         {
-            throw new NotImplementedException("[range]");
+            if (!_isArmed) return;
+            var shot = FlightModel.Fly(speed, spin);
+            shot.shotId = ++TotalShotsTaken;
+            OnShotResult?.Invoke(shot);
         }
     }
 }
