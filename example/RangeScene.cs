@@ -47,9 +47,9 @@ namespace Example
             var canvas = MainCanvas().GetComponent<Canvas>();
             var ui = Spawn<GameUIHolder>("GameUIHolder", canvas);
             manager.GetComponent<CGameManager>().UiHolder = ui;
-            foreach (var unused in new[] { "FairwaysFieldView", "FairwaysOfflineView", "FairwaysSettingsView", "HitMissView",
+            foreach (var field in new[] { "FairwaysFieldView", "FairwaysOfflineView", "FairwaysSettingsView", "HitMissView",
                          "PracticeAreaHudView", "PracticeAreaSettingsView", "BagMappingHudView", "WedgeMatrixHudView" })
-                EngineHost.Set(ui, unused, null);
+                EngineHost.Set(ui, field, null);
 
             ui.NumericDisplays = BuildDials(canvas);
             ui.NumericDisplaysStatic = Spawn<NumericDisplayStatic>("ShotPanel", canvas);

@@ -168,9 +168,11 @@ namespace Game.Tests
         public void UnitsAreKeptAndConvertedAndOnlyAChangeIsAnnounced()
         {
             int changes = 0;
-            UnitsConverter.Instance.OnUnitsChanged += () => changes++;
+            System.Action count = () => changes++;
+            UnitsConverter.Instance.OnUnitsChanged += count;
             UnitsConverter.Instance.IsMetricsEnabled = true;
             UnitsConverter.Instance.IsMetricsEnabled = true;
+            UnitsConverter.Instance.OnUnitsChanged -= count;
             EngineHost.PersistentDataPath = DataPath;
 
             Assert.True(UnitsConverter.Instance.IsMetricsEnabled);
