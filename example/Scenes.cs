@@ -13,6 +13,7 @@ namespace Example
         public static void RegisterAll()
         {
             EngineHost.RegisterScene(MainMenu, BuildMainMenu);
+            EngineHost.RegisterScene(Range, BuildRange);
         }
 
         /// <summary>The canvas every scene has; the program finds it by its tag.</summary>
