@@ -12,8 +12,9 @@ namespace Example
     /// is on the screen.
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
-    /// The range plays the shots file through the shot emulator and prints the dials after each shot, then again in
-    /// metres.
+    /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
+    /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
+    /// performance table, then the dials again in metres.
     /// </summary>
     public static class Program
     {
@@ -59,37 +60,57 @@ namespace Example
             foreach (var text in EngineHost.ScreenTexts()) Console.WriteLine(text);
         }
 
-        /// <summary>In yards: the shots file goes in as the debug panel's emulator input and is played as its emulate
-        /// button does; each shot's dials are printed once the ball is at rest.</summary>
+        /// <summary>In yards, signed in: the shots file goes in as the debug panel's emulator input and is played as its
+        /// emulate button does, on the practice area's fairways (each shot's dials and the HUD are printed once the ball
+        /// is at rest), then again on a practice green (the HUD); then the performance table.</summary>
         private static void PlayRange(string shotsFile)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
+            Practice.SignIn();
             Scenes.LoadRange();
             if (shotsFile == null)
             {
                 PrintDials("Range");
+                Practice.PrintHud("Practice area");
                 return;
             }
             string output = Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv");
             PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
             PlayerPrefs.SetString("EmulatorOutput", output);
-            ShotsEmulatorController.EmulateShots();
-
-            bool ended = false;
-            CGameManager.instance.OnShotEnded += () => ended = true;
-            while (EngineHost.RunUntil(() => ended, 30f))
+            Practice.PrintHud("Practice area");
+            Practice.ChooseFairways("_easyTabToggle", "_easy1Toggle", 200f);
+            PlayShots(shot =>
             {
-                ended = false;
-                PrintDials("Shot " + EngineHost.Get<Text>(CGameManager.instance.UiHolder.NumericDisplays, "_shotNumber").text);
-            }
+                PrintDials(shot);
+                Practice.PrintHud("HUD");
+            });
             Console.WriteLine("== Emulator output (" + output + ")");
             Console.Write(File.ReadAllText(output));
+
+            Practice.ChooseGreens("2 EASY", 140f);
+            PlayShots(shot => Practice.PrintHud(shot + ", " + DialText("practiceTotalYds") + ", " + DialText("practiceOffline")));
+            Practice.PrintPerformance();
 
             UnitsConverter.Instance.IsMetricsEnabled = true;
             EngineHost.RunSeconds(1f);
             PrintDials("In metres, the selected shot");
             var marker = GameObject.Find("RangeMarkers").GetComponent<RangeMarkers>().marker100L.transform.position;
             Console.WriteLine("the 100 marker stands " + (marker.z - TFlightData.TeePosition.z).ToString("F2") + " m from the tee");
+        }
+
+        /// <summary>Plays the emulator's input file; after each shot at rest, tells which shot it was.</summary>
+        private static void PlayShots(Action<string> afterEachShot)
+        {
+            ShotsEmulatorController.EmulateShots();
+            bool ended = false;
+            Action onEnded = () => ended = true;
+            CGameManager.instance.OnShotEnded += onEnded;
+            while (EngineHost.RunUntil(() => ended, 30f))
+            {
+                ended = false;
+                afterEachShot("Shot " + EngineHost.Get<Text>(CGameManager.instance.UiHolder.NumericDisplays, "_shotNumber").text);
+            }
+            CGameManager.instance.OnShotEnded -= onEnded;
         }
 
         private static void PrintDials(string heading)

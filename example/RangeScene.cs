@@ -6,7 +6,8 @@ namespace Example
     /// <summary>
     /// The practice range scene: the game manager with the flight store and the simulation, the range (tee, ball, pin,
     /// camera, yard markers, centre line) and the canvas with the dials, the shot and club-data panels, the pause menu
-    /// and the exit panel. Children named like a component's fields are the ones the scene fills those fields with.
+    /// and the exit panel; the practice area's parts come from PracticeScene.cs. Children named like a component's
+    /// fields are the ones the scene fills those fields with.
     /// </summary>
     public static partial class Scenes
     {
@@ -47,9 +48,9 @@ namespace Example
             var canvas = MainCanvas().GetComponent<Canvas>();
             var ui = Spawn<GameUIHolder>("GameUIHolder", canvas);
             manager.GetComponent<CGameManager>().UiHolder = ui;
-            foreach (var field in new[] { "FairwaysFieldView", "FairwaysOfflineView", "FairwaysSettingsView", "HitMissView",
-                         "PracticeAreaHudView", "PracticeAreaSettingsView", "BagMappingHudView", "WedgeMatrixHudView" })
+            foreach (var field in new[] { "BagMappingHudView", "WedgeMatrixHudView" })
                 EngineHost.Set(ui, field, null);
+            BuildPracticeArea(canvas, ui, manager.GetComponent<CGameManager>());
 
             ui.NumericDisplays = BuildDials(canvas);
             ui.NumericDisplaysStatic = Spawn<NumericDisplayStatic>("ShotPanel", canvas);

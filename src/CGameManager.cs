@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// plugs in as a BaseGameBehaviour that the state loop drives (set up, prepare the tee, take, watch and post the
 /// shot, next turn, game over).
 /// </summary>
-public class CGameManager : MonoBehaviour
+public partial class CGameManager : MonoBehaviour
 {
     public enum GAME_RULES_TYPE
     {
@@ -92,13 +92,15 @@ public class CGameManager : MonoBehaviour
 
     /// <summary>
     /// Keeps a received shot in the database when a user is signed in (the shot path calls this for each new flight,
-    /// not for replays, before handing the flight on: the flight's esnShotId becomes the stored shot's id). A deleted
-    /// flight of the session then marks its stored shot deleted.
+    /// not for replays, before handing the flight on: the flight's esnShotId becomes the stored shot's id), and hands
+    /// the stored shot to the practice area. A deleted flight of the session then marks its stored shot deleted.
     /// </summary>
     public void StoreShot(TFlightData flightData)
     {
-        if (LoginManager.IsUserLoggedIn)
-            SessionAndActivityManager.Instance.AddShot(flightData);
+        if (!LoginManager.IsUserLoggedIn)
+            return;
+        var shot = SessionAndActivityManager.Instance.AddShot(flightData);
+        _practiceAreaController?.SaveShotData(shot);
     }
 
     public string GetCurrentClubName()
@@ -133,6 +135,7 @@ public class CGameManager : MonoBehaviour
             _gameBehaviour = CreateGameBehaviour();
             if (_gameBehaviour == null)
             {
+                SetUpPracticeArea();
                 Run(GAME_SUBSTATE.TAKE_SHOT);
                 return;
             }
@@ -289,6 +292,7 @@ public class CGameManager : MonoBehaviour
     {
         if (!IsReplay)
             UiHolder.TracerManager.AddTracer(_shotFlight);
+        PracticeShotEnded();
         OnShotEnded?.Invoke();
         BlockButtonsDuringShot(false);
         if (IsReplay)
@@ -320,6 +324,7 @@ public class CGameManager : MonoBehaviour
         CFlightDataStorage.instance.ClearAllData();
         UiHolder.NumericDisplays.NewSession();
         isReplayReady = false;
+        ResetPracticeArea();
         SessionAndActivityManager.Instance.CloseActivity();
     }
 
@@ -362,6 +367,7 @@ public class CGameManager : MonoBehaviour
     {
         gameState = GAMESTATE.SHUTDOWN;
         _gameBehaviour?.ShutDownCleanUp();
+        ResetPracticeArea();
         UiHolder.NumericDisplays.Clean();
         UiHolder.NumericDisplaysStatic.Clean();
         shutdownComplete = true;

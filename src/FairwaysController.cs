@@ -131,10 +131,10 @@ public class FairwaysController
 				else
 					_hitMissView.ShowMiss();
 
-				// Replays leave stored results alone. Otherwise the activity's last shot gets 1
+				// Replays and guests leave stored results alone. Otherwise the activity's last shot gets 1
 				// for a hit and 0 for a miss, is marked dirty, and is saved through the controller
 				// and the database.
-				if (!CGameManager.instance.IsReplay)
+				if (!CGameManager.instance.IsReplay && LoginManager.IsUserLoggedIn)
 				{
 					Data.Shot lastShot = SessionAndActivityManager.Instance.GetLastShotFromCurrentActivity();
 					lastShot.ChallengeScoreDetail = hit ? 1 : 0;

@@ -20,6 +20,9 @@ public class GameUIHolder : MonoBehaviour
     public HitMissView HitMissView;
     public PracticeAreaHudView PracticeAreaHudView;
     public PracticeAreaSettingsView PracticeAreaSettingsView;
+    public PracticeGreensSettingsView PracticeGreensSettingsView;
+    /// <summary>The nine practice green targets, in field order; inactive templates that the greens copy.</summary>
+    public PracticeGreensTargetView[] PracticeGreensTargets;
     public BagMappingHudView BagMappingHudView;
     public WedgeMatrixHudView WedgeMatrixHudView;
 }

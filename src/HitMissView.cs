@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,18 +5,24 @@ using UnityEngine;
 /// </summary>
 public class HitMissView : MonoBehaviour
 {
+    [SerializeField] private GameObject _hit;
+    [SerializeField] private GameObject _miss;
+
     public void ShowHit()
     {
-        throw new NotImplementedException("[practice]");
+        _hit.SetActive(true);
+        _miss.SetActive(false);
     }
 
     public void ShowMiss()
     {
-        throw new NotImplementedException("[practice]");
+        _hit.SetActive(false);
+        _miss.SetActive(true);
     }
 
     public void HideAll()
     {
-        throw new NotImplementedException("[practice]");
+        _hit.SetActive(false);
+        _miss.SetActive(false);
     }
 }
