@@ -12,6 +12,7 @@ namespace Example
     /// is on the screen.
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
+    ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
     /// The range plays the shots file through the shot emulator and prints the dials after each shot, then again in
     /// metres.
     /// </summary>
@@ -37,16 +38,16 @@ namespace Example
             // The sign-in server stand-in, on the port of the program's setting, with this machine's unit on record.
             using var server = SignInServer.Start(new Uri(WebService.BaseAddress).Port);
             server.AddUnit(Security.SecurityWrapperService.Instance.ESN);
+            int script = Array.IndexOf(args, "--script");
             if (scene == Scenes.Range)
             {
-                PlayRange(args.Length > 1 ? args[1] : null);
+                PlayRange(args.Length > 1 ? args[1] : null, script > 0 ? args[script + 1] : null);
             }
             else
             {
                 EngineHost.LoadScene(scene);
                 EngineHost.RunSeconds(1f);
                 Print("Scene " + scene);
-                int script = Array.IndexOf(args, "--script");
                 if (script > 0) Script.Run(args[script + 1]);
             }
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
@@ -60,11 +61,17 @@ namespace Example
         }
 
         /// <summary>In yards: the shots file goes in as the debug panel's emulator input and is played as its emulate
-        /// button does; each shot's dials are printed once the ball is at rest.</summary>
-        private static void PlayRange(string shotsFile)
+        /// button does; each shot's dials are printed once the ball is at rest. A script plays instead of a shots
+        /// file.</summary>
+        private static void PlayRange(string shotsFile, string script)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
             Scenes.LoadRange();
+            if (script != null)
+            {
+                Script.Run(script);
+                return;
+            }
             if (shotsFile == null)
             {
                 PrintDials("Range");

@@ -15,8 +15,6 @@ namespace Example
         /// <summary>The dials whose unit label follows the distance units.</summary>
         public static readonly string[] DistanceDials = { "practiceTotalYds", "secondaryDistanceDisplay", "avgTotal", "_shotHeight" };
 
-        private static readonly string[] ClubGraphics = { "_driverClub", "_woodClub", "_hybridClub", "_ironClub", "_putterClub" };
-
         private static T Spawn<T>(string name, Component parent) where T : Component => EngineHost.Spawn<T>(name, parent.transform);
 
         /// <summary>Loads the range for practice, as the dashboard's practice button selects it.</summary>
@@ -41,6 +39,8 @@ namespace Example
             camera.tag = "MainCamera";
             camera.transform.position = TFlightData.TeePosition + new Vector3(0f, 2f, -6f);
             EngineHost.Spawn<RangeMarkers>("RangeMarkers").drivingPin = tee;
+            // Hands the club sensor's readings to the main thread.
+            EngineHost.Spawn<UnityMainThreadDispatcher>();
             var centerline = EngineHost.Spawn<DashedCenterLine>("CenterLine");
             centerline.initialAnchorPositionObj = tee;
 
@@ -59,7 +59,7 @@ namespace Example
             ui.ChallengesGameView = Spawn<LeaderboardMenuView>("Leaderboard", canvas);
             ui.GameSettings = Spawn<GameSettings>("Settings", canvas);
             EngineHost.Set(ui.GameSettings, "_centerline", centerline.gameObject);
-            ui.ClubPopUpManager = Spawn<ClubPopUpManager>("ClubPopUp", canvas);
+            ui.ClubPopUpManager = BuildClubSelection(canvas);
             ui.TracerManager = Spawn<TracerManager>("Tracers", canvas);
             ui.GameExitPanel = BuildExitPanel(canvas);
             ui.PauseMenuObj = BuildPauseMenu(canvas, ui.GameExitPanel);
@@ -97,20 +97,6 @@ namespace Example
             var template = Spawn<GraphCurve>("lineGraph", Spawn<LineGraphManager>("lineGraphManager", panel));
             Spawn<SpriteRenderer>("_endDot", template);
             template.gameObject.SetActive(false);
-        }
-
-        /// <summary>The club-data panel, its content hidden until it slides in; each club graphic has its picture as
-        /// child 0.</summary>
-        private static ClubDataView BuildClubData(Canvas canvas)
-        {
-            var view = Spawn<ClubDataView>("ClubData", canvas);
-            view.gameObject.AddComponent<SlideInAndOutPanel>();
-            EngineHost.Spawn("_contentObject", view.transform).SetActive(false);
-            Spawn<SkyProInstructionsView>("_instructionsView", view).gameObject.SetActive(false);
-            foreach (var graphic in new ClubDataGraphicBase[] { Spawn<ClubDataLeftGraphicView>("_leftGraphView", view), Spawn<ClubDataRightGraphicView>("_rightGraphView", view) })
-                foreach (var club in ClubGraphics)
-                    EngineHost.Spawn("Picture", EngineHost.Spawn(club, graphic.transform).transform);
-            return view;
         }
 
         /// <summary>Three buttons, each with its label as child 1.</summary>

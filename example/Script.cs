@@ -14,6 +14,10 @@ namespace Example
     ///   wait             runs frames while the sign-in server answers
     ///   evaluation       shows the evaluation-period window as the device does for a unit that is not registered
     ///   print HEADING    prints the screen's texts and the panels' animator states
+    ///   shot SPEED LAUNCH DIRECTION BACKSPIN SIDESPIN   the launch monitor's test shot (mph, degrees, rpm), played until
+    ///                    the game waits for the next one
+    ///   swing SPEED ATTACK LOFT   a swing of the club sensor (m/s, radians), then runs frames as wait does
+    ///   clubdata HEADING prints the club-data panel's fields once they have counted up
     /// </summary>
     public static class Script
     {
@@ -39,6 +43,21 @@ namespace Example
                     case "type": done = EngineHost.TypeText(target?.GetComponent<InputField>(), parts.Length > 2 ? parts[2] : ""); break;
                     case "click": done = EngineHost.Click(target); break;
                     case "pick": done = EngineHost.SelectOption(target?.GetComponent<Dropdown>(), parts[2]); break;
+                    case "shot":
+                        var shot = Array.ConvertAll(parts[2].Split(' '), float.Parse);
+                        ((Security.IDalviRelSW)Security.SecurityWrapperService.Instance).MakeTestShot(new RIPESpeedParamsType { totalSpeed = float.Parse(parts[1]),
+                            launchAngle = shot[0], horizontalAngle = shot[1] }, new RIPESpinParamsType { backSpin = shot[2], sideSpin = shot[3] }, new RIPEFlightParamsType());
+                        done = EngineHost.RunUntil(() => CGameManager.instance.IsReadyForShot);
+                        break;
+                    case "swing":
+                        var swing = Array.ConvertAll(parts[2].Split(' '), float.Parse);
+                        Clubs.Swing(float.Parse(parts[1]), swing[0], swing[1]);
+                        goto case "wait";
+                    case "clubdata":
+                        EngineHost.RunSeconds(2.5f);
+                        Console.WriteLine("== " + string.Join(" ", parts[1..]));
+                        foreach (var text in Clubs.ClubDataTexts()) Console.WriteLine(text);
+                        break;
                     case "wait":
                         for (int i = 0; i < 60; i++) { EngineHost.RunFrame(); System.Threading.Thread.Sleep(10); }
                         break;

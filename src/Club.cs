@@ -63,8 +63,10 @@ public static class Club
         return Clubs.FirstOrDefault(c => string.Equals(c[0], clubId, StringComparison.OrdinalIgnoreCase));
     }
 
+    /// <summary>A compared club's group ("7 Iron#2") is that club.</summary>
     private static string[] ByName(string clubName)
     {
+        clubName = clubName?.Split('#')[0];
         return Clubs.FirstOrDefault(c => string.Equals(c[1], clubName, StringComparison.OrdinalIgnoreCase));
     }
 

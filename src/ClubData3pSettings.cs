@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,14 +5,15 @@ using UnityEngine;
 /// </summary>
 public static class ClubData3pSettings
 {
+    private const string SkyProPartnerId = "SKYPRO";
+    private static readonly Color32 SkyProTextColor = new Color32(0, 162, 232, 255);
+
     public static bool IsSkyProActive { get; set; }
     public static bool IsIgorsActive { get; set; }
 
-    /// <summary>White when no partner gave the values.</summary>
+    /// <summary>White when no known partner gave the values.</summary>
     public static Color32 GetTextColorByPartnerId(string partnerId)
     {
-        if (string.IsNullOrEmpty(partnerId))
-            return Color.white;
-        throw new NotImplementedException("[clubs]");
+        return partnerId == SkyProPartnerId ? SkyProTextColor : (Color32)Color.white;
     }
 }

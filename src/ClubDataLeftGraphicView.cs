@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class ClubDataLeftGraphicView : ClubDataGraphicBase
 {
-    /// <summary>The face's angle to the ground is the loft on top of the attack angle; mirrored for left-handed
-    /// players, as the right view is.</summary>
+    /// <summary>The club comes in along the attack angle and its face is laid back by the loft on top of it; mirrored
+    /// for left-handed players, as the right view turns the club by path and face.</summary>
     public void UpdateView(float dynamicLoft, float attackAngle, bool isLefty)
     {
-        float faceAngle = attackAngle + dynamicLoft;
-        _activeClub.localRotation = Quaternion.Euler(0, 0, !isLefty ? -faceAngle : faceAngle);
+        var attackAngleRotation = Quaternion.Euler(0, 0, !isLefty ? -attackAngle : attackAngle);
+        _activeClub.localRotation = attackAngleRotation * Quaternion.Euler(0, 0, !isLefty ? -dynamicLoft : dynamicLoft);
     }
 }

@@ -11,7 +11,7 @@ public static partial class EngineHost
 {
     public const float FrameTime = 1f / 60f;
 
-    /// <summary>Destroys everything and starts again from an empty scene, time zero, a fresh log and a fresh device.</summary>
+    /// <summary>Destroys everything and starts again from an empty scene, time zero, a fresh log, a fresh device and sensor.</summary>
     public static void Reset(string persistentDataPath = null)
     {
         Engine.Reset();
@@ -31,6 +31,7 @@ public static partial class EngineHost
         PlayerPrefs.Forget();
         UnityEngine.Random.InitState(0);
         Security.SecurityWrapperService.Instance.Reset();
+        BLEInterface.Reset();
     }
 
     public static string PersistentDataPath

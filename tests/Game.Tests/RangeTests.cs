@@ -17,7 +17,7 @@ namespace Game.Tests
         private string ShotNumber => EngineHost.Get<Text>(Displays, "_shotNumber").text;
 
         /// <summary>A test shot from the launch monitor, played until the game waits for the next one.</summary>
-        private static TFlightData Hit(float speed, float launchAngle, float direction, float backSpin, float sideSpin)
+        internal static TFlightData Hit(float speed, float launchAngle, float direction, float backSpin, float sideSpin)
         {
             Security.IDalviRelSW device = Security.SecurityWrapperService.Instance;
             device.MakeTestShot(new RIPESpeedParamsType { totalSpeed = speed, launchAngle = launchAngle, horizontalAngle = direction },
