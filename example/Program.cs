@@ -12,9 +12,10 @@ namespace Example
     /// is on the screen.
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
+    ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
     /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
     /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
-    /// performance table, then the dials again in metres.
+    /// performance table, then the dials again in metres. A script plays instead of a shots file.
     /// </summary>
     public static class Program
     {
@@ -38,16 +39,16 @@ namespace Example
             // The sign-in server stand-in, on the port of the program's setting, with this machine's unit on record.
             using var server = SignInServer.Start(new Uri(WebService.BaseAddress).Port);
             server.AddUnit(Security.SecurityWrapperService.Instance.ESN);
+            int script = Array.IndexOf(args, "--script");
             if (scene == Scenes.Range)
             {
-                PlayRange(args.Length > 1 ? args[1] : null);
+                PlayRange(args.Length > 1 ? args[1] : null, script > 0 ? args[script + 1] : null);
             }
             else
             {
                 EngineHost.LoadScene(scene);
                 EngineHost.RunSeconds(1f);
                 Print("Scene " + scene);
-                int script = Array.IndexOf(args, "--script");
                 if (script > 0) Script.Run(args[script + 1]);
             }
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
@@ -62,12 +63,18 @@ namespace Example
 
         /// <summary>In yards, signed in: the shots file goes in as the debug panel's emulator input and is played as its
         /// emulate button does, on the practice area's fairways (each shot's dials and the HUD are printed once the ball
-        /// is at rest), then again on a practice green (the HUD); then the performance table.</summary>
-        private static void PlayRange(string shotsFile)
+        /// is at rest), then again on a practice green (the HUD); then the performance table. A script plays instead of
+        /// a shots file.</summary>
+        private static void PlayRange(string shotsFile, string script)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
             Practice.SignIn();
             Scenes.LoadRange();
+            if (script != null)
+            {
+                Script.Run(script);
+                return;
+            }
             if (shotsFile == null)
             {
                 PrintDials("Range");
