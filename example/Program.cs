@@ -12,8 +12,9 @@ namespace Example
     /// is on the screen.
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
+    ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/closest.csv --mode ClosestToPin --distance 150
     /// The range plays the shots file through the shot emulator and prints the dials after each shot, then again in
-    /// metres.
+    /// metres; with --mode it plays a challenge (see ChallengePlay).
     /// </summary>
     public static class Program
     {
@@ -37,7 +38,12 @@ namespace Example
             // The sign-in server stand-in, on the port of the program's setting, with this machine's unit on record.
             using var server = SignInServer.Start(new Uri(WebService.BaseAddress).Port);
             server.AddUnit(Security.SecurityWrapperService.Instance.ESN);
-            if (scene == Scenes.Range)
+            int mode = Array.IndexOf(args, "--mode");
+            if (scene == Scenes.Range && mode > 0)
+            {
+                ChallengePlay.Play(Enum.Parse<CGameManager.GAME_RULES_TYPE>(args[mode + 1]), args[1], args);
+            }
+            else if (scene == Scenes.Range)
             {
                 PlayRange(args.Length > 1 ? args[1] : null);
             }

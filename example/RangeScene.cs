@@ -36,7 +36,8 @@ namespace Example
             var simulation = manager.GetComponent<CSimulationManager>();
             simulation.tee = tee.transform;
             simulation.ball = EngineHost.Spawn<CBall>("Ball");
-            EngineHost.Spawn<PinManager>("Pin").transform.position = TFlightData.TeePosition + new Vector3(0f, 0f, 137.16f);
+            var pin = EngineHost.Spawn<PinManager>("Pin");
+            pin.transform.position = TFlightData.TeePosition + new Vector3(0f, 0f, 137.16f);
             var camera = EngineHost.Spawn("Main Camera", null, typeof(Camera), typeof(CGolfCamera));
             camera.tag = "MainCamera";
             camera.transform.position = TFlightData.TeePosition + new Vector3(0f, 2f, -6f);
@@ -56,14 +57,14 @@ namespace Example
             ui.NumericDisplaysStatic.gameObject.AddComponent<SlideInAndOutPanel>();
             BuildLineGraph(ui.NumericDisplaysStatic);
             ui.ClubDataView = BuildClubData(canvas);
-            ui.ChallengesGameView = Spawn<LeaderboardMenuView>("Leaderboard", canvas);
+            ui.ChallengesGameView = BuildLeaderboardMenu(canvas);
             ui.GameSettings = Spawn<GameSettings>("Settings", canvas);
             EngineHost.Set(ui.GameSettings, "_centerline", centerline.gameObject);
             ui.ClubPopUpManager = Spawn<ClubPopUpManager>("ClubPopUp", canvas);
             ui.TracerManager = Spawn<TracerManager>("Tracers", canvas);
             ui.GameExitPanel = BuildExitPanel(canvas);
             ui.PauseMenuObj = BuildPauseMenu(canvas, ui.GameExitPanel);
-            Spawn<PreAndPostShotPillView>("ShotPill", canvas).gameObject.SetActive(false);
+            ChallengeParts(canvas, ui, pin);
 
             var units = Spawn<UnitsConverterView>("Units", canvas);
             var labels = System.Array.ConvertAll(DistanceDials, d => Spawn<Text>("degreeLabel", ui.NumericDisplays.transform.Find(d)));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -57,7 +56,10 @@ public class CBall : MonoBehaviour
         }
     }
 
+    private const string MarkerPrefabPath = "Prefabs/BallMarker";
+
     private Trajectory _trajectory;
+    private BallMarkerUGUI _marker;
 
     public Trajectory GetTrajectory()
     {
@@ -84,18 +86,29 @@ public class CBall : MonoBehaviour
         transform.position = _trajectory.GetPosition();
     }
 
+    /// <summary>The marker over this ball that shows the player's number in the player's colour (1-based).</summary>
     public void SetupMarker(int playerTurn)
     {
-        throw new NotImplementedException("[challenge]");
+        if (_marker == null)
+            _marker = Instantiate(Resources.Load<BallMarkerUGUI>(MarkerPrefabPath), GameObject.FindGameObjectWithTag("MainCanvas").transform);
+        _marker.SetUp(transform, playerTurn);
     }
 
     public void ShowMarker()
     {
-        throw new NotImplementedException("[challenge]");
+        if (_marker != null)
+            _marker.gameObject.SetActive(true);
     }
 
     public void HideMarker()
     {
-        throw new NotImplementedException("[challenge]");
+        if (_marker != null)
+            _marker.gameObject.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        if (_marker != null)
+            Destroy(_marker.gameObject);
     }
 }

@@ -44,6 +44,8 @@ public class CGameManager : MonoBehaviour
     private const string NewSessionButtonName = "NEW SESSION";
     private const string ResumeButtonName = "RESUME";
     private const string ExitButtonName = "EXIT";
+    private const float WatchBallSeconds = 3f;
+    private const float WinnerScreenSeconds = 5f;
 
     public static CGameManager instance;
 
@@ -85,9 +87,20 @@ public class CGameManager : MonoBehaviour
         UnitsConverter.Instance.OnUnitsChanged -= OnUnitsChanged;
     }
 
+    /// <summary>How a challenge's shot scores make its score: the closest shot, the longest drive, the points summed.</summary>
     public static DatabaseManager.QueryAggregateFunc ConvertGameTypeToQueryAggregateFunc(GAME_RULES_TYPE gameType)
     {
-        throw new NotImplementedException("[challenge]");
+        switch (gameType)
+        {
+            case GAME_RULES_TYPE.ClosestToPin:
+                return DatabaseManager.QueryAggregateFunc.Min;
+            case GAME_RULES_TYPE.LongDrive:
+                return DatabaseManager.QueryAggregateFunc.Max;
+            case GAME_RULES_TYPE.Bullseye:
+                return DatabaseManager.QueryAggregateFunc.Sum;
+            default:
+                throw new ArgumentOutOfRangeException(nameof(gameType), gameType, "not a challenge");
+        }
     }
 
     /// <summary>
@@ -148,7 +161,7 @@ public class CGameManager : MonoBehaviour
         gameSubState = subState;
     }
 
-    /// <summary>The mode's behaviour; none for practice.</summary>
+    /// <summary>The mode's behaviour; none for practice. A challenge has its next-player popup.</summary>
     private BaseGameBehaviour CreateGameBehaviour()
     {
         switch (currentGameType)
@@ -158,13 +171,28 @@ public class CGameManager : MonoBehaviour
             case GAME_RULES_TYPE.BagMapping:
             case GAME_RULES_TYPE.WedgeMatrix:
                 throw new NotImplementedException("[improve]");
+            case GAME_RULES_TYPE.ClosestToPin:
+                NextPlayerPopUp.Create();
+                return new ClosestToPinGameType(WatchBallSeconds, WinnerScreenSeconds);
+            case GAME_RULES_TYPE.LongDrive:
+                NextPlayerPopUp.Create();
+                return new LongDriveGameType(WatchBallSeconds, WinnerScreenSeconds);
+            case GAME_RULES_TYPE.Bullseye:
+                NextPlayerPopUp.Create();
+                return new TargetPracticeGameType(WatchBallSeconds, WinnerScreenSeconds);
             default:
-                throw new NotImplementedException("[challenge]");
+                return null;
         }
     }
 
     private void UpdateRunning()
     {
+        // The exit panel's new or repeat, chosen during play, ends the game as its results would.
+        if (_gameBehaviour != null && (_gameBehaviour.IsNewGame || _gameBehaviour.IsPlayAgain))
+        {
+            gameState = GAMESTATE.GAME_OVER;
+            return;
+        }
         switch (gameSubState)
         {
             case GAME_SUBSTATE.PREPARE_TEE:

@@ -85,7 +85,7 @@ public class CGameScoreCard
             if(A == null) return -1;
             if(B == null) return 1;
 
-            if(A.score < 0 & B.score < 0) return -1;
+            if(A.score < 0 & B.score < 0) return 0;
             if(A.score < 0) return 1;
             if(B.score < 0) return -1;
 

@@ -1,7 +1,8 @@
-using System;
+using UnityEngine;
 
 /// <summary>
-/// A countdown of game time, ticked by its owner.
+/// A countdown of game time, ticked by its owner: counting until the wait has passed, then done. isDone tells that it
+/// is done until DoOnce takes the news or Reset starts it again.
 /// </summary>
 public class CKitchenTimer
 {
@@ -12,6 +13,7 @@ public class CKitchenTimer
     }
 
     private float _timeToWait;
+    private float _elapsed;
 
     public bool isDone;
 
@@ -27,18 +29,26 @@ public class CKitchenTimer
         _timeToWait = timeToWait;
     }
 
+    /// <summary>Adds this frame's time while counting.</summary>
     public void UpdateDeltaTime()
     {
-        throw new NotImplementedException("[challenge]");
+        if (CurrentState == COUNTER_STATE.DONE) return;
+        _elapsed += Time.deltaTime;
+        if (_elapsed < _timeToWait) return;
+        CurrentState = COUNTER_STATE.DONE;
+        isDone = true;
     }
 
     public void Reset()
     {
-        throw new NotImplementedException("[challenge]");
+        _elapsed = 0f;
+        CurrentState = COUNTER_STATE.COUNTING;
+        isDone = false;
     }
 
+    /// <summary>The end of the count has been acted on: isDone turns false, the timer stays done.</summary>
     public void DoOnce()
     {
-        throw new NotImplementedException("[challenge]");
+        isDone = false;
     }
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the camera behaviours: each moves the camera towards its target every frame.
+/// Base of the camera behaviours: each moves the camera towards its target every frame, at the follow distances and
+/// rates set here.
 /// </summary>
 public abstract class IBehaviorInterface
 {
@@ -18,6 +19,19 @@ public abstract class IBehaviorInterface
     protected IBehaviorInterface(Transform cameraTransform)
     {
         m_cameraTransform = cameraTransform;
+        m_transitionAcceleration = 1f;
+        m_followRadius = 8f;
+        m_followRate = 1f;
+        m_followHeight = 3f;
+        m_followHeightRate = 2f;
+        m_lookAtRate = 4f;
+    }
+
+    /// <summary>Whether the camera turns to face its target.</summary>
+    public bool LookAtTarget
+    {
+        get { return m_lookAtTarget; }
+        set { m_lookAtTarget = value; }
     }
 
     public abstract void Init(GameObject target);

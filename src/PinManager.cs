@@ -1,8 +1,7 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// The pin's parts: flag, green, target rings and yard markers.
+/// The pin's parts: flag, green, target rings and yard markers. The pin shows either its flag or its yard markers.
 /// </summary>
 public class PinManager : MonoBehaviour
 {
@@ -13,11 +12,13 @@ public class PinManager : MonoBehaviour
 
     public void SetToggleToPin()
     {
-        throw new NotImplementedException("[challenge]");
+        pinAndFlag.SetActive(true);
+        yardMarkers.SetActive(false);
     }
 
     public void SetToggleToMarkers()
     {
-        throw new NotImplementedException("[challenge]");
+        pinAndFlag.SetActive(false);
+        yardMarkers.SetActive(true);
     }
 }

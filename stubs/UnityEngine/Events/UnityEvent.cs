@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEvent and UnityAction (runtime listeners only).
+// Stand-in for the Unity engine: UnityEvent and UnityAction, with runtime listeners and the persistent ones that a
+// prefab description lists (m_Calls: a method of a component on an object of the prefab).
 using System;
 using System.Collections.Generic;
 
@@ -12,10 +13,29 @@ namespace UnityEngine.Events
 
     public enum PersistentListenerState { Off, EditorAndRuntime, RuntimeOnly }
 
+    /// <summary>A listener set in a scene or prefab: the method "Component.Method" of a component on the target, called
+    /// with no argument or with the event's own.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public GameObject target;
+        public string method;
+
+        internal void Invoke(object[] args)
+        {
+            if (target == null) return;
+            int dot = method.LastIndexOf('.');
+            var component = target.GetComponent(Builder.FindType(method.Substring(0, dot)));
+            var info = component.GetType().GetMethod(method.Substring(dot + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+            info.Invoke(component, info.GetParameters().Length == 0 ? null : args);
+        }
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
 
         protected void AddDelegate(Delegate d) { if (d != null) m_Listeners.Add(d); }
 
@@ -27,13 +47,18 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => m_Listeners.Clear();
 
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => "";
-        public Object GetPersistentTarget(int index) => null;
+        public int GetPersistentEventCount() => m_Calls.Count;
+        public string GetPersistentMethodName(int index) => m_Calls[index].method;
+        public Object GetPersistentTarget(int index) => m_Calls[index].target;
         public void SetPersistentListenerState(int index, PersistentListenerState state) { }
 
         protected void InvokeAll(params object[] args)
         {
+            foreach (var call in m_Calls.ToArray())
+            {
+                try { call.Invoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Engine.ReportException(e.InnerException ?? e); }
+            }
             foreach (var d in m_Listeners.ToArray())
             {
                 try { d.DynamicInvoke(args); }

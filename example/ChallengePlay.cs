@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Plays a challenge (ClosestToPin, LongDrive or Bullseye) in the range scene, in yards: the setup wizard's choices
+    /// are made by its own buttons, switches, slider and toggles (--players N, --rounds 3|6, --distance YARDS,
+    /// --difficulty 1|2|3), then the shots file goes through the shot emulator, one shot a turn in playing order. After
+    /// each shot it prints who played it and what the pill shows; at the end the results screen.
+    /// </summary>
+    public static class ChallengePlay
+    {
+        public static void Play(CGameManager.GAME_RULES_TYPE challenge, string shotsFile, string[] args)
+        {
+            UnitsConverter.Instance.IsMetricsEnabled = false;
+            Scenes.LoadChallenge(challenge);
+            Console.WriteLine("== Setup");
+            foreach (var text in Texts(UnityEngine.Object.FindObjectOfType<UIOptions>())) Console.WriteLine(text);
+            Scenes.ChooseChallengeSettings(Option(args, "--players", 1), Option(args, "--rounds", 3) == 6, Option(args, "--distance", 0),
+                Option(args, "--difficulty", 1));
+
+            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
+            PlayerPrefs.SetString("EmulatorOutput", Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv"));
+            ShotsEmulatorController.EmulateShots();
+
+            var game = CGameManager.instance;
+            var rounds = UnityEngine.Object.FindObjectOfType<RoundsAndTurnsView>(true);
+            var pill = game.UiHolder.transform.parent.GetComponentInChildren<PreAndPostShotPillView>(true);
+            int shot = 0;
+            game.OnShotEnded += () => Console.WriteLine("Shot " + ++shot + " by " + EngineHost.Get<Text>(rounds, "_playerNameTxt").text + ": " +
+                                                        string.Join(" ", Texts(pill)));
+            var results = UnityEngine.Object.FindObjectOfType<ChallengeLeaderboard>(true);
+            if (!EngineHost.RunUntil(() => game.IsGameOver && results.IsActive, 600f))
+                throw new InvalidOperationException("The challenge did not end: the shots file has too few shots");
+            Console.WriteLine("== Results");
+            foreach (var text in Texts(results)) Console.WriteLine(text);
+        }
+
+        /// <summary>The texts shown under a view, in hierarchy order.</summary>
+        public static string[] Texts(Component view)
+            => view.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => t.text).ToArray();
+
+        private static int Option(string[] args, string name, int fallback)
+        {
+            int i = Array.IndexOf(args, name);
+            return i > 0 ? int.Parse(args[i + 1]) : fallback;
+        }
+    }
+}
