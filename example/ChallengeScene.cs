@@ -5,7 +5,8 @@ namespace Example
     /// <summary>
     /// What the challenges use of the range scene: the pill before and after a shot, the leaderboard button with the
     /// two distance panels, the line from the ball to the pin, the UI camera of the ball markers, the target rings,
-    /// the field view and the stored handedness. The wizard, results and score panels come from their prefabs.
+    /// the field view (unless the scene has one) and the stored handedness. The wizard, results and score panels come
+    /// from their prefabs.
     /// </summary>
     public static partial class Scenes
     {
@@ -85,7 +86,8 @@ namespace Example
         private static void ChallengeParts(Canvas canvas, GameUIHolder ui, PinManager pin)
         {
             EngineHost.SpawnJson(ShotPillJson, canvas.transform);
-            ui.FairwaysFieldView = EngineHost.SpawnJson(FieldJson).GetComponent<GolfFieldFairwaysView>();
+            if (ui.FairwaysFieldView == null)
+                ui.FairwaysFieldView = EngineHost.SpawnJson(FieldJson).GetComponent<GolfFieldFairwaysView>();
             pin.targetRings = EngineHost.Spawn("targetRings", pin.transform, typeof(MeshRenderer));
             EngineHost.Spawn<DistanceLineManager>("DistanceLine").tag = "DistanceLine";
             EngineHost.Spawn<Camera>("CameraUI").tag = "CameraUI";
