@@ -35,7 +35,10 @@ namespace Example
                                                         string.Join(" ", Texts(pill)));
             var results = UnityEngine.Object.FindObjectOfType<ChallengeLeaderboard>(true);
             if (!EngineHost.RunUntil(() => game.IsGameOver && results.IsActive, 600f))
-                throw new InvalidOperationException("The challenge did not end: the shots file has too few shots");
+            {
+                Console.WriteLine("== The challenge has not ended on these shots");
+                return;
+            }
             Console.WriteLine("== Results");
             foreach (var text in Texts(results)) Console.WriteLine(text);
         }
