@@ -13,9 +13,11 @@ namespace Example
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
+    ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/closest.csv --mode ClosestToPin --distance 150
     /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
     /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
-    /// performance table, then the dials again in metres. A script plays instead of a shots file.
+    /// performance table, then the dials again in metres. A script plays instead of a shots file; with --mode it
+    /// plays a challenge (see ChallengePlay).
     /// </summary>
     public static class Program
     {
@@ -40,7 +42,12 @@ namespace Example
             using var server = SignInServer.Start(new Uri(WebService.BaseAddress).Port);
             server.AddUnit(Security.SecurityWrapperService.Instance.ESN);
             int script = Array.IndexOf(args, "--script");
-            if (scene == Scenes.Range)
+            int mode = Array.IndexOf(args, "--mode");
+            if (scene == Scenes.Range && mode > 0)
+            {
+                ChallengePlay.Play(Enum.Parse<CGameManager.GAME_RULES_TYPE>(args[mode + 1]), args[1], args);
+            }
+            else if (scene == Scenes.Range)
             {
                 PlayRange(args.Length > 1 ? args[1] : null, script > 0 ? args[script + 1] : null);
             }
