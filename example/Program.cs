@@ -14,10 +14,11 @@ namespace Example
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/closest.csv --mode ClosestToPin --distance 150
+    ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/bagmapping.csv --mode BagMapping
     /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
     /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
     /// performance table, then the dials again in metres. A script plays instead of a shots file; with --mode it
-    /// plays a challenge (see ChallengePlay).
+    /// plays a challenge (see ChallengePlay), a bag mapping or a wedge matrix (see ImprovePlay).
     /// </summary>
     public static class Program
     {
@@ -45,7 +46,11 @@ namespace Example
             int mode = Array.IndexOf(args, "--mode");
             if (scene == Scenes.Range && mode > 0)
             {
-                ChallengePlay.Play(Enum.Parse<CGameManager.GAME_RULES_TYPE>(args[mode + 1]), args[1], args);
+                var rules = Enum.Parse<CGameManager.GAME_RULES_TYPE>(args[mode + 1]);
+                if (rules == CGameManager.GAME_RULES_TYPE.BagMapping || rules == CGameManager.GAME_RULES_TYPE.WedgeMatrix)
+                    ImprovePlay.Play(rules, args[1], args);
+                else
+                    ChallengePlay.Play(rules, args[1], args);
             }
             else if (scene == Scenes.Range)
             {

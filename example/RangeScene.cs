@@ -49,8 +49,7 @@ namespace Example
             var canvas = MainCanvas().GetComponent<Canvas>();
             var ui = Spawn<GameUIHolder>("GameUIHolder", canvas);
             manager.GetComponent<CGameManager>().UiHolder = ui;
-            foreach (var field in new[] { "BagMappingHudView", "WedgeMatrixHudView" })
-                EngineHost.Set(ui, field, null);
+            ImprovementParts(canvas, ui);
             BuildPracticeArea(canvas, ui, manager.GetComponent<CGameManager>());
 
             ui.NumericDisplays = BuildDials(canvas);

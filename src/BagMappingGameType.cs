@@ -113,8 +113,8 @@ public class BagMappingGameType : GameImprovementBehaviour, IBagMappingGameType,
     public override bool WatchShot()
     {
         // Carry position is captured once, on the first frame the ball has landed; later frames
-        // would record roll rather than carry. The flag is cleared only when the shot is added to
-        // the list.
+        // would record roll rather than carry. The flag is cleared when the shot is added to the
+        // list or was a replay.
         if (CSimulationManager.instance.ballHasLanded
             && !_carryPosWasSaved)
         {
@@ -151,6 +151,7 @@ public class BagMappingGameType : GameImprovementBehaviour, IBagMappingGameType,
         // shot list.
         if (isReplay)
         {
+            _carryPosWasSaved = false;
             _pointInfoView.ShowButtons(true);
             return;
         }

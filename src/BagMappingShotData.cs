@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -18,8 +17,9 @@ public class BagMappingShotData
     public Vector2 TotalBallPosition { get; }
     public Vector2 CarryBallPosition { get; }
 
+    /// <summary>The shot's curve (draw, fade or straight) from its side spin.</summary>
     public string GetTendency()
     {
-        throw new NotImplementedException("[improve]");
+        return BagMappingPointSetup.GetTendency(ShotFlightData.sideSpin, ShotFlightData.isLefty);
     }
 }

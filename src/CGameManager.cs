@@ -172,8 +172,9 @@ public partial class CGameManager : MonoBehaviour
             case GAME_RULES_TYPE.Practice:
                 return null;
             case GAME_RULES_TYPE.BagMapping:
+                return new BagMappingGameType(WatchBallSeconds);
             case GAME_RULES_TYPE.WedgeMatrix:
-                throw new NotImplementedException("[improve]");
+                return new WedgeMatrixGameType(WatchBallSeconds);
             case GAME_RULES_TYPE.ClosestToPin:
                 NextPlayerPopUp.Create();
                 return new ClosestToPinGameType(WatchBallSeconds, WinnerScreenSeconds);

@@ -1,27 +1,25 @@
-using System;
 using UnityEngine;
-using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
-/// The wedge-matrix panel that shows the current club, swing and shot, with delete and replay buttons.
+/// The wedge-matrix panel: the bag-mapping panel with the swing in play.
 /// </summary>
-public class WedgeMatrixPointInfoView : MonoBehaviour
+public class WedgeMatrixPointInfoView : BagMappingPointInfoView
 {
-    public UnityEvent OnDeleteButtonClick = new UnityEvent();
-    public UnityEvent OnReplayButtonClick = new UnityEvent();
+    private const string PathToPrefab = "Prefabs/WedgeMatrix/WedgeMatrixPointInfo";
 
-    public static WedgeMatrixPointInfoView Create()
-    {
-        throw new NotImplementedException("[improve]");
-    }
+    [SerializeField] private Text _swingLabel;
 
-    public void ShowButtons(bool show)
+    /// <summary>Hidden until the game starts.</summary>
+    public static new WedgeMatrixPointInfoView Create()
     {
-        throw new NotImplementedException("[improve]");
+        return Instantiate(Resources.Load<GameObject>(PathToPrefab), GameObject.FindGameObjectWithTag("MainCanvas").transform)
+            .GetComponent<WedgeMatrixPointInfoView>();
     }
 
     public void UpdateInfo(int pointNumber, int pointsCount, SwingTypes swingType, int currentShot, int maxShots, string clubName)
     {
-        throw new NotImplementedException("[improve]");
+        UpdateInfo(pointNumber, pointsCount, currentShot, maxShots, clubName);
+        _swingLabel.text = swingType.GetSwingTypeString() + (swingType == SwingTypes.OneQuarter ? "" : " SWING");
     }
 }

@@ -1,38 +1,44 @@
-using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The wedge-matrix setup: wedges, shots per swing, best shots kept, carry or total and handedness.
+/// The wedge-matrix setup: wedges, shots per swing, best shots kept, carry or total (the toggle on is total) and
+/// handedness.
 /// </summary>
-public class WedgeMatrixSetupView : MonoBehaviour
+public class WedgeMatrixSetupView : GameImprovementSetupView
 {
+    private const string PathToPrefab = "Prefabs/WedgeMatrix/WedgeMatrixSetup";
+
+    [SerializeField] private Toggle _total;
+
+    private IWedgeMatrixGameType _gameType;
+
+    protected override bool IsGameRunning => _gameType.GameData != null;
+
     public static WedgeMatrixSetupView Create()
     {
-        throw new NotImplementedException("[improve]");
+        return Instantiate(Resources.Load<GameObject>(PathToPrefab), GameObject.FindGameObjectWithTag("MainCanvas").transform)
+            .GetComponent<WedgeMatrixSetupView>();
     }
 
     public void Init(IWedgeMatrixGameType gameType, JSONObject savedSetup)
     {
-        throw new NotImplementedException("[improve]");
+        _gameType = gameType;
+        bool isTotal = _total.isOn;
+        if (savedSetup != null) savedSetup.GetField(ref isTotal, WedgeMatrixGameType.IsTotalKey);
+        _total.isOn = isTotal;
+        InitView(savedSetup, WedgeMatrixGameType.ClubsListKey, WedgeMatrixGameType.ShotsPerTargetKey,
+            WedgeMatrixGameType.BestShotsSelectedKey, WedgeMatrixGameType.IsLeftyKey);
     }
 
-    public void Show(bool show)
+    protected override void Apply(List<string> clubs, int shotsPerClub, int bestShots, bool isLefty)
     {
-        throw new NotImplementedException("[improve]");
-    }
-
-    public void BlockTarget(int index, bool block)
-    {
-        throw new NotImplementedException("[improve]");
-    }
-
-    public void Deinit()
-    {
-        throw new NotImplementedException("[improve]");
-    }
-
-    public void DestroyView()
-    {
-        throw new NotImplementedException("[improve]");
+        var points = clubs.Select(club => new WedgeMatrixPointSetup { ClubName = club }).ToList();
+        if (IsGameRunning)
+            _gameType.SetupUpdated(points, isLefty, _total.isOn);
+        else
+            _gameType.SetupCompleted(shotsPerClub, bestShots, isLefty, _total.isOn, points);
     }
 }
