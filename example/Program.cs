@@ -59,8 +59,8 @@ namespace Example
             foreach (var text in EngineHost.ScreenTexts()) Console.WriteLine(text);
         }
 
-        /// <summary>In yards: the shots file goes in as the debug panel's emulator input and is played as its emulate
-        /// button does; each shot's dials are printed once the ball is at rest.</summary>
+        /// <summary>In yards: the shots file is typed into the debug panel as the emulator's input, saved and played by
+        /// its emulate button; each shot's dials are printed once the ball is at rest.</summary>
         private static void PlayRange(string shotsFile)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
@@ -70,10 +70,13 @@ namespace Example
                 PrintDials("Range");
                 return;
             }
-            string output = Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv");
-            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-            PlayerPrefs.SetString("EmulatorOutput", output);
-            ShotsEmulatorController.EmulateShots();
+            // The debug panel keeps its default output path; the input path is typed over its default.
+            var panel = MonoSingleton<UIData>.Singleton.DebugPanelData.Ui;
+            EngineHost.Click(panel.ShowButton);
+            string output = panel.EmulatorUiOutput.text;
+            EngineHost.TypeText(panel.EmulatorUiInput, new string('\b', panel.EmulatorUiInput.text.Length) + Path.GetFullPath(shotsFile));
+            EngineHost.Click(panel.SaveEmulatorButton);
+            EngineHost.Click(panel.EmulateShotsEventListener);
 
             bool ended = false;
             CGameManager.instance.OnShotEnded += () => ended = true;

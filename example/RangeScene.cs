@@ -30,7 +30,7 @@ namespace Example
         private static void BuildRange()
         {
             var manager = EngineHost.Spawn("GameManager", null, typeof(CGameManager), typeof(CFlightDataStorage),
-                typeof(CSimulationManager), typeof(GrassManager), typeof(EmulatorPump));
+                typeof(CSimulationManager), typeof(GrassManager));
             var tee = EngineHost.Spawn("Tee", null);
             tee.transform.position = TFlightData.TeePosition;
             var simulation = manager.GetComponent<CSimulationManager>();
@@ -45,6 +45,7 @@ namespace Example
             centerline.initialAnchorPositionObj = tee;
 
             var canvas = MainCanvas().GetComponent<Canvas>();
+            Overlays();
             var ui = Spawn<GameUIHolder>("GameUIHolder", canvas);
             manager.GetComponent<CGameManager>().UiHolder = ui;
             foreach (var field in new[] { "FairwaysFieldView", "FairwaysOfflineView", "FairwaysSettingsView", "HitMissView",
@@ -140,16 +141,6 @@ namespace Example
             EngineHost.Set(handedness, "_isPlayer", true);
             handedness.value = 1f;
             return menu.gameObject;
-        }
-    }
-
-    /// <summary>Plays UIData's part for the shot emulator: UIData calls ShotsEmulatorController.Update every frame,
-    /// and it is not in this scene while its overlays have no prefabs.</summary>
-    public class EmulatorPump : MonoBehaviour
-    {
-        private void Update()
-        {
-            ShotsEmulatorController.Update();
         }
     }
 }

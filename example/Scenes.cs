@@ -27,11 +27,13 @@ namespace Example
         private static void BuildMainMenu()
         {
             var canvas = MainCanvas();
+            Overlays();
             // Hands the local database's history results back to the main thread.
             EngineHost.Spawn<UnityMainThreadDispatcher>();
             var version = EngineHost.Spawn<ShowVersion>("Version");
             version.buildPlus = Resources.Load<BuildPlusSO>("BuildPlus");
             AccountScreens(canvas.transform);
+            Dashboard(canvas.transform);
         }
     }
 }

@@ -9,27 +9,21 @@ namespace Example
     /// <summary>
     /// Plays a script of user input on the loaded scene, one command a line ('#' starts a comment):
     ///   type PATH TEXT   types TEXT into the input field at PATH (a scene path, e.g. MainCanvas/Account/LoginScreen/_usernameInput)
-    ///   click PATH       clicks the button or toggle at PATH
+    ///   click PATH       clicks the button or toggle at PATH (the rest of the line: overlays are named "X(Clone) Level:N")
     ///   pick PATH OPTION picks OPTION in the dropdown at PATH
-    ///   wait             runs frames while the sign-in server answers
+    ///   wait [SECONDS]   runs SECONDS of frames, or one second's while the sign-in server answers
     ///   evaluation       shows the evaluation-period window as the device does for a unit that is not registered
+    ///   load SCENE       loads SCENE for practice through the dashboard's Load, behind the loading screen
+    ///   access FLAG      prints whether the membership grants the feature flag
     ///   print HEADING    prints the screen's texts and the panels' animator states
     /// </summary>
     public static class Script
     {
-        private const string EvaluationWindowJson = """
-        { "name": "EvaluationWindow", "components": [ { "type": "EvaluationPeriodWindowUI", "fields": { "Root": "Root", "Header": "Root/Header",
-            "WarningText": "Root/WarningText", "RegisterDeviceButton": "Root/RegisterDeviceButton" } } ],
-          "children": [ { "name": "Root", "active": false, "children": [ { "name": "Header", "components": [ "UnityEngine.UI.Text" ] },
-            { "name": "WarningText", "components": [ "UnityEngine.UI.Text" ] },
-            { "name": "RegisterDeviceButton", "components": [ "UnityEngine.UI.Button", { "type": "UnityEngine.UI.Text", "fields": { "text": "Register device" } } ] } ] } ] }
-        """;
-
         public static void Run(string file)
         {
             foreach (var line in File.ReadAllLines(file))
             {
-                var parts = line.Trim().Split(' ', 3);
+                var parts = line.Trim().Split(' ', line.Trim().StartsWith("click ") ? 2 : 3);
                 if (parts[0] == "" || parts[0].StartsWith("#")) continue;
                 Console.WriteLine("> " + line.Trim());
                 var target = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
@@ -40,12 +34,21 @@ namespace Example
                     case "click": done = EngineHost.Click(target); break;
                     case "pick": done = EngineHost.SelectOption(target?.GetComponent<Dropdown>(), parts[2]); break;
                     case "wait":
-                        for (int i = 0; i < 60; i++) { EngineHost.RunFrame(); System.Threading.Thread.Sleep(10); }
+                        int frames = parts.Length > 1 ? (int)(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) * 60) : 60;
+                        for (int i = 0; i < frames; i++) { EngineHost.RunFrame(); if (parts.Length == 1) System.Threading.Thread.Sleep(10); }
                         break;
                     case "evaluation":
-                        var ui = EngineHost.SpawnJson(EvaluationWindowJson, GameObject.FindGameObjectWithTag("MainCanvas").transform).GetComponent<EvaluationPeriodWindowUI>();
-                        new EvaluationPeriodWindowData { Ui = ui }.Show(new DalviRelSW.MMSLicense { Header = "Evaluation period",
-                            Body = "Register your device to go on using it.", ValidationResult = STSWMMSValidationResultType.STSW_VALIDATION_DEVICE_NOT_REGISTERED_BLOCK }, 0f);
+                        MonoSingleton<UIData>.Singleton.EvaluationPeriodWindowData.Show(new DalviRelSW.MMSLicense { Header = "Evaluation period",
+                            Body = "Register your device to go on using it.", ValidationResult = STSWMMSValidationResultType.STSW_VALIDATION_DEVICE_NOT_REGISTERED_BLOCK });
+                        break;
+                    case "load":
+                        // The mode that the dashboard's practice button selects.
+                        CGameSelectManager.GameSelected = CGameManager.GAME_RULES_TYPE.Practice;
+                        UnityEngine.Object.FindObjectOfType<LoadLvls>().Load(parts[1]);
+                        break;
+                    case "access":
+                        var flag = Enum.Parse<STSWMMSFeatureFlagType>(parts[1]);
+                        Console.WriteLine(flag + ": " + (MembershipManager.GetAccess(flag) ? "granted" : "refused"));
                         break;
                     case "print":
                         Program.Print(parts.Length > 1 ? string.Join(" ", parts[1..]) : "Screen");

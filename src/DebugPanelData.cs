@@ -603,7 +603,7 @@ public class DebugPanelData
         mms.TotalShotsTaken = (short)ConvertToInt(Ui.MMSDataInputs.TotalShotsTakenInput.text);
         // The flag array is rebuilt from the bit set after the toggles above have been copied into
         // it.
-        mms.FeatureFlags = MMSDataStruct.mFeatureFlags.GetBitArray();
+        mms.FeatureFlags = mms.mFeatureFlags.GetBitArray();
     }
 
     private void SaveChanges()

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Linq;
+using System.Reflection;
 
 /// <summary>
 /// The device's feature flags as one bool per flag, in bit order, for the debug panel.
@@ -42,13 +44,25 @@ public class MMSFeatureFlagsForInspector
         Settings_DeviceLeveling_AlignmentMode, DalviRelFlag105, DalviRelFlag106, DalviRelFlag107, DalviRelFlag108,
         DalviRelFlag109, DalviRelFlag110, DalviRelFlag111;
 
+    // The flags in declaration order: the index of each is its bit.
+    private static readonly FieldInfo[] Flags = typeof(MMSFeatureFlagsForInspector)
+        .GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(bool))
+        .OrderBy(f => f.MetadataToken).ToArray();
+
+    /// <summary>
+    /// Bits past the end of the array (or all, for none) are off.
+    /// </summary>
     public void SetBitArray(BitArray flags)
     {
-        throw new NotImplementedException("[menu]");
+        for (int i = 0; i < Flags.Length; i++)
+            Flags[i].SetValue(this, flags != null && i < flags.Count && flags[i]);
     }
 
     public BitArray GetBitArray()
     {
-        throw new NotImplementedException("[menu]");
+        var flags = new BitArray(Flags.Length);
+        for (int i = 0; i < Flags.Length; i++)
+            flags[i] = (bool)Flags[i].GetValue(this);
+        return flags;
     }
 }

@@ -27,6 +27,7 @@ public static class ShotsEmulatorController
     {
         // The paths in the debug panel's fields when it is on screen, else the ones it saved.
         var panel = MonoSingleton<UIData>.IsSingletonInitialized ? MonoSingleton<UIData>.Singleton.DebugPanelData : null;
+        if (panel != null && panel.Ui == null) panel = null;
         string inputPath = panel != null ? panel.GetInputPath() : PlayerPrefs.GetString(InputKey);
         _outputPath = panel != null ? panel.GetOutputPath() : PlayerPrefs.GetString(OutputKey);
         _lines.Clear();

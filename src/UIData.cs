@@ -118,6 +118,7 @@ public class UIData : MonoSingleton<UIData>
         if (Debug.isDebugBuild || Application.isEditor)
             CreateDebugPanel(level);
         CreateMenuPopup(level);
+        CreateLoadingPanel(level);
 
         // Update stays idle until every overlay exists, since the per-panel updates dereference
         // their Ui.
@@ -401,7 +402,6 @@ public class EvaluationPeriodWindowData
         Ui.WarningText.text = license.Body;
 
         Ui.RegisterDeviceButton.gameObject.SetActive(license.ValidationResult == STSWMMSValidationResultType.STSW_VALIDATION_DEVICE_NOT_REGISTERED_BLOCK);
-        Ui.RegisterDeviceButton.onClick.AddListener(OnRegisterDeviceButtonClicked);
     }
 
     public void Hide()

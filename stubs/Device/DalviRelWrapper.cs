@@ -49,10 +49,11 @@ namespace DalviRelWrapper
         public UnityEngine.Vector3[] trajectory;
     }
 
+    /// <summary>Feature flags by their bit in the membership record.</summary>
     public enum STSWMMSFeatureFlagType
     {
-        Module_ClubCompare,
-        Settings_GolferOrientation
+        Settings_GolferOrientation = 30,
+        Module_ClubCompare = 75
     }
 
     public enum STSWMMSValidationResultType

@@ -108,9 +108,11 @@ namespace Game.Tests
         {
             CreateAccount(Email, "Ann");
             SignIn(Email, "secret1", false);
-            var window = new EvaluationPeriodWindowData { Ui = EngineHost.Spawn<EvaluationPeriodWindowUI>() };
+            var window = MonoSingleton<UIData>.Singleton.EvaluationPeriodWindowData;
+            window.Show(new DalviRelSW.MMSLicense { Header = "EVALUATION", Body = "Register your unit.",
+                ValidationResult = STSWMMSValidationResultType.STSW_VALIDATION_DEVICE_NOT_REGISTERED_BLOCK });
 
-            window.OnRegisterDeviceButtonClicked();
+            Assert.True(EngineHost.Click(window.Ui.RegisterDeviceButton));
             Assert.True(Active("DeviceRegistration/Window"));
             Assert.True(WaitFor(() => !Active("DeviceRegistration/Window/Loading")));
 

@@ -70,11 +70,12 @@ namespace Game.Tests
         [Fact]
         public void EmulatorPlaysEachLineAndWritesItsResultOrWhyNot()
         {
-            Example.Scenes.LoadRange();
-            string input = Path.Combine(DataPath, "in.csv"), output = Path.Combine(DataPath, "out.csv");
+            string input = Path.Combine(Directory.CreateDirectory(DataPath).FullName, "in.csv"), output = Path.Combine(DataPath, "out.csv");
             File.WriteAllLines(input, new[] { "D 150 12 0 2500 0", "DR 150 12 0 fast 0", "7I,120,16,0,7000,0" });
+            // The paths that the debug panel saved.
             PlayerPrefs.SetString("EmulatorInput", input);
             PlayerPrefs.SetString("EmulatorOutput", output);
+            Example.Scenes.LoadRange();
 
             ShotsEmulatorController.EmulateShots();
             Assert.True(EngineHost.RunUntil(() => File.ReadAllLines(output).Length == 4));
