@@ -68,10 +68,10 @@ namespace Example
             foreach (var text in EngineHost.ScreenTexts()) Console.WriteLine(text);
         }
 
-        /// <summary>In yards, signed in: the shots file goes in as the debug panel's emulator input and is played as its
-        /// emulate button does, on the practice area's fairways (each shot's dials and the HUD are printed once the ball
-        /// is at rest), then again on a practice green (the HUD); then the performance table. A script plays instead of
-        /// a shots file.</summary>
+        /// <summary>In yards, signed in: the shots file is typed into the debug panel as the emulator's input, saved and
+        /// played by its emulate button, on the practice area's fairways (each shot's dials and the HUD are printed once
+        /// the ball is at rest), then again on a practice green (the HUD); then the performance table. A script plays
+        /// instead of a shots file.</summary>
         private static void PlayRange(string shotsFile, string script)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
@@ -88,9 +88,12 @@ namespace Example
                 Practice.PrintHud("Practice area");
                 return;
             }
-            string output = Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv");
-            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-            PlayerPrefs.SetString("EmulatorOutput", output);
+            // The debug panel keeps its default output path; the input path is typed over its default.
+            var panel = MonoSingleton<UIData>.Singleton.DebugPanelData.Ui;
+            EngineHost.Click(panel.ShowButton);
+            string output = panel.EmulatorUiOutput.text;
+            EngineHost.TypeText(panel.EmulatorUiInput, new string('\b', panel.EmulatorUiInput.text.Length) + Path.GetFullPath(shotsFile));
+            EngineHost.Click(panel.SaveEmulatorButton);
             Practice.PrintHud("Practice area");
             Practice.ChooseFairways("_easyTabToggle", "_easy1Toggle", 200f);
             PlayShots(shot =>
@@ -112,10 +115,11 @@ namespace Example
             Console.WriteLine("the 100 marker stands " + (marker.z - TFlightData.TeePosition.z).ToString("F2") + " m from the tee");
         }
 
-        /// <summary>Plays the emulator's input file; after each shot at rest, tells which shot it was.</summary>
+        /// <summary>Plays the emulator's input file by the debug panel's emulate button; after each shot at rest, tells
+        /// which shot it was.</summary>
         private static void PlayShots(Action<string> afterEachShot)
         {
-            ShotsEmulatorController.EmulateShots();
+            EngineHost.Click(MonoSingleton<UIData>.Singleton.DebugPanelData.Ui.EmulateShotsEventListener);
             bool ended = false;
             Action onEnded = () => ended = true;
             CGameManager.instance.OnShotEnded += onEnded;
