@@ -32,6 +32,7 @@ public static partial class EngineHost
         UnityEngine.Random.InitState(0);
         Security.SecurityWrapperService.Instance.Reset();
         BLEInterface.Reset();
+        UnityMainThreadDispatcher.Clear();
     }
 
     public static string PersistentDataPath

@@ -22,6 +22,11 @@ public class UnityMainThreadDispatcher : MonoBehaviour
         if (ReferenceEquals(s_Instance, null)) s_Instance = this;
     }
 
+    internal static void Clear()
+    {
+        lock (s_Queue) s_Queue.Clear();
+    }
+
     public void Enqueue(Action action)
     {
         lock (s_Queue) s_Queue.Enqueue(action);
