@@ -12,8 +12,10 @@ namespace Example
     /// is on the screen.
     ///   dotnet run --project example -- MainNew [--script example/samples/account.txt]
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
+    ///   dotnet run --project example -- MainNew --history example/samples/shots.csv
     /// The range plays the shots file through the shot emulator and prints the dials after each shot, then again in
-    /// metres.
+    /// metres, then the session's history and its exports. The menu's --history plays it in three sessions of a new
+    /// user and shows the past sessions and statistics.
     /// </summary>
     public static class Program
     {
@@ -48,6 +50,8 @@ namespace Example
                 Print("Scene " + scene);
                 int script = Array.IndexOf(args, "--script");
                 if (script > 0) Script.Run(args[script + 1]);
+                int history = Array.IndexOf(args, "--history");
+                if (history > 0) HistoryExample.PastSessions(args[history + 1]);
             }
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
             return EngineHost.Exceptions.Count == 0 ? 0 : 1;
@@ -90,6 +94,7 @@ namespace Example
             PrintDials("In metres, the selected shot");
             var marker = GameObject.Find("RangeMarkers").GetComponent<RangeMarkers>().marker100L.transform.position;
             Console.WriteLine("the 100 marker stands " + (marker.z - TFlightData.TeePosition.z).ToString("F2") + " m from the tee");
+            HistoryExample.RangeHistory();
         }
 
         private static void PrintDials(string heading)

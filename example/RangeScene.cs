@@ -68,6 +68,7 @@ namespace Example
             var units = Spawn<UnitsConverterView>("Units", canvas);
             var labels = System.Array.ConvertAll(DistanceDials, d => Spawn<Text>("degreeLabel", ui.NumericDisplays.transform.Find(d)));
             EngineHost.Set(units, "_templateList", new[] { new UnitsConvertTemplate { Template = "{0}", Labels = labels } });
+            RangeHistory(canvas.transform);
         }
 
         /// <summary>The practice dials: ball speed with a needle; spin axis and total spin hidden until the setting asks

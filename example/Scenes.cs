@@ -32,6 +32,8 @@ namespace Example
             var version = EngineHost.Spawn<ShowVersion>("Version");
             version.buildPlus = Resources.Load<BuildPlusSO>("BuildPlus");
             AccountScreens(canvas.transform);
+            PastSessions(canvas.transform);
+            StatsWindow(canvas.transform);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,8 +26,19 @@ public class ApplicationDataManager : MonoBehaviour
         PlayerPrefsX.SetBool(LeftyKey, isLeftHanded);
     }
 
+    /// <summary>
+    /// One tracer colour per club, the history's group key (the club name, or the club type when shots have no name),
+    /// in the order the clubs were first hit: the club's swings of every length share it.
+    /// </summary>
     public void AssignTracerColorsToTFlightData(ref List<TFlightData> flights, bool isSwingLessLab)
     {
-        throw new NotImplementedException("[history]");
+        var clubs = new List<string>();
+        foreach (var flight in flights)
+        {
+            var club = isSwingLessLab ? flight.clubName : flight.clubTypeID;
+            if (!clubs.Contains(club))
+                clubs.Add(club);
+            flight.flightColor = Club.GetClubColorByIndex(clubs.IndexOf(club));
+        }
     }
 }

@@ -23,8 +23,8 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
 
     private List<SessionDataSort> _globalSortedData;
     /// <summary>
-    /// Keyed by the name Club.GetClubNameFromID returns for the club key, while AddShotCurves looks
-    /// up by the raw GetClubKey value, so the two must match for averages to be found.
+    /// Keyed by GetClubKey of each group's label and swing type; AddShotCurves looks up the average
+    /// row's group under the same key.
     /// </summary>
     private readonly Dictionary<string, IList<TFlightPoint>> _averageTrajectories = new Dictionary<string, IList<TFlightPoint>>();
 
@@ -56,7 +56,7 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
             // Averages each group's flights into a single trajectory resampled to 100 points.
             IList<TFlightPoint> data = TFlightData.CalculateAverageTrajectory(g.dataListTFlightData, 100).TotalTrajectory;
             var key = GetClubKey(g.clubLabel, g.swingType);
-            _averageTrajectories.Add(Club.GetClubNameFromID(key), data);
+            _averageTrajectories.Add(key, data);
         }
 
         _selectedShotsView.OnGraphShotSelectedAction = OnGraphShotSelected;
@@ -87,9 +87,8 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
 
     private void AddShotDispersionData(bool isAdd, ShotHistoryRowView rowView)
     {
-        // Matches the row's club and swing length to its group. A row with no matching group is
-        // ignored.
-        var data = _globalSortedData.FirstOrDefault(data => data.clubLabel.Equals(rowView.FlightData.clubName) && (int)data.swingType == rowView.FlightData.swingLength);
+        // A row with no matching group is ignored.
+        var data = GroupOf(rowView);
         if (data == null) return;
 
         if (data.HistoryDispersionData.SelectedShotsDispData == null)
@@ -141,7 +140,10 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
             {
                 IList<TFlightPoint> data;
                 if (rowView.IsAvg)
-                    data = _averageTrajectories[GetClubKey(rowView.FlightData.clubName, (SwingTypes)rowView.FlightData.swingLength)];
+                {
+                    var group = GroupOf(rowView);
+                    data = _averageTrajectories[GetClubKey(group.clubLabel, group.swingType)];
+                }
                 else
                     data = rowView.FlightData.GetFlightData();
 
@@ -197,6 +199,15 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
     private string GetClubKey(string clubName, SwingTypes swingType)
     {
         return swingType == SwingTypes.Full ? clubName : $"{clubName} ({SwingTypesExtensions.GetSwingTypeString(swingType)}{(swingType == SwingTypes.Full ? "" : " SWING")})";
+    }
+
+    /// <summary>
+    /// The group holding the row's shot. Groups are keyed by club name, or by club type when the
+    /// shots have no name, so the row's club name alone does not always find its group.
+    /// </summary>
+    private SessionDataSort GroupOf(ShotHistoryRowView rowView)
+    {
+        return _globalSortedData.FirstOrDefault(data => data.dataListTFlightData.Contains(rowView.FlightData));
     }
 
     private void OnGraphShotSelected(bool selected, ShotHistoryRowView rowView)

@@ -1,14 +1,22 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using iTextSharp.text;
+using iTextSharp.text.pdf;
 using UnityEngine;
+using Font = iTextSharp.text.Font;
+using Image = iTextSharp.text.Image;
 
 /// <summary>
 /// Writes the PDF exports with the iTextSharp library: game overviews from templates and shot history tables.
 /// </summary>
 public class iTextSharpPdfService : IGameExport, IShotHistoryExport
 {
+    private Document _document;
+    private PdfPTable _table;
+
     public IEnumerator AddAndFillTemplate(string templateName, Dictionary<string, string> fields, bool flatten)
     {
         throw new NotImplementedException("[improve]");
@@ -31,36 +39,100 @@ public class iTextSharpPdfService : IGameExport, IShotHistoryExport
 
     public void CreateDocument(string path, string activityType, string date, string username, Texture2D logo)
     {
-        throw new NotImplementedException("[history]");
+        _document = new Document(PageSize.A4.Rotate(), 24, 24, 24, 24);
+        PdfWriter.GetInstance(_document, new FileStream(path, FileMode.Create));
+        _document.Open();
+        if (logo != null)
+        {
+            var image = Image.GetInstance(logo.width, logo.height, 3, 8, LogoPixels(logo));
+            image.ScaleToFit(160, 40);
+            _document.Add(image);
+        }
+        _document.Add(new Paragraph($"{activityType}: {date}", new Font(Font.HELVETICA, 14, Font.BOLD, BaseColor.DarkGray)));
+        _document.Add(new Paragraph(username, new Font(Font.HELVETICA, 10, Font.NORMAL, BaseColor.DarkGray)) { SpacingAfter = 8 });
     }
 
+    /// <summary>
+    /// The group titles over their spans, then each column's name and unit; the table keeps them as its header rows.
+    /// </summary>
     public void CreateTable(List<KeyValuePair<string, int>> groupSpans, List<KeyValuePair<string, string>> headerNameUnit, List<int> columnWidths)
     {
-        throw new NotImplementedException("[history]");
+        _table = new PdfPTable(headerNameUnit.Count) { WidthPercentage = 100, HeaderRows = 3 };
+        var font = new Font(Font.HELVETICA, 8, Font.BOLD, BaseColor.White);
+        var column = 0;
+        foreach (var group in groupSpans)
+        {
+            _table.AddCell(Cell(group.Key, font, BaseColor.DarkGray, columnWidths.Contains(column), group.Value));
+            column += group.Value;
+        }
+        AddRow(headerNameUnit.Select(header => header.Key).ToList(), BaseColor.White, Font.BOLD, BaseColor.DarkGray, columnWidths);
+        AddRow(headerNameUnit.Select(header => header.Value).ToList(), BaseColor.White, Font.NORMAL, BaseColor.DarkGray, columnWidths);
     }
 
     public void AddClubHeader(string title, string dispersion)
     {
-        throw new NotImplementedException("[history]");
+        var columns = _table.NumberOfColumns;
+        var font = new Font(Font.HELVETICA, 9, Font.BOLD, BaseColor.DarkGray);
+        _table.AddCell(Cell(title, font, BaseColor.LightGray, false, columns / 2));
+        _table.AddCell(Cell(dispersion, font, BaseColor.LightGray, false, columns - columns / 2));
     }
 
+    /// <summary>
+    /// fontHeight is the font style (0 normal, 1 bold); the columns listed in columnWidths start a group and take a
+    /// heavier left border.
+    /// </summary>
     public void AddRow(List<string> cells, BaseColor textColor, int fontHeight, BaseColor cellColor, List<int> columnWidths)
     {
-        throw new NotImplementedException("[history]");
+        var font = new Font(Font.HELVETICA, 8, fontHeight, textColor);
+        for (var i = 0; i < cells.Count; i++)
+            _table.AddCell(Cell(cells[i], font, cellColor, columnWidths.Contains(i), 1));
     }
 
     public void CloseCurrentTable()
     {
-        throw new NotImplementedException("[history]");
+        _document.Add(_table);
+        _table = null;
     }
 
     public void AddNotes(string notes)
     {
-        throw new NotImplementedException("[history]");
+        _document.Add(new Paragraph("NOTES", new Font(Font.HELVETICA, 10, Font.BOLD, BaseColor.DarkGray)) { SpacingBefore = 12 });
+        _document.Add(new Paragraph(notes, new Font(Font.HELVETICA, 9, Font.NORMAL, BaseColor.DarkGray)));
     }
 
     public void CloseDocument()
     {
-        throw new NotImplementedException("[history]");
+        _document.Close();
+        _document = null;
+    }
+
+    private static PdfPCell Cell(string text, Font font, BaseColor background, bool startsGroup, int colspan)
+    {
+        return new PdfPCell(new Phrase(text, font))
+        {
+            Colspan = colspan,
+            BackgroundColor = background,
+            HorizontalAlignment = Element.ALIGN_CENTER,
+            BorderColor = BaseColor.Gray,
+            BorderWidth = 0.25f,
+            BorderWidthLeft = startsGroup ? 1.5f : 0.25f
+        };
+    }
+
+    /// <summary>The logo's pixels as RGB rows from the top, as the PDF image takes them (texture rows start at the bottom).</summary>
+    private static byte[] LogoPixels(Texture2D logo)
+    {
+        var pixels = logo.GetPixels32();
+        var data = new byte[logo.width * logo.height * 3];
+        for (var y = 0; y < logo.height; y++)
+            for (var x = 0; x < logo.width; x++)
+            {
+                var pixel = pixels[(logo.height - 1 - y) * logo.width + x];
+                var i = (y * logo.width + x) * 3;
+                data[i] = pixel.r;
+                data[i + 1] = pixel.g;
+                data[i + 2] = pixel.b;
+            }
+        return data;
     }
 }
