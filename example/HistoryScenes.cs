@@ -15,7 +15,7 @@ namespace Example
     public static partial class Scenes
     {
         /// <summary>Sessions per page of the past-sessions browser.</summary>
-        public const int SessionsPerPage = 2;
+        private const int SessionsPerPage = 2;
 
         /// <summary>A row's cells in column order; the last four are the club columns of the extended view.</summary>
         private static readonly string[] RowCells = { "_ballSpeed", "_launchAngle", "_backSpin", "_sideSpin", "_sideAngle", "_offline",
