@@ -14,10 +14,13 @@ namespace Example
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/shots.csv
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/closest.csv --mode ClosestToPin --distance 150
+    ///   dotnet run --project example -- MainNew --history example/samples/shots.csv
     /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
     /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
     /// performance table, then the dials again in metres. A script plays instead of a shots file; with --mode it
-    /// plays a challenge (see ChallengePlay).
+    /// plays a challenge (see ChallengePlay). After the shots file the range shows the session's history and its
+    /// exports; the menu's --history plays the file in three sessions of a new user and shows the past sessions and
+    /// statistics.
     /// </summary>
     public static class Program
     {
@@ -57,6 +60,8 @@ namespace Example
                 EngineHost.RunSeconds(1f);
                 Print("Scene " + scene);
                 if (script > 0) Script.Run(args[script + 1]);
+                int history = Array.IndexOf(args, "--history");
+                if (history > 0) HistoryExample.PastSessions(args[history + 1]);
             }
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
             return EngineHost.Exceptions.Count == 0 ? 0 : 1;
@@ -113,6 +118,7 @@ namespace Example
             PrintDials("In metres, the selected shot");
             var marker = GameObject.Find("RangeMarkers").GetComponent<RangeMarkers>().marker100L.transform.position;
             Console.WriteLine("the 100 marker stands " + (marker.z - TFlightData.TeePosition.z).ToString("F2") + " m from the tee");
+            HistoryExample.RangeHistory();
         }
 
         /// <summary>Plays the emulator's input file by the debug panel's emulate button; after each shot at rest, tells

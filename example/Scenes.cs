@@ -34,6 +34,8 @@ namespace Example
             version.buildPlus = Resources.Load<BuildPlusSO>("BuildPlus");
             AccountScreens(canvas.transform);
             Dashboard(canvas.transform);
+            PastSessions(canvas.transform);
+            StatsWindow(canvas.transform);
         }
     }
 }
