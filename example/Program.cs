@@ -15,10 +15,13 @@ namespace Example
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new --script example/samples/clubs.txt
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/closest.csv --mode ClosestToPin --distance 150
     ///   dotnet run --project example -- OLD_DrivingRange_Mountain_new example/samples/bagmapping.csv --mode BagMapping
+    ///   dotnet run --project example -- MainNew --history example/samples/shots.csv
     /// The range signs a user in, plays the shots file through the shot emulator on the practice area's fairways and
     /// prints the dials and the practice HUD after each shot, plays it again on a practice green, prints the
     /// performance table, then the dials again in metres. A script plays instead of a shots file; with --mode it
-    /// plays a challenge (see ChallengePlay), a bag mapping or a wedge matrix (see ImprovePlay).
+    /// plays a challenge (see ChallengePlay), a bag mapping or a wedge matrix (see ImprovePlay). After the shots file
+    /// the range shows the session's history and its exports; the menu's --history plays the file in three sessions of
+    /// a new user and shows the past sessions and statistics.
     /// </summary>
     public static class Program
     {
@@ -62,6 +65,8 @@ namespace Example
                 EngineHost.RunSeconds(1f);
                 Print("Scene " + scene);
                 if (script > 0) Script.Run(args[script + 1]);
+                int history = Array.IndexOf(args, "--history");
+                if (history > 0) HistoryExample.PastSessions(args[history + 1]);
             }
             foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
             return EngineHost.Exceptions.Count == 0 ? 0 : 1;
@@ -73,10 +78,10 @@ namespace Example
             foreach (var text in EngineHost.ScreenTexts()) Console.WriteLine(text);
         }
 
-        /// <summary>In yards, signed in: the shots file goes in as the debug panel's emulator input and is played as its
-        /// emulate button does, on the practice area's fairways (each shot's dials and the HUD are printed once the ball
-        /// is at rest), then again on a practice green (the HUD); then the performance table. A script plays instead of
-        /// a shots file.</summary>
+        /// <summary>In yards, signed in: the shots file is typed into the debug panel as the emulator's input, saved and
+        /// played by its emulate button, on the practice area's fairways (each shot's dials and the HUD are printed once
+        /// the ball is at rest), then again on a practice green (the HUD); then the performance table. A script plays
+        /// instead of a shots file.</summary>
         private static void PlayRange(string shotsFile, string script)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
@@ -93,9 +98,12 @@ namespace Example
                 Practice.PrintHud("Practice area");
                 return;
             }
-            string output = Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv");
-            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-            PlayerPrefs.SetString("EmulatorOutput", output);
+            // The debug panel keeps its default output path; the input path is typed over its default.
+            var panel = MonoSingleton<UIData>.Singleton.DebugPanelData.Ui;
+            EngineHost.Click(panel.ShowButton);
+            string output = panel.EmulatorUiOutput.text;
+            EngineHost.TypeText(panel.EmulatorUiInput, new string('\b', panel.EmulatorUiInput.text.Length) + Path.GetFullPath(shotsFile));
+            EngineHost.Click(panel.SaveEmulatorButton);
             Practice.PrintHud("Practice area");
             Practice.ChooseFairways("_easyTabToggle", "_easy1Toggle", 200f);
             PlayShots(shot =>
@@ -115,12 +123,14 @@ namespace Example
             PrintDials("In metres, the selected shot");
             var marker = GameObject.Find("RangeMarkers").GetComponent<RangeMarkers>().marker100L.transform.position;
             Console.WriteLine("the 100 marker stands " + (marker.z - TFlightData.TeePosition.z).ToString("F2") + " m from the tee");
+            HistoryExample.RangeHistory();
         }
 
-        /// <summary>Plays the emulator's input file; after each shot at rest, tells which shot it was.</summary>
+        /// <summary>Plays the emulator's input file by the debug panel's emulate button; after each shot at rest, tells
+        /// which shot it was.</summary>
         private static void PlayShots(Action<string> afterEachShot)
         {
-            ShotsEmulatorController.EmulateShots();
+            EngineHost.Click(MonoSingleton<UIData>.Singleton.DebugPanelData.Ui.EmulateShotsEventListener);
             bool ended = false;
             Action onEnded = () => ended = true;
             CGameManager.instance.OnShotEnded += onEnded;
