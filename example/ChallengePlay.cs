@@ -23,9 +23,8 @@ namespace Example
             Scenes.ChooseChallengeSettings(Option(args, "--players", 1), Option(args, "--rounds", 3) == 6, Option(args, "--distance", 0),
                 Option(args, "--difficulty", 1));
 
-            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-            PlayerPrefs.SetString("EmulatorOutput", Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv"));
-            ShotsEmulatorController.EmulateShots();
+            Program.TypeShotsFile(shotsFile);
+            Program.EmulateShots();
 
             var game = CGameManager.instance;
             var rounds = UnityEngine.Object.FindObjectOfType<RoundsAndTurnsView>(true);

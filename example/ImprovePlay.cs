@@ -16,28 +16,29 @@ namespace Example
     /// </summary>
     public static class ImprovePlay
     {
-        public static void Play(CGameManager.GAME_RULES_TYPE mode, string shotsFile, string[] args)
+        /// <summary>False when the game has not ended on the shots file.</summary>
+        public static bool Play(CGameManager.GAME_RULES_TYPE mode, string shotsFile, string[] args)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
             Practice.SignIn();
             Scenes.LoadImprovement(mode);
             Print("Setup", UnityEngine.Object.FindObjectOfType<GameImprovementSetupView>());
             bool isBagMapping = mode == CGameManager.GAME_RULES_TYPE.BagMapping;
-            Scenes.ChooseImprovementSetup(Option(args, "--clubs", isBagMapping ? "7 Iron,Pitching Wedge" : "Gap Wedge,Sand Wedge").Split(','),
-                int.Parse(Option(args, "--shots", isBagMapping ? "5" : "3")), int.Parse(Option(args, "--best", isBagMapping ? "3" : "2")), args.Contains("--lefty"), setup =>
+            var clubs = Option(args, "--clubs", isBagMapping ? "7 Iron,Pitching Wedge" : "Gap Wedge,Sand Wedge").Split(',');
+            int shots = int.Parse(Option(args, "--shots", isBagMapping ? "5" : "3")), best = int.Parse(Option(args, "--best", isBagMapping ? "3" : "2"));
+            Scenes.ChooseImprovementSetup(clubs, shots, best, args.Contains("--lefty"), setup =>
+            {
+                if (isBagMapping)
                 {
-                    if (isBagMapping)
-                    {
-                        setup.Find("Gap").GetComponent<Slider>().value = float.Parse(Option(args, "--gap", "12"));
-                        setup.Find("Tolerance").GetComponent<Slider>().value = float.Parse(Option(args, "--tolerance", "3"));
-                    }
-                    else if (setup.Find("Total").GetComponent<Toggle>().isOn != args.Contains("--total"))
-                        EngineHost.Click(setup.Find("Total"));
-                });
+                    setup.Find("Gap").GetComponent<Slider>().value = float.Parse(Option(args, "--gap", "12"));
+                    setup.Find("Tolerance").GetComponent<Slider>().value = float.Parse(Option(args, "--tolerance", "3"));
+                }
+                else if (setup.Find("Total").GetComponent<Toggle>().isOn != args.Contains("--total"))
+                    EngineHost.Click(setup.Find("Total"));
+            });
 
-            PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-            PlayerPrefs.SetString("EmulatorOutput", Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv"));
-            ShotsEmulatorController.EmulateShots();
+            Program.TypeShotsFile(shotsFile);
+            Program.EmulateShots();
             var game = CGameManager.instance;
             bool ended = false;
             TFlightData flight = null;
@@ -55,7 +56,7 @@ namespace Example
                 if (!EngineHost.RunUntil(() => ended || popup() != null || game.IsGameOver, 120f))
                 {
                     Console.WriteLine("== The game has not ended on these shots");
-                    return;
+                    return false;
                 }
                 if (ended)
                 {
@@ -72,6 +73,7 @@ namespace Example
             }
             EngineHost.RunFrames(2);
             if (isBagMapping) PrintBagMapping(); else PrintWedgeMatrix();
+            return true;
         }
 
         private static Component InfoView() => UnityEngine.Object.FindObjectOfType<BagMappingPointInfoView>();

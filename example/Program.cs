@@ -50,10 +50,10 @@ namespace Example
             if (scene == Scenes.Range && mode > 0)
             {
                 var rules = Enum.Parse<CGameManager.GAME_RULES_TYPE>(args[mode + 1]);
-                if (rules == CGameManager.GAME_RULES_TYPE.BagMapping || rules == CGameManager.GAME_RULES_TYPE.WedgeMatrix)
-                    ImprovePlay.Play(rules, args[1], args);
-                else
+                if (rules != CGameManager.GAME_RULES_TYPE.BagMapping && rules != CGameManager.GAME_RULES_TYPE.WedgeMatrix)
                     ChallengePlay.Play(rules, args[1], args);
+                else if (!ImprovePlay.Play(rules, args[1], args))
+                    return 1;
             }
             else if (scene == Scenes.Range)
             {
@@ -98,12 +98,7 @@ namespace Example
                 Practice.PrintHud("Practice area");
                 return;
             }
-            // The debug panel keeps its default output path; the input path is typed over its default.
-            var panel = MonoSingleton<UIData>.Singleton.DebugPanelData.Ui;
-            EngineHost.Click(panel.ShowButton);
-            string output = panel.EmulatorUiOutput.text;
-            EngineHost.TypeText(panel.EmulatorUiInput, new string('\b', panel.EmulatorUiInput.text.Length) + Path.GetFullPath(shotsFile));
-            EngineHost.Click(panel.SaveEmulatorButton);
+            string output = TypeShotsFile(shotsFile);
             Practice.PrintHud("Practice area");
             Practice.ChooseFairways("_easyTabToggle", "_easy1Toggle", 200f);
             PlayShots(shot =>
@@ -126,11 +121,28 @@ namespace Example
             HistoryExample.RangeHistory();
         }
 
+        /// <summary>The shots file typed into the debug panel as the emulator's input, over its default, and saved; the
+        /// panel keeps its default output path, which is returned.</summary>
+        public static string TypeShotsFile(string shotsFile)
+        {
+            var panel = MonoSingleton<UIData>.Singleton.DebugPanelData.Ui;
+            EngineHost.Click(panel.ShowButton);
+            EngineHost.TypeText(panel.EmulatorUiInput, new string('\b', panel.EmulatorUiInput.text.Length) + Path.GetFullPath(shotsFile));
+            EngineHost.Click(panel.SaveEmulatorButton);
+            return panel.EmulatorUiOutput.text;
+        }
+
+        /// <summary>The debug panel's emulate button: the emulator plays its input file.</summary>
+        public static void EmulateShots()
+        {
+            EngineHost.Click(MonoSingleton<UIData>.Singleton.DebugPanelData.Ui.EmulateShotsEventListener);
+        }
+
         /// <summary>Plays the emulator's input file by the debug panel's emulate button; after each shot at rest, tells
         /// which shot it was.</summary>
         private static void PlayShots(Action<string> afterEachShot)
         {
-            EngineHost.Click(MonoSingleton<UIData>.Singleton.DebugPanelData.Ui.EmulateShotsEventListener);
+            EmulateShots();
             bool ended = false;
             Action onEnded = () => ended = true;
             CGameManager.instance.OnShotEnded += onEnded;

@@ -46,11 +46,7 @@ public abstract class GameImprovementSetupView : MonoBehaviour
 
     public void Deinit()
     {
-        foreach (var slot in _clubSlots)
-        {
-            slot.interactable = true;
-            slot.onValueChanged.RemoveAllListeners();
-        }
+        foreach (var slot in _clubSlots) slot.interactable = true;
         foreach (var slider in SetupOnlyControls.OfType<Slider>()) slider.onValueChanged.RemoveAllListeners();
         _startButton.onClick.RemoveAllListeners();
     }

@@ -250,11 +250,19 @@ namespace Game.Tests
             Assert.Equal((15f, 4f), (history.IntendedGap, history.GapTolerance));
             var kept = CFlightDataStorage.instance.GetFlights();
             Assert.Equal(kept.Select(f => f.carry), history.Points.SelectMany(p => p.Shots).Select(s => s.ShotFlightData.carry), new Comparer());
-            var results = Object.FindObjectOfType<BagMappingResultsView>();
-            var shown = ChallengePlay.Texts(results.transform.Find("AvgGap"));
-            results.Init(history);
-            results.Show(true);
+            var shown = ChallengePlay.Texts(Object.FindObjectOfType<BagMappingResultsView>().transform.Find("AvgGap"));
+
+            EngineHost.LoadScene(Scenes.MainMenu);
+            EngineHost.RunFrames(2);
+            var view = Object.FindObjectOfType<SessionHistoryView>();
+            EngineHost.Click(GameObject.Find("MainCanvas/PastSessionsButton"));
+            Assert.True(WaitFor(() => !EngineHost.Get<GameObject>(view, "_loader").activeSelf));
+            EngineHost.Click(EngineHost.Get<Toggle>(view, "_gameImprovementToggle"));
+            Assert.True(WaitFor(() => view.GetComponentsInChildren<SessionHistoryItem>().Any()));
+            EngineHost.Click(view.GetComponentInChildren<SessionHistoryItem>().transform.Find("BAGMAPPING"));
+            var results = view.GetComponentInChildren<BagMappingResultsView>();
             Assert.Equal(shown, ChallengePlay.Texts(results.transform.Find("AvgGap")));
+            Assert.Equal(2, results.GetComponentsInChildren<BagMappingResultsClubView>().Count(c => c.GetComponent<Toggle>().interactable));
             Assert.Empty(EngineHost.Exceptions);
         }
 
