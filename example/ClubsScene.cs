@@ -116,15 +116,16 @@ namespace Example
     }
 
     /// <summary>Plays a panel's Show and Hide clips, which the engine stand-in's Animator only records: shown, the
-    /// panel is opaque and its content active; hidden, the other way round.</summary>
+    /// panel is opaque and its content (if any) active; hidden, the other way round.</summary>
+    [RequireComponent(typeof(CanvasGroup))]
     public class PanelClip : MonoBehaviour
     {
-        public GameObject Content;
+        [System.NonSerialized] public GameObject Content;
 
         private void LateUpdate()
         {
             bool shown = GetComponent<Animator>().CurrentState == "Show";
-            Content.SetActive(shown);
+            if (Content != null) Content.SetActive(shown);
             GetComponent<CanvasGroup>().alpha = shown ? 1f : 0f;
         }
     }

@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -46,7 +46,7 @@ namespace Example
         /// <summary>The history panel: header, tab toggle (on: table, off: graph), new session, export and close.</summary>
         private static ShotHistoryView HistoryPanel(Transform canvas)
         {
-            var view = EngineHost.Spawn("ShotHistory", canvas, typeof(ShotHistoryView), typeof(Animator), typeof(AnimatorFade), typeof(SlideInAndOutPanel))
+            var view = EngineHost.Spawn("ShotHistory", canvas, typeof(ShotHistoryView), typeof(Animator), typeof(PanelClip), typeof(SlideInAndOutPanel))
                 .GetComponent<ShotHistoryView>();
             Set(view, "_viewAnimator", view.GetComponent<Animator>());
             Button(view, "_newSessionButton", "NEW SESSION", view.OnNewSessionClick);
@@ -226,7 +226,7 @@ namespace Example
         /// (1) on the slider, counts and hours per kind, the graph and its period labels.</summary>
         private static void StatsWindow(Transform canvas)
         {
-            var stats = EngineHost.SpawnJson(@"{ ""name"": ""Stats"", ""components"": [ ""UnityEngine.Animator"", ""Example.AnimatorFade"", ""UnityEngine.UI.ToggleGroup"",
+            var stats = EngineHost.SpawnJson(@"{ ""name"": ""Stats"", ""components"": [ ""UnityEngine.Animator"", ""Example.PanelClip"", ""UnityEngine.UI.ToggleGroup"",
                 { ""type"": ""UIStatsManager"", ""fields"": { ""graph"": ""Graph"", ""DateInfoPanels"": [ ""Periods/Period"" ], ""practiceLabel"": { ""count"": 2 },
                   ""challengeLabels"": { ""count"": 2 }, ""overallLabels"": { ""count"": 2 }, ""YAxisLabels"": { ""count"": 6 }, ""practiceToggle"": ""PRACTICE"",
                   ""challengeToggle"": ""CHALLENGES"", ""overallToggle"": ""OVERALL"", ""_sliderStatsView"": ""Period"" } } ],
@@ -256,44 +256,13 @@ namespace Example
             return label;
         }
 
-        /// <summary>Wires a toggle or button to a method of the target, on every copy of the object.</summary>
+        /// <summary>Saves a listener on the toggle (or else button) of the object, as a scene or prefab does: the target's
+        /// method, which every copy of the object calls on its own copy of the target.</summary>
         private static void Listener(GameObject go, Component target, string method)
         {
-            var listener = go.AddComponent<SavedListener>();
-            listener.Target = target;
-            listener.Method = method;
-        }
-    }
-
-    /// <summary>The panel's Show and Hide animation clips: the panel is seen only in the Show state.</summary>
-    [RequireComponent(typeof(CanvasGroup))]
-    public class AnimatorFade : MonoBehaviour
-    {
-        private void LateUpdate()
-        {
-            GetComponent<CanvasGroup>().alpha = GetComponent<Animator>().CurrentState == "Show" ? 1f : 0f;
-        }
-    }
-
-    /// <summary>
-    /// A listener saved with a scene or prefab, which Unity keeps through Instantiate: the stand-in's events keep only
-    /// listeners added at run time, so each copy wires its own toggle (or else button) to the target's method when it wakes.
-    /// </summary>
-    public class SavedListener : MonoBehaviour
-    {
-        public Component Target;
-        public string Method;
-
-        private void Awake()
-        {
-            var method = Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.Public);
-            var toggle = GetComponent<Toggle>();
-            if (toggle != null && method.GetParameters().Length == 1)
-                toggle.onValueChanged.AddListener((UnityAction<bool>)method.CreateDelegate(typeof(UnityAction<bool>), Target));
-            else if (toggle != null)
-                toggle.onValueChanged.AddListener(_ => method.Invoke(Target, null));
-            else
-                GetComponent<Button>().onClick.AddListener((UnityAction)method.CreateDelegate(typeof(UnityAction), Target));
+            var toggle = go.GetComponent<Toggle>();
+            UnityEventBase saved = toggle != null ? toggle.onValueChanged : go.GetComponent<Button>().onClick;
+            EngineHost.Get<List<PersistentCall>>(saved, "m_Calls").Add(new PersistentCall { target = target.gameObject, method = target.GetType().Name + "." + method });
         }
     }
 }
