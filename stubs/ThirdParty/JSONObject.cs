@@ -1,6 +1,5 @@
 // Stand-in for the JSONObject library (a JSON tree for Unity): the members the program calls, parsing and
 // writing through System.Text.Json.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -38,18 +37,13 @@ public class JSONObject
 
     public static JSONObject arr => new JSONObject(Type.ARRAY);
     public static JSONObject obj => new JSONObject(Type.OBJECT);
-    public static JSONObject nullJO => new JSONObject();
 
     public static JSONObject Create() => new JSONObject();
-    public static JSONObject Create(Type t) => new JSONObject(t);
     public static JSONObject Create(string json) => new JSONObject(json);
     public static JSONObject Create(int val) => new JSONObject { type = Type.NUMBER, n = val };
-    public static JSONObject Create(long val) => new JSONObject { type = Type.NUMBER, n = val };
     public static JSONObject Create(float val) => new JSONObject { type = Type.NUMBER, n = val };
-    public static JSONObject Create(double val) => new JSONObject { type = Type.NUMBER, n = val };
     public static JSONObject Create(bool val) => new JSONObject { type = Type.BOOL, b = val };
     public static JSONObject StringObject(string val) => new JSONObject { type = Type.STRING, str = val };
-    public static JSONObject CreateStringObject(string val) => StringObject(val);
 
     private void Load(JsonElement e)
     {
@@ -82,16 +76,6 @@ public class JSONObject
         }
     }
 
-    public bool IsNull => type == Type.NULL;
-    public bool IsNumber => type == Type.NUMBER;
-    public bool IsString => type == Type.STRING;
-    public bool IsBool => type == Type.BOOL;
-    public bool IsArray => type == Type.ARRAY;
-    public bool IsObject => type == Type.OBJECT;
-    public int Count => list.Count;
-    public float f => (float)n;
-    public long i => (long)n;
-
     // ---- building ---------------------------------------------------------------------------
 
     public void Add(JSONObject value)
@@ -101,10 +85,6 @@ public class JSONObject
     }
 
     public void Add(string value) => Add(StringObject(value));
-    public void Add(int value) => Add(Create(value));
-    public void Add(float value) => Add(Create(value));
-    public void Add(double value) => Add(Create(value));
-    public void Add(bool value) => Add(Create(value));
 
     public void AddField(string name, JSONObject value)
     {
@@ -120,9 +100,7 @@ public class JSONObject
 
     public void AddField(string name, string value) => AddField(name, StringObject(value));
     public void AddField(string name, int value) => AddField(name, Create(value));
-    public void AddField(string name, long value) => AddField(name, Create(value));
     public void AddField(string name, float value) => AddField(name, Create(value));
-    public void AddField(string name, double value) => AddField(name, Create(value));
     public void AddField(string name, bool value) => AddField(name, Create(value));
 
     public void SetField(string name, JSONObject value)
@@ -130,14 +108,6 @@ public class JSONObject
         int idx = keys.IndexOf(name);
         if (idx >= 0) list[idx] = value;
         else AddField(name, value);
-    }
-
-    public void RemoveField(string name)
-    {
-        int idx = keys.IndexOf(name);
-        if (idx < 0) return;
-        keys.RemoveAt(idx);
-        list.RemoveAt(idx);
     }
 
     // ---- reading ----------------------------------------------------------------------------
@@ -189,12 +159,6 @@ public class JSONObject
         set => SetField(name, value);
     }
 
-    public JSONObject this[int index]
-    {
-        get => index >= 0 && index < list.Count ? list[index] : null;
-        set => list[index] = value;
-    }
-
     /// <summary>The object's fields as strings (numbers and booleans written as JSON writes them).</summary>
     public Dictionary<string, string> ToDictionary()
     {
@@ -224,6 +188,4 @@ public class JSONObject
             default: return "null";
         }
     }
-
-    public string Print() => ToString();
 }

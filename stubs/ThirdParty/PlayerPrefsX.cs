@@ -6,6 +6,4 @@ public static class PlayerPrefsX
     public static void SetBool(string name, bool value) => PlayerPrefs.SetInt(name, value ? 1 : 0);
 
     public static bool GetBool(string name) => PlayerPrefs.GetInt(name) == 1;
-
-    public static bool GetBool(string name, bool defaultValue) => PlayerPrefs.HasKey(name) ? GetBool(name) : defaultValue;
 }

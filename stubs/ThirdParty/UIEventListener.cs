@@ -4,10 +4,4 @@ using UnityEngine;
 public class UIEventListener : MonoBehaviour
 {
     public object parameter;
-
-    public delegate void VoidDelegate(GameObject go);
-
-    public VoidDelegate onClick;
-
-    public static UIEventListener Get(GameObject go) => go.AddMissingComponent<UIEventListener>();
 }

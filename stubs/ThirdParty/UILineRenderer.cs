@@ -1,6 +1,5 @@
 // Stand-in for the Unity UI Extensions library's UILineRenderer: keeps a polyline's points, one quad per segment.
 // Own code, with the members that the program uses.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI.Extensions
@@ -19,9 +18,6 @@ namespace UnityEngine.UI.Extensions
 
         public override Texture mainTexture => m_Texture != null ? m_Texture : base.mainTexture;
 
-        public Texture texture { get => m_Texture; set { if (ReferenceEquals(m_Texture, value)) return; m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); } }
-        public Rect uvRect { get => m_UVRect; set { if (m_UVRect == value) return; m_UVRect = value; SetVerticesDirty(); } }
-
         // Setting null keeps no points (nothing is drawn).
         public Vector2[] Points
         {
@@ -33,13 +29,6 @@ namespace UnityEngine.UI.Extensions
                 SetAllDirty();
             }
         }
-
-        public float LineThickness { get => lineThickness; set { lineThickness = value; SetAllDirty(); } }
-        // Points given as fractions of the rect's size rather than in its units.
-        public bool RelativeSize { get => relativeSize; set { relativeSize = value; SetAllDirty(); } }
-        // Points taken in pairs, each pair a separate segment, rather than as one connected line.
-        public bool LineList { get => lineList; set { lineList = value; SetAllDirty(); } }
-        public bool LineCaps { get => lineCaps; set { lineCaps = value; SetAllDirty(); } }
 
         // The points in the rect's local space: measured from its lower-left corner.
         public List<Vector2> LocalPoints()
