@@ -18,7 +18,6 @@ namespace UnityEngine.UI
 
             public Text text { get => m_Text; set => m_Text = value; }
             public Image image { get => m_Image; set => m_Image = value; }
-            public RectTransform rectTransform => transform as RectTransform;
             public Toggle toggle { get => m_Toggle; set => m_Toggle = value; }
 
             public virtual void OnPointerEnter(PointerEventData eventData)
@@ -41,8 +40,6 @@ namespace UnityEngine.UI
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get => m_Text; set => m_Text = value; }
             public Sprite image { get => m_Image; set => m_Image = value; }
@@ -68,7 +65,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-        [SerializeField] private float m_AlphaFadeSpeed = 0.15f;
 
         [NonSerialized] private GameObject m_Dropdown;
         [NonSerialized] private GameObject m_Blocker;
@@ -76,13 +72,10 @@ namespace UnityEngine.UI
 
         protected Dropdown() { }
 
-        public RectTransform template { get => m_Template; set { m_Template = value; RefreshShownValue(); } }
         public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public Image captionImage { get => AsImage(m_CaptionImage); set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get => m_ItemText == null ? null : m_ItemText as Text ?? m_ItemText.GetComponent<Text>(); set { m_ItemText = value; RefreshShownValue(); } }
-        public Image itemImage { get => AsImage(m_ItemImage); set { m_ItemImage = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float alphaFadeSpeed { get => m_AlphaFadeSpeed; set => m_AlphaFadeSpeed = value; }
 
         private static Image AsImage(Graphic g) => g == null ? null : g as Image ?? g.GetComponent<Image>();
 
@@ -97,8 +90,6 @@ namespace UnityEngine.UI
             get => m_Value;
             set => Set(value);
         }
-
-        public void SetValueWithoutNotify(int input) => Set(input, false);
 
         // Ignored while there are no options; otherwise clamped to them, raising onValueChanged when it changes.
         private void Set(int input, bool sendCallback = true)
@@ -146,19 +137,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void AddOptions(List<OptionData> options)
-        {
-            this.options.AddRange(options);
-            RefreshShownValue();
-        }
-
         public void AddOptions(List<string> options)
-        {
-            foreach (var s in options) this.options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
         {
             foreach (var s in options) this.options.Add(new OptionData(s));
             RefreshShownValue();
@@ -174,8 +153,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData) => Show();
         public virtual void OnSubmit(BaseEventData eventData) => Show();
         public virtual void OnCancel(BaseEventData eventData) => Hide();
-
-        public bool IsExpanded => m_Dropdown != null;
 
         // Opens the list: a "Dropdown List" child with one item (a Toggle and its label) per option, the current
         // one on, and a full-screen "Blocker" button under the root canvas that closes it.

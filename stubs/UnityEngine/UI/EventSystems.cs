@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the UI event system.
-// UIBehaviour, EventSystem, event data, handler interfaces, ExecuteEvents, EventTrigger, raycaster and input module
-// bases. Nothing is hit-tested: the host sends the events.
+// UIBehaviour, EventSystem, event data, handler interfaces, ExecuteEvents, EventTrigger, the raycaster
+// base. Nothing is hit-tested: the host sends the events.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnTransformParentChanged() { }
         protected virtual void OnDidApplyAnimationProperties() { }
         protected virtual void OnCanvasGroupChanged() { }
-        protected virtual void OnCanvasHierarchyChanged() { }
 
         public virtual bool IsActive() => isActiveAndEnabled;
         public bool IsDestroyed() => this == null;
@@ -35,8 +34,6 @@ namespace UnityEngine.EventSystems
     {
         protected bool m_Used;
         public virtual void Reset() => m_Used = false;
-        public virtual void Use() => m_Used = true;
-        public virtual bool used => m_Used;
     }
 
     public class BaseEventData : AbstractEventData
@@ -44,8 +41,6 @@ namespace UnityEngine.EventSystems
         private readonly EventSystem m_EventSystem;
 
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public BaseInputModule currentInputModule => m_EventSystem != null ? m_EventSystem.currentInputModule : null;
 
         public GameObject selectedObject
         {
@@ -68,24 +63,13 @@ namespace UnityEngine.EventSystems
         private GameObject m_GameObject;
         public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
         public BaseRaycaster module;
-        public float distance;
-        public float index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public int displayIndex;
-        public bool isValid => module != null && gameObject != null;
-        public void Clear() => this = default;
         public override string ToString() => gameObject != null ? "Name: " + gameObject.name : "";
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
 
         private GameObject m_PointerPress;
 
@@ -101,7 +85,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject lastPress { get; private set; }
         public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public GameObject pointerClick { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
@@ -109,18 +92,13 @@ namespace UnityEngine.EventSystems
         public bool eligibleForClick { get; set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
         public int clickCount { get; set; }
         public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
         public Camera enterEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
         public Camera pressEventCamera => pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
-        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
 
         public GameObject pointerPress
         {
@@ -172,36 +150,18 @@ namespace UnityEngine.EventSystems
         private static readonly EventFunction<IPointerDownHandler> s_PointerDown = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
         private static readonly EventFunction<IPointerUpHandler> s_PointerUp = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
         private static readonly EventFunction<IPointerClickHandler> s_PointerClick = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IInitializePotentialDragHandler> s_InitDrag = (h, d) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IBeginDragHandler> s_BeginDrag = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IDragHandler> s_Drag = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IEndDragHandler> s_EndDrag = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IDropHandler> s_Drop = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
-        private static readonly EventFunction<IScrollHandler> s_Scroll = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
         private static readonly EventFunction<IUpdateSelectedHandler> s_UpdateSelected = (h, d) => h.OnUpdateSelected(d);
         private static readonly EventFunction<ISelectHandler> s_Select = (h, d) => h.OnSelect(d);
         private static readonly EventFunction<IDeselectHandler> s_Deselect = (h, d) => h.OnDeselect(d);
-        private static readonly EventFunction<IMoveHandler> s_Move = (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d));
-        private static readonly EventFunction<ISubmitHandler> s_Submit = (h, d) => h.OnSubmit(d);
-        private static readonly EventFunction<ICancelHandler> s_Cancel = (h, d) => h.OnCancel(d);
 
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler => s_PointerEnter;
         public static EventFunction<IPointerExitHandler> pointerExitHandler => s_PointerExit;
         public static EventFunction<IPointerDownHandler> pointerDownHandler => s_PointerDown;
         public static EventFunction<IPointerUpHandler> pointerUpHandler => s_PointerUp;
         public static EventFunction<IPointerClickHandler> pointerClickHandler => s_PointerClick;
-        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag => s_InitDrag;
-        public static EventFunction<IBeginDragHandler> beginDragHandler => s_BeginDrag;
-        public static EventFunction<IDragHandler> dragHandler => s_Drag;
-        public static EventFunction<IEndDragHandler> endDragHandler => s_EndDrag;
-        public static EventFunction<IDropHandler> dropHandler => s_Drop;
-        public static EventFunction<IScrollHandler> scrollHandler => s_Scroll;
         public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler => s_UpdateSelected;
         public static EventFunction<ISelectHandler> selectHandler => s_Select;
         public static EventFunction<IDeselectHandler> deselectHandler => s_Deselect;
-        public static EventFunction<IMoveHandler> moveHandler => s_Move;
-        public static EventFunction<ISubmitHandler> submitHandler => s_Submit;
-        public static EventFunction<ICancelHandler> cancelHandler => s_Cancel;
 
         // The components of an active object that take the event: behaviours only when active and enabled.
         private static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
@@ -249,8 +209,6 @@ namespace UnityEngine.EventSystems
 
         // Typed as Object so that the scene builder does not make a child for it; holds a GameObject.
         [SerializeField] private Object m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
 
         [NonSerialized] private GameObject m_CurrentSelected;
         [NonSerialized] private bool m_SelectionGuard;
@@ -268,22 +226,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
-        public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
         public bool alreadySelecting => m_SelectionGuard;
-        public bool isFocused => true;
-
-        public GameObject firstSelectedGameObject
-        {
-            get => m_FirstSelected is Component c ? (c != null ? c.gameObject : null) : m_FirstSelected as GameObject;
-            set => m_FirstSelected = value;
-        }
 
         public GameObject currentSelectedGameObject => m_CurrentSelected;
-
-        [Obsolete("lastSelectedGameObject is no longer supported")]
-        public GameObject lastSelectedGameObject => null;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, m_DummyData ??= new BaseEventData(this));
 
@@ -304,18 +249,6 @@ namespace UnityEngine.EventSystems
             }
             finally { m_SelectionGuard = false; }
         }
-
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
-
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
-            raycastResults.Clear();
-            foreach (var r in FindObjectsOfType<BaseRaycaster>())
-                if (r.IsActive()) r.Raycast(eventData, raycastResults);
-        }
-
-        public void UpdateModules() { }
 
         protected override void OnEnable()
         {
@@ -343,62 +276,7 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseRaycaster : UIBehaviour
     {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
         public abstract Camera eventCamera { get; }
-        public virtual int sortOrderPriority => int.MinValue;
-        public virtual int renderOrderPriority => int.MinValue;
-        public BaseRaycaster rootRaycaster => this;
-    }
-
-    public class PhysicsRaycaster : BaseRaycaster
-    {
-        public override Camera eventCamera => GetComponent<Camera>();
-        public LayerMask eventMask { get; set; } = -1;
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
-    }
-
-    [RequireComponent(typeof(EventSystem))]
-    public abstract class BaseInputModule : UIBehaviour
-    {
-        public EventSystem eventSystem => GetComponent<EventSystem>();
-        public virtual bool IsModuleSupported() => true;
-        public virtual bool ShouldActivateModule() => enabled && gameObject.activeInHierarchy;
-        public virtual void ActivateModule() { }
-        public virtual void DeactivateModule() { }
-        public virtual void UpdateModule() { }
-        public virtual bool IsPointerOverGameObject(int pointerId) => false;
-        public abstract void Process();
-        protected BaseEventData GetBaseEventData() => new BaseEventData(eventSystem);
-    }
-
-    public abstract class PointerInputModule : BaseInputModule
-    {
-        public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
-    }
-
-    public class StandaloneInputModule : PointerInputModule
-    {
-        [SerializeField] private string m_HorizontalAxis = "Horizontal";
-        [SerializeField] private string m_VerticalAxis = "Vertical";
-        [SerializeField] private string m_SubmitButton = "Submit";
-        [SerializeField] private string m_CancelButton = "Cancel";
-        [SerializeField] private float m_InputActionsPerSecond = 10;
-        [SerializeField] private float m_RepeatDelay = 0.5f;
-        [SerializeField] private bool m_ForceModuleActive;
-
-        protected StandaloneInputModule() { }
-
-        public string horizontalAxis { get => m_HorizontalAxis; set => m_HorizontalAxis = value; }
-        public string verticalAxis { get => m_VerticalAxis; set => m_VerticalAxis = value; }
-        public string submitButton { get => m_SubmitButton; set => m_SubmitButton = value; }
-        public string cancelButton { get => m_CancelButton; set => m_CancelButton = value; }
-        public float inputActionsPerSecond { get => m_InputActionsPerSecond; set => m_InputActionsPerSecond = value; }
-        public float repeatDelay { get => m_RepeatDelay; set => m_RepeatDelay = value; }
-        public bool forceModuleActive { get => m_ForceModuleActive; set => m_ForceModuleActive = value; }
-        public override void Process() { }
     }
 
     // ---- EventTrigger ------------------------------------------------------------------------

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, RawImage, masks, raycaster).
+// Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, RawImage, raycaster).
 // Also the canvas element and mesh/material interfaces. Meshes are built on demand (BuildMesh); nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -43,17 +43,6 @@ namespace UnityEngine.UI
         void SetClipSoftness(Vector2 clipSoftness);
     }
 
-    public interface IClipper { void PerformClipping(); }
-
-    public static class CanvasUpdateRegistry
-    {
-        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element) { }
-        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element) { }
-        public static void UnRegisterCanvasElementForRebuild(ICanvasElement element) { }
-        public static bool IsRebuildingLayout() => false;
-        public static bool IsRebuildingGraphics() => false;
-    }
-
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
     [RequireComponent(typeof(CanvasRenderer))]
@@ -65,7 +54,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-        [SerializeField] private Vector4 m_RaycastPadding;
 
         [NonSerialized] private bool m_VertsDirty;
         [NonSerialized] private bool m_MaterialDirty;
@@ -85,23 +73,8 @@ namespace UnityEngine.UI
         }
 
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public Vector4 raycastPadding { get => m_RaycastPadding; set => m_RaycastPadding = value; }
         protected bool useLegacyMeshGeneration { get; set; }
-        public int depth => canvas != null ? Depth() : -1;
         public RectTransform rectTransform => transform as RectTransform;
-
-        public Canvas canvas
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null && c.isActiveAndEnabled) return c;
-                }
-                return null;
-            }
-        }
 
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
 
@@ -128,13 +101,6 @@ namespace UnityEngine.UI
         // The mesh last built for this graphic (by Rebuild or BuildMesh).
         public Mesh workerMesh => m_Mesh ??= new Mesh();
 
-        private int Depth()
-        {
-            int d = 0;
-            for (var t = transform; t != null; t = t.parent) d += t.GetSiblingIndex() + 1;
-            return d;
-        }
-
         // ---- dirtiness ------------------------------------------------------------------------
 
         public virtual void SetAllDirty()
@@ -160,13 +126,6 @@ namespace UnityEngine.UI
             m_MaterialDirty = true;
             m_OnDirtyMaterialCallback?.Invoke();
         }
-
-        public void RegisterDirtyLayoutCallback(UnityAction action) => m_OnDirtyLayoutCallback += action;
-        public void UnregisterDirtyLayoutCallback(UnityAction action) => m_OnDirtyLayoutCallback -= action;
-        public void RegisterDirtyVerticesCallback(UnityAction action) => m_OnDirtyVertsCallback += action;
-        public void UnregisterDirtyVerticesCallback(UnityAction action) => m_OnDirtyVertsCallback -= action;
-        public void RegisterDirtyMaterialCallback(UnityAction action) => m_OnDirtyMaterialCallback += action;
-        public void UnregisterDirtyMaterialCallback(UnityAction action) => m_OnDirtyMaterialCallback -= action;
 
         public virtual void Rebuild(CanvasUpdate update)
         {
@@ -243,12 +202,6 @@ namespace UnityEngine.UI
 
         // ---- misc -----------------------------------------------------------------------------
 
-        public virtual void SetNativeSize() { }
-
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
-            => isActiveAndEnabled && rectTransform != null && RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-
-        public Vector2 PixelAdjustPoint(Vector2 point) => point;
         public Rect GetPixelAdjustedRect() => rectTransform != null ? rectTransform.rect : Rect.zero;
 
         // Cross-fades apply their target at once: the renderer's colour (read by canvasRenderer.GetColor/GetAlpha).
@@ -274,22 +227,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class CullStateChangedEvent : UnityEvent<bool> { }
 
-        [SerializeField] private bool m_Maskable = true;
         [SerializeField] private CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
         [NonSerialized] protected bool m_ShouldRecalculateStencil = true;
-        [NonSerialized] protected Material m_MaskMaterial;
-        [NonSerialized] protected int m_StencilValue;
-        [NonSerialized] private bool m_IsMaskingGraphic;
-
-        public CullStateChangedEvent onCullStateChanged { get => m_OnCullStateChanged; set => m_OnCullStateChanged = value; }
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set { if (m_Maskable == value) return; m_Maskable = value; m_ShouldRecalculateStencil = true; SetMaterialDirty(); }
-        }
-
-        public bool isMaskingGraphic { get => m_IsMaskingGraphic; set => m_IsMaskingGraphic = value; }
 
         public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
 
@@ -324,22 +263,16 @@ namespace UnityEngine.UI
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public enum OriginHorizontal { Left, Right }
         public enum OriginVertical { Bottom, Top }
-        public enum Origin90 { BottomLeft, TopLeft, TopRight, BottomRight }
-        public enum Origin180 { Bottom, Left, Top, Right }
-        public enum Origin360 { Bottom, Right, Top, Left }
 
         [SerializeField] private Sprite m_Sprite;
         [NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private bool m_FillCenter = true;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [Range(0, 1)] [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private bool m_FillClockwise = true;
         [SerializeField] private int m_FillOrigin;
-        [SerializeField] private bool m_UseSpriteMesh;
         [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
-        [SerializeField] private float m_AlphaHitTestMinimumThreshold;
 
         protected Image() { useLegacyMeshGeneration = false; }
 
@@ -358,14 +291,6 @@ namespace UnityEngine.UI
         private Sprite activeSprite => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite;
 
         public Type type { get => m_Type; set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
-        public bool preserveAspect { get => m_PreserveAspect; set { if (m_PreserveAspect == value) return; m_PreserveAspect = value; SetVerticesDirty(); } }
-        public bool fillCenter { get => m_FillCenter; set { if (m_FillCenter == value) return; m_FillCenter = value; SetVerticesDirty(); } }
-
-        public FillMethod fillMethod
-        {
-            get => m_FillMethod;
-            set { if (m_FillMethod == value) return; m_FillMethod = value; m_FillOrigin = 0; SetVerticesDirty(); }
-        }
 
         public float fillAmount
         {
@@ -375,10 +300,6 @@ namespace UnityEngine.UI
 
         public bool fillClockwise { get => m_FillClockwise; set { if (m_FillClockwise == value) return; m_FillClockwise = value; SetVerticesDirty(); } }
         public int fillOrigin { get => m_FillOrigin; set { if (m_FillOrigin == value) return; m_FillOrigin = value; SetVerticesDirty(); } }
-        public bool useSpriteMesh { get => m_UseSpriteMesh; set { if (m_UseSpriteMesh == value) return; m_UseSpriteMesh = value; SetVerticesDirty(); } }
-        public float pixelsPerUnitMultiplier { get => m_PixelsPerUnitMultiplier; set => m_PixelsPerUnitMultiplier = Mathf.Max(0.01f, value); }
-        public float alphaHitTestMinimumThreshold { get => m_AlphaHitTestMinimumThreshold; set => m_AlphaHitTestMinimumThreshold = value; }
-        public bool hasBorder => false;
 
         public float pixelsPerUnit
         {
@@ -397,15 +318,6 @@ namespace UnityEngine.UI
                 if (material != null && material.mainTexture != null) return material.mainTexture;
                 return base.mainTexture;
             }
-        }
-
-        public override void SetNativeSize()
-        {
-            if (activeSprite == null) return;
-            var rt = rectTransform;
-            rt.anchorMax = rt.anchorMin;
-            rt.sizeDelta = new Vector2(activeSprite.rect.width / pixelsPerUnit, activeSprite.rect.height / pixelsPerUnit);
-            SetAllDirty();
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)
@@ -472,8 +384,6 @@ namespace UnityEngine.UI
             set { if (ReferenceEquals(m_Texture, value)) return; m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); }
         }
 
-        public Rect uvRect { get => m_UVRect; set { if (m_UVRect == value) return; m_UVRect = value; SetVerticesDirty(); } }
-
         public override Texture mainTexture
         {
             get
@@ -482,15 +392,6 @@ namespace UnityEngine.UI
                 if (material != null && material.mainTexture != null) return material.mainTexture;
                 return base.mainTexture;
             }
-        }
-
-        public override void SetNativeSize()
-        {
-            var tex = mainTexture;
-            if (tex == null) return;
-            var rt = rectTransform;
-            rt.anchorMax = rt.anchorMin;
-            rt.sizeDelta = new Vector2(Mathf.RoundToInt(tex.width * uvRect.width), Mathf.RoundToInt(tex.height * uvRect.height));
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)
@@ -510,91 +411,10 @@ namespace UnityEngine.UI
 
     // ---- masks and raycaster -----------------------------------------------------------------
 
-    [DisallowMultipleComponent]
-    [RequireComponent(typeof(RectTransform))]
-    public class Mask : UIBehaviour, ICanvasRaycastFilter, IMaterialModifier
-    {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
-        protected Mask() { }
-
-        public RectTransform rectTransform => transform as RectTransform;
-        public Graphic graphic => GetComponent<Graphic>();
-
-        public bool showMaskGraphic
-        {
-            get => m_ShowMaskGraphic;
-            set { if (m_ShowMaskGraphic == value) return; m_ShowMaskGraphic = value; if (graphic != null) graphic.SetMaterialDirty(); }
-        }
-
-        public virtual bool MaskEnabled() => IsActive() && graphic != null;
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-            => !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-
-        public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (graphic is MaskableGraphic mg) mg.isMaskingGraphic = true;
-            if (graphic != null) graphic.SetMaterialDirty();
-        }
-
-        protected override void OnDisable()
-        {
-            base.OnDisable();
-            if (graphic is MaskableGraphic mg) mg.isMaskingGraphic = false;
-            if (graphic != null) graphic.SetMaterialDirty();
-        }
-    }
-
-    [DisallowMultipleComponent]
-    [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour, IClipper, ICanvasRaycastFilter
-    {
-        [SerializeField] private Vector4 m_Padding;
-        [SerializeField] private Vector2Int m_Softness;
-        [NonSerialized] private readonly HashSet<IClippable> m_Clippables = new HashSet<IClippable>();
-
-        protected RectMask2D() { }
-
-        public Vector4 padding { get => m_Padding; set => m_Padding = value; }
-        public Vector2Int softness { get => m_Softness; set => m_Softness = value; }
-        public RectTransform rectTransform => transform as RectTransform;
-
-        public Rect canvasRect
-        {
-            get
-            {
-                var r = rectTransform.rect;
-                return new Rect(r.x + m_Padding.x, r.y + m_Padding.y, r.width - m_Padding.x - m_Padding.z, r.height - m_Padding.y - m_Padding.w);
-            }
-        }
-
-        public void AddClippable(IClippable clippable) { if (clippable != null) m_Clippables.Add(clippable); }
-        public void RemoveClippable(IClippable clippable) { if (clippable != null) m_Clippables.Remove(clippable); }
-        public virtual void PerformClipping() { }
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-            => !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-    }
-
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-
-        [SerializeField] private bool m_IgnoreReversedGraphics = true;
-        [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
-        [SerializeField] protected LayerMask m_BlockingMask = -1;
-
         protected GraphicRaycaster() { }
-
-        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
-        public BlockingObjects blockingObjects { get => m_BlockingObjects; set => m_BlockingObjects = value; }
-        public LayerMask blockingMask { get => m_BlockingMask; set => m_BlockingMask = value; }
-        public override int sortOrderPriority => GetComponent<Canvas>() != null ? GetComponent<Canvas>().sortingOrder : int.MinValue;
 
         public override Camera eventCamera
         {
@@ -604,21 +424,6 @@ namespace UnityEngine.UI
                 if (c == null || c.renderMode == RenderMode.ScreenSpaceOverlay) return null;
                 return c.worldCamera != null ? c.worldCamera : Camera.main;
             }
-        }
-
-        // The raycast-target graphics under this canvas whose rect holds the point, topmost (last drawn) first.
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            var hits = new List<RaycastResult>();
-            var graphics = GetComponentsInChildren<Graphic>();
-            for (int i = 0; i < graphics.Length; i++)
-            {
-                var g = graphics[i];
-                if (!g.raycastTarget || !g.Raycast(eventData.position, eventCamera)) continue;
-                hits.Add(new RaycastResult { gameObject = g.gameObject, module = this, depth = i, index = hits.Count, screenPosition = eventData.position });
-            }
-            hits.Reverse();
-            resultAppendList.AddRange(hits);
         }
     }
 }

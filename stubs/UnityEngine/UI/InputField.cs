@@ -38,19 +38,13 @@ namespace UnityEngine.UI
         [FormerlySerializedAs("asteriskChar")] [SerializeField] private char m_AsteriskChar = '*';
         [FormerlySerializedAs("keyboardType")] [SerializeField] private TouchScreenKeyboardType m_KeyboardType = TouchScreenKeyboardType.Default;
         [SerializeField] private LineType m_LineType = LineType.SingleLine;
-        [FormerlySerializedAs("hideMobileInput")] [SerializeField] private bool m_HideMobileInput;
         [FormerlySerializedAs("validation")] [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [FormerlySerializedAs("characterLimit")] [SerializeField] private int m_CharacterLimit;
         [SerializeField] private EndEditEvent m_OnEndEdit = new EndEditEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [FormerlySerializedAs("onValueChange")] [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private OnValidateInput m_OnValidateInput;
-        [SerializeField] private Color m_CaretColor = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f);
-        [SerializeField] private bool m_CustomCaretColor;
-        [SerializeField] private Color m_SelectionColor = new Color(168f / 255f, 206f / 255f, 255f / 255f, 192f / 255f);
         [FormerlySerializedAs("mValue")] [SerializeField] protected string m_Text = string.Empty;
-        [Range(0f, 4f)] [SerializeField] private float m_CaretBlinkRate = 0.85f;
-        [Range(1, 5)] [SerializeField] private int m_CaretWidth = 1;
         [SerializeField] private bool m_ReadOnly;
         [SerializeField] private bool m_ShouldActivateOnSelect = true;
 
@@ -64,21 +58,7 @@ namespace UnityEngine.UI
 
         // ---- settings -------------------------------------------------------------------------
 
-        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public Color caretColor { get => m_CustomCaretColor ? m_CaretColor : (m_TextComponent != null ? m_TextComponent.color : Color.black); set => m_CaretColor = value; }
-        public bool customCaretColor { get => m_CustomCaretColor; set => m_CustomCaretColor = value; }
-        public Color selectionColor { get => m_SelectionColor; set => m_SelectionColor = value; }
-        public float caretBlinkRate { get => m_CaretBlinkRate; set => m_CaretBlinkRate = value; }
-        public int caretWidth { get => m_CaretWidth; set => m_CaretWidth = value; }
-        public bool shouldHideMobileInput { get => m_HideMobileInput; set => m_HideMobileInput = value; }
-        public bool shouldActivateOnSelect { get => m_ShouldActivateOnSelect; set => m_ShouldActivateOnSelect = value; }
-        public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool multiLine => m_LineType == LineType.MultiLineNewline || m_LineType == LineType.MultiLineSubmit;
-        public char asteriskChar { get => m_AsteriskChar; set { if (m_AsteriskChar == value) return; m_AsteriskChar = value; UpdateLabel(); } }
-        public bool wasCanceled => m_WasCanceled;
         public bool isFocused => m_AllowInput;
-        public TouchScreenKeyboardType keyboardType { get => m_KeyboardType; set { m_KeyboardType = value; SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected, ContentType.Custom); } }
 
         public ContentType contentType
         {
@@ -86,46 +66,6 @@ namespace UnityEngine.UI
             set { if (m_ContentType == value) return; m_ContentType = value; EnforceContentType(); }
         }
 
-        public LineType lineType
-        {
-            get => m_LineType;
-            set
-            {
-                if (m_LineType == value) return;
-                m_LineType = value;
-                SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected);
-            }
-        }
-
-        public InputType inputType
-        {
-            get => m_InputType;
-            set { if (m_InputType == value) return; m_InputType = value; SetToCustom(); UpdateLabel(); }
-        }
-
-        public CharacterValidation characterValidation
-        {
-            get => m_CharacterValidation;
-            set { if (m_CharacterValidation == value) return; m_CharacterValidation = value; SetToCustom(); }
-        }
-
-        public int characterLimit
-        {
-            get => m_CharacterLimit;
-            set
-            {
-                int v = Math.Max(0, value);
-                if (m_CharacterLimit == v) return;
-                m_CharacterLimit = v;
-                if (m_CharacterLimit > 0 && text.Length > m_CharacterLimit) text = text.Substring(0, m_CharacterLimit);
-            }
-        }
-
-        public EndEditEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        [Obsolete("onValueChange has been renamed to onValueChanged")]
-        public OnChangeEvent onValueChange { get => onValueChanged; set => onValueChanged = value; }
         public OnValidateInput onValidateInput { get => m_OnValidateInput; set => m_OnValidateInput = value; }
 
         public int caretPosition
@@ -136,18 +76,6 @@ namespace UnityEngine.UI
 
         public int selectionAnchorPosition { get => m_CaretPosition; set => m_CaretPosition = Mathf.Clamp(value, 0, text.Length); }
         public int selectionFocusPosition { get => m_CaretSelectPosition; set => m_CaretSelectPosition = Mathf.Clamp(value, 0, text.Length); }
-
-        private void SetToCustomIfContentTypeIsNot(params ContentType[] allowed)
-        {
-            if (m_ContentType == ContentType.Custom) return;
-            if (Array.IndexOf(allowed, m_ContentType) < 0) SetToCustom();
-        }
-
-        private void SetToCustom()
-        {
-            if (m_ContentType == ContentType.Custom) return;
-            m_ContentType = ContentType.Custom;
-        }
 
         private void EnforceContentType()
         {
@@ -181,8 +109,6 @@ namespace UnityEngine.UI
             get => m_Text ?? string.Empty;
             set => SetText(value);
         }
-
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         // Setting the text runs each character through the validator (when there is one) and the character limit.
         protected virtual void SetText(string value, bool sendCallback = true)
@@ -223,8 +149,6 @@ namespace UnityEngine.UI
             if (m_TextComponent == null) return;
             m_TextComponent.text = m_InputType == InputType.Password ? new string(m_AsteriskChar, text.Length) : text;
         }
-
-        public void ForceLabelUpdate() => UpdateLabel();
 
         // A typed character: validated (a '\0' from the validator drops it), inserted at the caret within the limit.
         protected virtual void Append(char input)
@@ -352,9 +276,6 @@ namespace UnityEngine.UI
             SendOnEndEdit();
             UpdateLabel();
         }
-
-        public void MoveTextEnd(bool shift) { m_CaretSelectPosition = text.Length; if (!shift) m_CaretPosition = m_CaretSelectPosition; }
-        public void MoveTextStart(bool shift) { m_CaretSelectPosition = 0; if (!shift) m_CaretPosition = 0; }
 
         public override void OnSelect(BaseEventData eventData)
         {

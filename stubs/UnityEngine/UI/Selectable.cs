@@ -135,23 +135,9 @@ namespace UnityEngine.UI
 
         protected Selectable() { }
 
-        public static Selectable[] allSelectablesArray => s_Selectables.ToArray();
-        public static int allSelectableCount => s_Selectables.Count;
-        [Obsolete("Replaced with allSelectablesArray to have better performance when disabling a element")]
-        public static List<Selectable> allSelectables => new List<Selectable>(s_Selectables);
-
-        public static int AllSelectablesNoAlloc(Selectable[] selectables)
-        {
-            int n = Math.Min(selectables.Length, s_Selectables.Count);
-            for (int i = 0; i < n; i++) selectables[i] = s_Selectables[i];
-            return n;
-        }
-
         public Navigation navigation { get => m_Navigation; set { m_Navigation = value; OnSetProperty(); } }
         public Transition transition { get => m_Transition; set { if (m_Transition == value) return; m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get => m_Colors; set { if (m_Colors == value) return; m_Colors = value; OnSetProperty(); } }
-        public SpriteState spriteState { get => m_SpriteState; set { if (m_SpriteState.Equals(value)) return; m_SpriteState = value; OnSetProperty(); } }
-        public AnimationTriggers animationTriggers { get => m_AnimationTriggers; set { m_AnimationTriggers = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { if (ReferenceEquals(m_TargetGraphic, value)) return; m_TargetGraphic = value; OnSetProperty(); } }
         public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
         public Animator animator => GetComponent<Animator>();
@@ -168,10 +154,6 @@ namespace UnityEngine.UI
                 OnSetProperty();
             }
         }
-
-        protected bool isPointerInside { get => m_IsPointerInside; set => m_IsPointerInside = value; }
-        protected bool isPointerDown { get => m_IsPointerDown; set => m_IsPointerDown = value; }
-        protected bool hasSelection { get => m_HasSelection; set => m_HasSelection = value; }
 
         // Interactable itself and not blocked by a CanvasGroup above it (up to one that ignores its parents).
         public virtual bool IsInteractable() => m_Interactable && ParentGroupAllowsInteraction();
@@ -310,27 +292,7 @@ namespace UnityEngine.UI
             DoStateTransition(currentSelectionState, false);
         }
 
-        protected bool IsHighlighted()
-        {
-            if (!IsActive() || !IsInteractable()) return false;
-            return m_IsPointerInside && !m_IsPointerDown && !m_HasSelection;
-        }
-
-        protected bool IsPressed()
-        {
-            if (!IsActive() || !IsInteractable()) return false;
-            return m_IsPointerDown;
-        }
-
         // ---- navigation: explicit links, or the next/previous enabled selectable in creation order -------------
-
-        public Selectable FindSelectable(Vector3 dir)
-        {
-            dir = dir.normalized;
-            bool vertical = Mathf.Abs(dir.y) >= Mathf.Abs(dir.x);
-            int step = vertical ? (dir.y < 0 ? 1 : -1) : (dir.x > 0 ? 1 : -1);
-            return Step(step);
-        }
 
         private Selectable Step(int step)
         {

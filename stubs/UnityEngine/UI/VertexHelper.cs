@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI mesh data (UIVertex, VertexHelper) and mesh effects (Shadow, Outline ...).
+// Stand-in for the Unity engine: UI mesh data (UIVertex, VertexHelper) and the mesh effect base (BaseMeshEffect).
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -73,7 +73,6 @@ namespace UnityEngine.UI
         }
 
         public int currentVertCount => m_Positions.Count;
-        public int currentIndexCount => m_Indices.Count;
 
         public void PopulateUIVertex(ref UIVertex vertex, int i)
         {
@@ -85,18 +84,6 @@ namespace UnityEngine.UI
             vertex.uv3 = m_Uv3S[i];
             vertex.normal = m_Normals[i];
             vertex.tangent = m_Tangents[i];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            m_Positions[i] = vertex.position;
-            m_Colors[i] = vertex.color;
-            m_Uv0S[i] = vertex.uv0;
-            m_Uv1S[i] = vertex.uv1;
-            m_Uv2S[i] = vertex.uv2;
-            m_Uv3S[i] = vertex.uv3;
-            m_Normals[i] = vertex.normal;
-            m_Tangents[i] = vertex.tangent;
         }
 
         public void FillMesh(Mesh mesh)
@@ -146,13 +133,6 @@ namespace UnityEngine.UI
             for (int i = 0; i < 4; i++) AddVert(verts[i]);
             AddTriangle(start, start + 1, start + 2);
             AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            int start = currentVertCount;
-            if (verts != null) foreach (var v in verts) AddVert(v);
-            if (indices != null) foreach (var i in indices) m_Indices.Add(start + i);
         }
 
         // Three vertices per triangle, each stored as its own vertex.
@@ -225,103 +205,5 @@ namespace UnityEngine.UI
         }
 
         public abstract void ModifyMesh(VertexHelper vh);
-    }
-
-    public class Shadow : BaseMeshEffect
-    {
-        private const float kMaxEffectDistance = 600f;
-
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
-
-        protected Shadow() { }
-
-        public Color effectColor
-        {
-            get => m_EffectColor;
-            set { m_EffectColor = value; if (graphic != null) graphic.SetVerticesDirty(); }
-        }
-
-        public Vector2 effectDistance
-        {
-            get => m_EffectDistance;
-            set
-            {
-                var v = new Vector2(Mathf.Clamp(value.x, -kMaxEffectDistance, kMaxEffectDistance), Mathf.Clamp(value.y, -kMaxEffectDistance, kMaxEffectDistance));
-                if (m_EffectDistance == v) return;
-                m_EffectDistance = v;
-                if (graphic != null) graphic.SetVerticesDirty();
-            }
-        }
-
-        public bool useGraphicAlpha
-        {
-            get => m_UseGraphicAlpha;
-            set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); }
-        }
-
-        // Copies verts[start..end) offset by (x, y) in the effect colour, drawn beneath the originals: the copies
-        // take the original slots and the originals move to the end of the list.
-        protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
-        {
-            for (int i = start; i < end; i++)
-            {
-                var vt = verts[i];
-                verts.Add(vt);
-                vt.position += new Vector3(x, y, 0f);
-                var c = color;
-                if (m_UseGraphicAlpha) c.a = (byte)(c.a * verts[i].color.a / 255);
-                vt.color = c;
-                verts[i] = vt;
-            }
-        }
-
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            if (!IsActive()) return;
-            var output = new List<UIVertex>();
-            vh.GetUIVertexStream(output);
-            ApplyShadow(output, effectColor, 0, output.Count, effectDistance.x, effectDistance.y);
-            vh.Clear();
-            vh.AddUIVertexTriangleStream(output);
-        }
-    }
-
-    public class Outline : Shadow
-    {
-        protected Outline() { }
-
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            if (!IsActive()) return;
-            var verts = new List<UIVertex>();
-            vh.GetUIVertexStream(verts);
-            int n = verts.Count;
-            var d = effectDistance;
-            // Four copies, one per diagonal; each pass copies the vertices that the previous pass moved to the end.
-            ApplyShadow(verts, effectColor, 0, n, d.x, d.y);
-            ApplyShadow(verts, effectColor, n, 2 * n, d.x, -d.y);
-            ApplyShadow(verts, effectColor, 2 * n, 3 * n, -d.x, d.y);
-            ApplyShadow(verts, effectColor, 3 * n, 4 * n, -d.x, -d.y);
-            vh.Clear();
-            vh.AddUIVertexTriangleStream(verts);
-        }
-    }
-
-    public class PositionAsUV1 : BaseMeshEffect
-    {
-        protected PositionAsUV1() { }
-
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            var v = new UIVertex();
-            for (int i = 0; i < vh.currentVertCount; i++)
-            {
-                vh.PopulateUIVertex(ref v, i);
-                v.uv1 = new Vector2(v.position.x, v.position.y);
-                vh.SetUIVertex(v, i);
-            }
-        }
     }
 }
