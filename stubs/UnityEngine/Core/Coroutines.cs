@@ -26,28 +26,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float m_Until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < m_Until;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
@@ -68,7 +46,6 @@ namespace UnityEngine
         internal int m_Frames;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get => m_AllowSceneActivation; set => m_AllowSceneActivation = value; }
         public event Action<AsyncOperation> completed;
 
@@ -182,25 +159,9 @@ namespace UnityEngine
             s_Running.Remove(c);
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in s_Running.Where(x => x.m_Owner == owner && ReferenceEquals(x.m_Routine, routine)).ToList()) StopTop(c);
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (var c in s_Running.Where(x => ReferenceEquals(x.m_Owner, owner) && x.m_MethodName == methodName).ToList()) StopTop(c);
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (var c in s_Running.Where(x => ReferenceEquals(x.m_Owner, owner)).ToList()) Stop(c);
-        }
-
-        private static void StopTop(Coroutine c)
-        {
-            while (c.m_Parent != null && !c.m_Parent.m_Done) c = c.m_Parent;
-            Stop(c);
         }
     }
 
@@ -217,9 +178,6 @@ namespace UnityEngine
 
         internal static void Cancel(MonoBehaviour owner, string method)
             => s_Entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-            => s_Entries.Any(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 
         internal static void Run()
         {

@@ -54,8 +54,6 @@ namespace UnityEngine
 
         internal static List<GameObject> RootList(GameObject go) => go.m_Transform.m_Parent == null ? go.m_Scene.m_Data?.roots : null;
 
-        internal static int RootIndex(GameObject go) => RootList(go)?.IndexOf(go) ?? -1;
-
         internal static IEnumerable<GameObject> AllRoots()
         {
             foreach (var r in s_ActiveScene.roots.ToList()) if (!r.m_Destroyed) yield return r;
@@ -191,8 +189,6 @@ namespace UnityEngine
             s_Methods[key] = m;
             return m;
         }
-
-        internal static bool HasMessage(Object target, string name) => FindMethod(target.GetType(), name, 0) != null;
 
         internal static void CallMessage(Object target, string name, object arg)
         {

@@ -31,34 +31,7 @@ namespace UnityEngine
         internal static void Reset() { s_Pending.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); }
 
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetKeyDown(string name) => System.Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyDown(k);
-        public static bool GetKey(string name) => System.Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButton(string name) => false;
-        public static float GetAxis(string name) => 0f;
-        public static bool anyKeyDown => s_Down.Count > 0;
-        public static bool anyKey => s_Held.Count > 0;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static int touchCount => 0;
-        public static bool multiTouchEnabled { get; set; }
-        public static Touch GetTouch(int index) => default;
     }
-
-    public struct Touch
-    {
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public int fingerId { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public enum KeyCode
     {

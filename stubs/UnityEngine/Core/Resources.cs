@@ -17,7 +17,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
         public byte[] bytes => m_Bytes;
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 
@@ -48,25 +47,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            var dir = Path.Combine(Root, path ?? "");
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir)
-                .Select(f => Path.Combine(path ?? "", Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'))
-                .Distinct()
-                .Select(p => Load(p, systemTypeInstance))
-                .Where(o => o != null)
-                .ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1f };
-
-        public static void UnloadAsset(Object assetToUnload) { }
 
         private static bool IsArt(Type type)
             => typeof(Object).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract

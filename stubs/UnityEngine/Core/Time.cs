@@ -7,19 +7,11 @@ namespace UnityEngine
         internal static int s_Frame;
 
         public static float time => s_Time;
-        public static double timeAsDouble => s_Time;
         public static float deltaTime => s_Delta;
         public static float smoothDeltaTime => s_Delta;
-        public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
-        public static float realtimeSinceStartup => s_Unscaled;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoadTime;
-        public static float fixedTime => s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => s_Frame;
 
         internal static void Advance(float dt)
         {
