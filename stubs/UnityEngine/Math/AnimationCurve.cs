@@ -70,8 +70,6 @@ namespace UnityEngine
             return i;
         }
 
-        public int AddKey(Keyframe key) => Insert(key, true);
-
         // The new key gets a smooth tangent from its neighbours.
         public int AddKey(float time, float value)
         {
@@ -84,16 +82,6 @@ namespace UnityEngine
             m_Keys[i] = new Keyframe(time, value, slope, slope);
             return i;
         }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            return Insert(key, false);
-        }
-
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
-
-        public void ClearKeys() => m_Keys.Clear();
 
         public float Evaluate(float time)
         {
@@ -136,12 +124,6 @@ namespace UnityEngine
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
             => Linear(timeStart, value, timeEnd, value);
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
 
         public override bool Equals(object o) => o is AnimationCurve c && Equals(c);
 

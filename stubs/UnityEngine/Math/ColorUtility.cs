@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: ColorUtility HTML colour parsing and formatting.
+// Stand-in for the Unity engine: ColorUtility HTML colour parsing.
 using System;
 using System.Globalization;
 
@@ -54,18 +54,6 @@ namespace UnityEngine
                 case "clear": color = Color.clear; return true;
                 default: color = new Color(0f, 0f, 0f, 1f); return false;
             }
-        }
-
-        public static string ToHtmlStringRGB(Color color)
-        {
-            Color32 c = color;
-            return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2");
-        }
-
-        public static string ToHtmlStringRGBA(Color color)
-        {
-            Color32 c = color;
-            return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2");
         }
     }
 }
