@@ -20,8 +20,8 @@ namespace Example
             Scenes.LoadChallenge(challenge);
             Console.WriteLine("== Setup");
             foreach (var text in Texts(UnityEngine.Object.FindObjectOfType<UIOptions>())) Console.WriteLine(text);
-            Scenes.ChooseChallengeSettings(Option(args, "--players", 1), Option(args, "--rounds", 3) == 6, Option(args, "--distance", 0),
-                Option(args, "--difficulty", 1));
+            Scenes.ChooseChallengeSettings(int.Parse(Option(args, "--players", "1")), int.Parse(Option(args, "--rounds", "3")) == 6,
+                int.Parse(Option(args, "--distance", "0")), int.Parse(Option(args, "--difficulty", "1")));
 
             Program.TypeShotsFile(shotsFile);
             Program.EmulateShots();
@@ -46,10 +46,11 @@ namespace Example
         public static string[] Texts(Component view)
             => view.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => t.text).ToArray();
 
-        private static int Option(string[] args, string name, int fallback)
+        /// <summary>The value after the option's name in the arguments, or the fallback.</summary>
+        public static string Option(string[] args, string name, string fallback)
         {
             int i = Array.IndexOf(args, name);
-            return i > 0 ? int.Parse(args[i + 1]) : fallback;
+            return i > 0 ? args[i + 1] : fallback;
         }
     }
 }

@@ -24,14 +24,15 @@ namespace Example
             Scenes.LoadImprovement(mode);
             Print("Setup", UnityEngine.Object.FindObjectOfType<GameImprovementSetupView>());
             bool isBagMapping = mode == CGameManager.GAME_RULES_TYPE.BagMapping;
-            var clubs = Option(args, "--clubs", isBagMapping ? "7 Iron,Pitching Wedge" : "Gap Wedge,Sand Wedge").Split(',');
-            int shots = int.Parse(Option(args, "--shots", isBagMapping ? "5" : "3")), best = int.Parse(Option(args, "--best", isBagMapping ? "3" : "2"));
+            var clubs = ChallengePlay.Option(args, "--clubs", isBagMapping ? "7 Iron,Pitching Wedge" : "Gap Wedge,Sand Wedge").Split(',');
+            int shots = int.Parse(ChallengePlay.Option(args, "--shots", isBagMapping ? "5" : "3"));
+            int best = int.Parse(ChallengePlay.Option(args, "--best", isBagMapping ? "3" : "2"));
             Scenes.ChooseImprovementSetup(clubs, shots, best, args.Contains("--lefty"), setup =>
             {
                 if (isBagMapping)
                 {
-                    setup.Find("Gap").GetComponent<Slider>().value = float.Parse(Option(args, "--gap", "12"));
-                    setup.Find("Tolerance").GetComponent<Slider>().value = float.Parse(Option(args, "--tolerance", "3"));
+                    setup.Find("Gap").GetComponent<Slider>().value = float.Parse(ChallengePlay.Option(args, "--gap", "12"));
+                    setup.Find("Tolerance").GetComponent<Slider>().value = float.Parse(ChallengePlay.Option(args, "--tolerance", "3"));
                 }
                 else if (setup.Find("Total").GetComponent<Toggle>().isOn != args.Contains("--total"))
                     EngineHost.Click(setup.Find("Total"));
@@ -115,12 +116,6 @@ namespace Example
         {
             Console.WriteLine("== " + heading);
             foreach (var view in views) foreach (var text in ChallengePlay.Texts(view)) Console.WriteLine(text);
-        }
-
-        private static string Option(string[] args, string name, string fallback)
-        {
-            int i = Array.IndexOf(args, name);
-            return i > 0 ? args[i + 1] : fallback;
         }
     }
 }

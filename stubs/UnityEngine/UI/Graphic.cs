@@ -171,15 +171,21 @@ namespace UnityEngine.UI
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
-            var r = GetPixelAdjustedRect();
-            Color32 c = color;
             vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0f, 0f));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1f, 0f));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            AddQuad(vh, GetPixelAdjustedRect(), new Rect(0f, 0f, 1f, 1f));
+        }
+
+        // One quad over the rect in the graphic's colour, its corners mapped to the uv rect's.
+        protected void AddQuad(VertexHelper vh, Rect r, Rect uv)
+        {
+            Color32 c = color;
+            int i = vh.currentVertCount;
+            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(uv.xMin, uv.yMin));
+            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(uv.xMin, uv.yMax));
+            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(uv.xMax, uv.yMax));
+            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(uv.xMax, uv.yMin));
+            vh.AddTriangle(i, i + 1, i + 2);
+            vh.AddTriangle(i + 2, i + 3, i);
         }
 
         // ---- life cycle -----------------------------------------------------------------------
@@ -347,13 +353,7 @@ namespace UnityEngine.UI
                     r.height = h;
                 }
             }
-            Color32 c = color;
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0f, 0f));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1f, 0f));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            AddQuad(vh, r, new Rect(0f, 0f, 1f, 1f));
         }
 
         public virtual void CalculateLayoutInputHorizontal() { }
@@ -396,20 +396,12 @@ namespace UnityEngine.UI
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {
-            var r = GetPixelAdjustedRect();
-            var uv = m_UVRect;
-            Color32 c = color;
             vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(uv.xMin, uv.yMin));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(uv.xMin, uv.yMax));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(uv.xMax, uv.yMax));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(uv.xMax, uv.yMin));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
+            AddQuad(vh, GetPixelAdjustedRect(), m_UVRect);
         }
     }
 
-    // ---- masks and raycaster -----------------------------------------------------------------
+    // ---- raycaster -----------------------------------------------------------------------
 
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
