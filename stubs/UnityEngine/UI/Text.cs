@@ -3,10 +3,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine
-{
-}
-
 namespace UnityEngine.UI
 {
     // The estimated metrics: a character advances half the font size, a line is 1.15 font sizes high.
