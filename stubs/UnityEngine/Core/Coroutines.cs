@@ -26,6 +26,13 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => !m_Predicate();
+    }
+
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
