@@ -194,8 +194,8 @@ namespace Example
             var loader = Label(view.transform, "LOADING...");
             loader.name = "_loader";
             loader.gameObject.SetActive(false);
-            foreach (var (field, type) in new[] { ("_paPerformance", typeof(PerformanceView)), ("_saPerformance", typeof(SkillAssessmentPerformanceView)) })
-                EngineHost.Spawn(field, view.transform, type).SetActive(false);
+            Set(view, "_paPerformance", PerformanceTable(view.transform, "_paPerformance"));
+            EngineHost.Spawn("_saPerformance", view.transform, typeof(SkillAssessmentPerformanceView)).SetActive(false);
             Set(view, "_bmResults", UnityEngine.Object.Instantiate(Resources.Load<BagMappingResultsView>("Prefabs/BagMapping/BagMappingResults"), view.transform));
             Set(view, "_wmResults", UnityEngine.Object.Instantiate(Resources.Load<WedgeMatrixResultsView>("Prefabs/WedgeMatrix/WedgeMatrixResults"), view.transform));
             var saRow = Label(view.transform.Find("_saPerformance"), "");

@@ -150,7 +150,15 @@ namespace Example
             LabelledButton(content, "Back", "BACK", view.BackClicked);
             content.gameObject.SetActive(false);
 
-            var performance = EngineHost.Spawn<PerformanceView>("_performanceContent", view.transform);
+            PerformanceTable(view.transform, "_performanceContent");
+            view.gameObject.SetActive(false);
+            return view;
+        }
+
+        /// <summary>The performance table, hidden, with its row template (a PerformanceItemView) beside its rows.</summary>
+        private static PerformanceView PerformanceTable(Transform parent, string name)
+        {
+            var performance = EngineHost.Spawn<PerformanceView>(name, parent);
             Spawn<Text>("_performancePracticeNameLabel", performance);
             var row = EngineHost.Spawn<PerformanceItemView>("_itemViewPrefab", EngineHost.Spawn("Rows", performance.transform).transform);
             EngineHost.Set(performance, "_itemViewPrefab", row.gameObject);
@@ -158,8 +166,7 @@ namespace Example
                 Spawn<Text>(cell, row);
             row.gameObject.SetActive(false);
             performance.gameObject.SetActive(false);
-            view.gameObject.SetActive(false);
-            return view;
+            return performance;
         }
 
         /// <summary>A distance slider of 10 to 300 (yards or metres) in a row of its own, with its step buttons' triggers

@@ -261,6 +261,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APracticeRowOpensItsPerformanceAndAChallengeRowItsLeaderboard()
+        {
+            LoginManager.SetSignedInUser(new User(7) { FirstName = "Ann", LastName = "Lee" });
+            Example.Scenes.LoadRange();
+            Example.Practice.ChooseFairways("_easyTabToggle", "_easy1Toggle", 200f);
+            Hit("Driver", 140f);
+            Example.Scenes.LoadChallenge(CGameManager.GAME_RULES_TYPE.ClosestToPin);
+            Example.Scenes.ChooseChallengeSettings(1, false, 150, 1);
+            for (int i = 0; i < 3; i++)
+            {
+                Security.IDalviRelSW device = Security.SecurityWrapperService.Instance;
+                device.MakeTestShot(new RIPESpeedParamsType { totalSpeed = 100f + 4f * i, launchAngle = 17f },
+                    new RIPESpinParamsType { backSpin = 6500f }, new RIPEFlightParamsType());
+                Assert.True(EngineHost.RunUntil(() => CGameManager.instance.IsReadyForShot || CGameManager.instance.IsGameOver));
+            }
+            EngineHost.RunSeconds(1f);
+            EngineHost.LoadScene(Example.Scenes.MainMenu);
+            EngineHost.RunFrames(2);
+            var view = OpenPastSessions();
+
+            Click(view.GetComponentsInChildren<SessionHistoryItem>().Last().transform.Find("PracticeArea"));
+            var performance = EngineHost.Get<PerformanceView>(view, "_paPerformance");
+            Assert.True(performance.gameObject.activeInHierarchy);
+            Assert.Equal(new[] { "FAIRWAYS", "1 EASY", "Driver", "200 yd", "1" },
+                performance.GetComponentInChildren<PerformanceItemView>().GetComponentsInChildren<Text>().Take(5).Select(t => t.text));
+
+            Click(EngineHost.Get<Toggle>(view, "_challengesToggle"));
+            Assert.True(WaitFor(() => view.GetComponentsInChildren<SessionHistoryItem>().Any()));
+            Click(view.GetComponentsInChildren<SessionHistoryItem>().Single().transform.Find("CLOSESTTOPIN"));
+            var leaderboard = Object.FindObjectOfType<ChallengeLeaderboard>();
+            Assert.Equal(3, leaderboard.GetComponentsInChildren<ShotItemView>().Length);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
         public void ASkillsAssessmentRowOpensItsResults()
         {
             LoginManager.SetSignedInUser(new User(7));
@@ -309,6 +344,20 @@ namespace Game.Tests
             Assert.Equal(2 * 862f / 50, line.GetPosition(0).y, 2);
             Click(stats.challengeToggle);
             Assert.Equal(0f, line.GetPosition(0).y);
+        }
+
+        [Fact]
+        public void EachSwingOfAClubIsItsOwnGroupLabelledBySwing()
+        {
+            Example.Scenes.LoadRange();
+            var shots = new[] { Hit("Sand Wedge", 60f), Hit("Sand Wedge", 70f), Hit("Sand Wedge", 80f) };
+            shots[0].swingLength = (int)SwingTypes.Half;
+            shots[1].swingLength = (int)SwingTypes.ThreeQuarters;
+
+            var view = OpenRangeHistory();
+
+            var labels = view.GetComponentsInChildren<ShotHistoryHeaderView>().Select(h => Label(h, "_swingTypeLabel")).OrderBy(l => l);
+            Assert.Equal(new[] { "", "(1/2 SWING)", "(3/4 SWING)" }, labels);
         }
 
         [Fact]
