@@ -362,6 +362,7 @@ public partial class CGameManager : MonoBehaviour
     {
         if (gameState == GAMESTATE.SETUP) return;
         UiHolder.NumericDisplays.SetPanels();
+        UiHolder.NumericDisplaysStatic.OnUnitsChanged();
         UiHolder.NumericDisplays.ResetDialsAfterReplay();
     }
 

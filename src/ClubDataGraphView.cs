@@ -59,7 +59,7 @@ public class ClubDataGraphView : MonoBehaviour
         // on the 7 inner ones.
         float zoomSizeY = _leftGraphArea.rect.height / zoomSizeX;
         int yStep = (int)zoomSizeY / 8;
-        FillLeftGraphAxises(xStep, yStep, zoomSizeX, unitsConvertCoeff);
+        FillLeftGraphAxises(xStep, yStep, zoomSizeX);
         StartCoroutine(DrawLeftGraph(flightData.maxHeight, flightData.travelTime, trajSubset, maxHeightPoint, trajSubset.Last(), zoomSizeX, zoomSizeX, unitsConvertCoeff));
 
         yStep = GetStep(carry, _xAxisesRight.Length + 1, 5);
@@ -116,7 +116,7 @@ public class ClubDataGraphView : MonoBehaviour
         return step;
     }
 
-    private void FillLeftGraphAxises(int xStep, int yStep, float zoomCoef, float unitsConvertCoeff)
+    private void FillLeftGraphAxises(int xStep, int yStep, float zoomCoef)
     {
         // Gridlines from earlier calls are destroyed so repeated Setup calls don't stack them.
         foreach (var axis in _axises)
@@ -130,7 +130,7 @@ public class ClubDataGraphView : MonoBehaviour
             int yPos = yStep * i;
 
             RectTransform axis = Instantiate(_xAxisLeftPrefab, _xAxisLeftPrefab.parent);
-            axis.anchoredPosition = new Vector2(_xAxisLeftPrefab.anchoredPosition.x, yPos * zoomCoef * unitsConvertCoeff);
+            axis.anchoredPosition = new Vector2(_xAxisLeftPrefab.anchoredPosition.x, yPos * zoomCoef);
             axis.GetChild(0).GetComponent<Text>().text = yPos.ToString();
             // Clones are switched on one by one, so the prefab itself can stay inactive as a
             // template.
@@ -147,7 +147,7 @@ public class ClubDataGraphView : MonoBehaviour
     private IEnumerator DrawLeftGraph(float maxHeight, float flightTime, IEnumerable<TFlightPoint> traj, TFlightPoint maxHeightPoint, TFlightPoint totalPoint,
         float xZoomCoeff, float yZoomCoeff, float unitsConvertCoeff)
     {
-        _maxHeight.text = maxHeight.ToString("F1");
+        _maxHeight.text = UnitsConverter.Instance.GetDistance(maxHeight).ToString("F1");
         _flightTime.text = flightTime.ToString("F1");
         Vector2[] text = traj.Select(point => new Vector2(point.location.z * xZoomCoeff * unitsConvertCoeff, point.location.y * yZoomCoeff * unitsConvertCoeff)).ToArray();
         _leftGraph.Points = text;

@@ -70,8 +70,7 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         _numericDisplays = CGameManager.instance.UiHolder.NumericDisplays;
         backSpin.Initialize(0, 10000, "BACK SPIN", "", false);
         launchAngle.Initialize(0, 90, "LAUNCH ANGLE", "", false);
-        ballSpeed.Initialize(0, 250, "BALL SPEED", UnitsConverter.CurrentSpeedUnits, false);
-        clubSpeed.Initialize(0, 250, "CLUB SPEED", UnitsConverter.CurrentSpeedUnits, false);
+        OnUnitsChanged();
         sideAngle.Initialize(0, 60, "SIDE ANGLE", "", true);
         sideSpin.Initialize(0, 5000, "SIDE SPIN", "", true);
         mainDistanceDisplay.Initialize(0, maxYardage, "TOTAL DISTANCE", "", false);
@@ -85,8 +84,6 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         // so the stored last-known averages are shown.
         SetDisplayForAvg();
 
-        offline.Initialize(0, maxYardage, UnitsConverter.Instance.GetUnits("OFFLINE (yd)"), "", false);
-
         ToggleDeleteShot(false);
 
         ResetDials();
@@ -99,6 +96,16 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
 
         CGameManager.instance.OnShotStarted += OnShotStarted;
         CGameManager.instance.OnShotEnded += OnShotEnded;
+    }
+
+    /// <summary>
+    /// Titles the speed and offline dials in the current units; CGameManager calls it again when they change.
+    /// </summary>
+    public void OnUnitsChanged()
+    {
+        ballSpeed.Initialize(0, 250, "BALL SPEED", UnitsConverter.CurrentSpeedUnits, false);
+        clubSpeed.Initialize(0, 250, "CLUB SPEED", UnitsConverter.CurrentSpeedUnits, false);
+        offline.Initialize(0, maxYardage, UnitsConverter.Instance.GetUnits("OFFLINE (yd)"), "", false);
     }
 
     public void Clean()
@@ -231,7 +238,8 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         // updates exactly once more.
         if (_isUpdateDistancePanel || _isUpdateDistancePanelOnce)
         {
-            // After NewSession the panel shows zeros until ResetDials clears the flag.
+            // After NewSession the panel shows zeros until the next shot starts or ResetDials clears
+            // the flag.
             if (_isNewSession)
             {
                 UpdateDistanceDisplay(null);
@@ -453,5 +461,6 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
     private void OnShotStarted()
     {
         _isUpdateDistancePanel = true;
+        _isNewSession = false;
     }
 }

@@ -404,8 +404,8 @@ public class NumericDisplays : MonoBehaviour
 		sideSpin.Initialize(0, SpinMaxCap, "SIDE SPIN", "RPM", true);
 		spinAxis.Initialize(0, 360, "SPIN AXIS", "DEG", true);
 		totalSpin.Initialize(0, SpinMaxCap, "TOTAL SPIN", "RPM");
-		mainDistanceDisplay.Initialize(0, maxYardage, "TOTAL DISTANCE", "");
-		secondaryDistanceDisplay.Initialize(0, maxYardage, sCarry, "");
+		mainDistanceDisplay.Initialize(0, maxYardage, (isMainDistanceTotalDistance ? sTotal : sCarry) + " DISTANCE", "");
+		secondaryDistanceDisplay.Initialize(0, maxYardage, isMainDistanceTotalDistance ? sCarry : sTotal, "");
 		avgTotal.Initialize(0, maxYardage, sAvgTotal, "");
 		avgCarry.Initialize(0, maxYardage, sAvgCarry, "");
 		SetDisplayForAvg();

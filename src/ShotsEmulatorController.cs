@@ -7,8 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Plays shots from the debug panel's input file through the shot pipeline and writes the results. Each line
 /// ("club speed launchAngle launchDirection backSpin sideSpin") goes through BatchShotData into the launch monitor's
-/// test shot, one at a time: the next waits until the game is ready for a shot again. The output file gets one row
-/// per line, the flight's values or why there were none.
+/// test shot, its club chosen as the one the shot is named after, one at a time: the next waits until the game is
+/// ready for a shot again. The output file gets one row per line, in order, the flight's values or why there were none.
 /// </summary>
 public static class ShotsEmulatorController
 {
@@ -44,18 +44,21 @@ public static class ShotsEmulatorController
         AppLog.Log("Shots emulator: " + _lines.Count + " lines from " + inputPath, true);
     }
 
-    /// <summary>Called every frame: writes the last shot once it has been played, then makes the next.</summary>
+    /// <summary>Called every frame: writes the last shot once its flight is stored (before the game trims it or
+    /// ends), or once the game is ready again without it; then, while the game is ready, makes the next.</summary>
     public static void Update()
     {
         var game = CGameManager.instance;
-        if (game == null || !game.IsReadyForShot) return;
+        if (game == null) return;
 
         if (_shotInFlight != null)
         {
             var flight = CFlightDataStorage.instance.GetMostRecentFlight();
+            if (flight == _flightBefore && !game.IsReadyForShot) return;
             WriteResult(_shotInFlight, flight != _flightBefore ? flight : null);
             _shotInFlight = null;
         }
+        if (!game.IsReadyForShot) return;
 
         while (_lines.Count > 0 && _shotInFlight == null)
         {
@@ -76,6 +79,7 @@ public static class ShotsEmulatorController
     {
         _shotInFlight = shot;
         _flightBefore = CFlightDataStorage.instance.GetMostRecentFlight();
+        CGameManager.instance.UiHolder.ClubPopUpManager.SetClub(Club.GetClubNameFromID(shot.ClubID));
         IDalviRelSW device = SecurityWrapperService.Instance;
         device.MakeTestShot(
             new DalviRelWrapper.RIPESpeedParamsType { totalSpeed = shot.Speed, launchAngle = shot.LaunchAngle, horizontalAngle = shot.LaunchDirection },

@@ -68,6 +68,9 @@ namespace Game.Tests
             var graph = EngineHost.Get<ClubDataGraphView>(Panel, "_graphView");
             Assert.Equal(latest.maxHeight.ToString("F1"), EngineHost.Get<Text>(graph, "_maxHeight").text);
             Assert.Equal(latest.travelTime.ToString("F1"), EngineHost.Get<Text>(graph, "_flightTime").text);
+            // The max-height point and the gridlines share one scale: its height over a gridline's label is its y over that line's.
+            var gridline = (RectTransform)EngineHost.Get<System.Collections.Generic.List<GameObject>>(graph, "_axises")[0].transform;
+            Assert.Equal(latest.maxHeight / float.Parse(gridline.GetChild(0).GetComponent<Text>().text), EngineHost.Get<RectTransform>(graph, "_maxHeightPoint").anchoredPosition.y / gridline.anchoredPosition.y, 0.02);
             Assert.NotEmpty(EngineHost.Get<UILineRenderer>(graph, "_leftGraph").Points);
             Assert.NotEmpty(EngineHost.Get<UILineRenderer>(graph, "_rightGraph").Points);
 
@@ -80,6 +83,9 @@ namespace Game.Tests
             EngineHost.RunFrame();
             Assert.False(Panel.ContentGO.activeSelf);
             Assert.DoesNotContain("ENABLE SKYPRO", EngineHost.ScreenTexts());
+            UnitsConverter.Instance.IsMetricsEnabled = true;
+            OpenPanel();
+            Assert.Equal((first.maxHeight * 0.9144f).ToString("F1"), EngineHost.Get<Text>(graph, "_maxHeight").text);
             Assert.Empty(EngineHost.Exceptions);
         }
 

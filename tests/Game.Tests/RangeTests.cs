@@ -48,6 +48,8 @@ namespace Game.Tests
             Assert.Equal("BALL SPEED / KM/H: 257", Dial("ballSpeed"));
             Assert.Equal("CARRY: " + Mathf.RoundToInt(hook.carry * 0.9144f) + " m", Dial("secondaryDistanceDisplay"));
             Assert.Equal("OFFLINE (m): " + Mathf.RoundToInt(-hook.offline * 0.9144f) + " left", Dial("practiceOffline"));
+            Assert.EndsWith("KM/H", EngineHost.Get<NumericData>(CGameManager.instance.UiHolder.NumericDisplaysStatic, "ballSpeed").GetTitle());
+            Assert.Contains("OFFLINE (m)", EngineHost.Get<NumericData>(CGameManager.instance.UiHolder.NumericDisplaysStatic, "offline").GetTitle());
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -59,12 +61,14 @@ namespace Game.Tests
             var labels = Example.Scenes.DistanceDials.Select(d => Displays.transform.Find(d + "/degreeLabel").GetComponent<Text>());
             Assert.Equal(91.44f, markers.marker100R.transform.position.z - TFlightData.TeePosition.z, 2);
             Assert.All(labels, l => Assert.Equal("yd", l.text));
+            CGameManager.instance.UiHolder.GameSettings.SetDistanceToTotal(false);
 
             UnitsConverter.Instance.IsMetricsEnabled = true;
 
             Assert.Equal(100f, markers.marker100R.transform.position.z - TFlightData.TeePosition.z, 2);
             Assert.All(labels, l => Assert.Equal("m", l.text));
             Assert.StartsWith("OFFLINE (m)", Dial("practiceOffline"));
+            Assert.StartsWith("CARRY DISTANCE:", Dial("practiceTotalYds"));
         }
 
         [Fact]
@@ -78,6 +82,9 @@ namespace Game.Tests
             Example.Scenes.LoadRange();
 
             ShotsEmulatorController.EmulateShots();
+            // A row comes once its shot is stored, not when the game next waits (a game that ends or trims never does).
+            Assert.True(EngineHost.RunUntil(() => File.ReadAllLines(output).Length > 1));
+            Assert.Equal(1, CFlightDataStorage.instance.ShotsCount);
             Assert.True(EngineHost.RunUntil(() => File.ReadAllLines(output).Length == 4));
 
             var rows = File.ReadAllLines(output).Skip(1).Select(r => r.Split(',')).ToArray();
@@ -88,6 +95,7 @@ namespace Game.Tests
             Assert.StartsWith("invalid line", rows[1][1]);
             Assert.Equal(new[] { "3", "7I", "120.0", "16.0" }, rows[2].Take(4));
             Assert.True(flights[1].carry < flights[0].carry);
+            Assert.Equal("7 Iron", flights[1].clubName);
         }
 
         [Fact]
@@ -119,6 +127,8 @@ namespace Game.Tests
             Assert.Equal("0 / 0", ShotNumber);
             Assert.Empty(CGameManager.instance.UiHolder.TracerManager.GetComponentsInChildren<LineRenderer>());
             Assert.False(Displays.deleteShotButton.gameObject.activeSelf);
+            var next = Hit(130f, 14f, 0f, 3000f, 0f);
+            Assert.Equal(Mathf.RoundToInt(next.carry).ToString(), EngineHost.Get<Text>(EngineHost.Get<NumericData>(CGameManager.instance.UiHolder.NumericDisplaysStatic, "secondaryDistanceDisplay"), "dataAmount").text);
         }
 
         [Fact]
