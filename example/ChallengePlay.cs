@@ -9,19 +9,23 @@ namespace Example
     /// <summary>
     /// Plays a challenge (ClosestToPin, LongDrive or Bullseye) in the range scene, in yards: the setup wizard's choices
     /// are made by its own buttons, switches, slider and toggles (--players N, --rounds 3|6, --distance YARDS,
-    /// --difficulty 1|2|3), then the shots file goes through the shot emulator, one shot a turn in playing order. After
-    /// each shot it prints who played it and what the pill shows; at the end the results screen.
+    /// --difficulty 1|2|3, --hands LR/RR: the players' hands at each visit of the handedness page), for a stored hand
+    /// (--lefty: a left-hander's, else a right-hander's); then the shots file goes through the shot emulator, one shot a
+    /// turn in playing order. After each shot it prints who played it with which hand and what the pill shows; at the
+    /// end the results screen.
     /// </summary>
     public static class ChallengePlay
     {
         public static void Play(CGameManager.GAME_RULES_TYPE challenge, string shotsFile, string[] args)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
+            PlayerPrefsX.SetBool("OfflineModeIsLefty", args.Contains("--lefty"));
             Scenes.LoadChallenge(challenge);
             Console.WriteLine("== Setup");
             foreach (var text in Texts(UnityEngine.Object.FindObjectOfType<UIOptions>())) Console.WriteLine(text);
             Scenes.ChooseChallengeSettings(int.Parse(Option(args, "--players", "1")), int.Parse(Option(args, "--rounds", "3")) == 6,
-                int.Parse(Option(args, "--distance", "0")), int.Parse(Option(args, "--difficulty", "1")));
+                int.Parse(Option(args, "--distance", "0")), int.Parse(Option(args, "--difficulty", "1")),
+                Option(args, "--hands", "").Split('/', StringSplitOptions.RemoveEmptyEntries));
 
             Program.TypeShotsFile(shotsFile);
             Program.EmulateShots();
@@ -30,7 +34,8 @@ namespace Example
             var rounds = UnityEngine.Object.FindObjectOfType<RoundsAndTurnsView>(true);
             var pill = game.UiHolder.transform.parent.GetComponentInChildren<PreAndPostShotPillView>(true);
             int shot = 0;
-            game.OnShotEnded += () => Console.WriteLine("Shot " + ++shot + " by " + EngineHost.Get<Text>(rounds, "_playerNameTxt").text + ": " +
+            game.OnShotEnded += () => Console.WriteLine("Shot " + ++shot + " by " + EngineHost.Get<Text>(rounds, "_playerNameTxt").text +
+                                                        (CFlightDataStorage.instance.GetMostRecentFlight().isLefty ? " (left)" : " (right)") + ": " +
                                                         string.Join(" ", Texts(pill)));
             var results = UnityEngine.Object.FindObjectOfType<ChallengeLeaderboard>(true);
             if (!EngineHost.RunUntil(() => game.IsGameOver && results.IsActive, 600f))

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -50,9 +51,10 @@ namespace Example
         }
 
         /// <summary>Makes the wizard's choices as a player would: single player or the number of players (the hands as
-        /// the switches stand), six rounds by the rounds switch, the distance by dragging its slider (0 keeps it), the
-        /// difficulty toggle (1 easy, 2 medium, 3 hard); then starts and waits for the first tee.</summary>
-        public static void ChooseChallengeSettings(int players, bool sixRounds, int distance, int difficulty)
+        /// the switches stand, or as each visit of the handedness page sets them, e.g. "LR", before its Next and Back),
+        /// six rounds by the rounds switch, the distance by dragging its slider (0 keeps it), the difficulty toggle
+        /// (1 easy, 2 medium, 3 hard); then starts and waits for the first tee.</summary>
+        public static void ChooseChallengeSettings(int players, bool sixRounds, int distance, int difficulty, string[] hands = null)
         {
             var wizard = Object.FindObjectOfType<UIOptions>().transform.Find("Anchors");
             ClickOn(wizard, players == 1 ? "PlayerSelect/SinglePlayer" : "PlayerSelect/MultiPlayer");
@@ -60,6 +62,17 @@ namespace Example
             {
                 ClickOn(wizard, "NumberOfPlayers/" + players);
                 ClickOn(wizard, "Buttons/Next");
+                foreach (var visit in hands ?? new string[0])
+                {
+                    for (int i = 0; i < visit.Length; i++)
+                    {
+                        var hand = wizard.Find("Handedness/Player" + (i + 1) + "/Switch");
+                        if ((hand.GetComponent<Slider>().value < 0.5f) != (visit[i] == 'L'))
+                            EngineHost.Click(hand);
+                    }
+                    ClickOn(wizard, "Buttons/Next");
+                    ClickOn(wizard, "Buttons/Back");
+                }
                 ClickOn(wizard, "Buttons/Next");
             }
             var settings = wizard.GetComponentInChildren<ChallengeSettingsContainer>().transform;

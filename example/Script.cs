@@ -15,6 +15,7 @@ namespace Example
     ///   evaluation       shows the evaluation-period window as the device does for a unit that is not registered
     ///   load SCENE       loads SCENE for practice through the dashboard's Load, behind the loading screen
     ///   access FLAG      prints whether the membership grants the feature flag
+    ///   hand             prints the launch monitor's hand
     ///   print HEADING    prints the screen's texts and the panels' animator states
     ///   shot SPEED LAUNCH DIRECTION BACKSPIN SIDESPIN   the launch monitor's test shot (mph, degrees, rpm), played until
     ///                    the game waits for the next one
@@ -68,6 +69,9 @@ namespace Example
                     case "access":
                         var flag = Enum.Parse<STSWMMSFeatureFlagType>(parts[1]);
                         Console.WriteLine(flag + ": " + (MembershipManager.GetAccess(flag) ? "granted" : "refused"));
+                        break;
+                    case "hand":
+                        Console.WriteLine("The launch monitor's hand: " + (Security.SecurityWrapperService.Instance.IsLefty ? "left" : "right"));
                         break;
                     case "print":
                         Program.Print(parts.Length > 1 ? string.Join(" ", parts[1..]) : "Screen");

@@ -45,6 +45,8 @@ public class ChallengeSettingsContainer : MonoBehaviour
 			// Lefty maps to switch value 0, matching the handler where values below 0.5 mean
 			// lefty.
 			_playerHandednessSwitch.value = plyerIsLefrty ? 0 : 1;
+			// Set here too, as a switch already at that value raises no change event.
+			_isLefty = plyerIsLefrty;
 		}
 
 		if (_difficultyTogglesArray.Length > 0)

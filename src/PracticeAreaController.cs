@@ -165,8 +165,10 @@ public class PracticeAreaController : IPracticeAreaController
         _practiceGreensController.ApplySettings(settings);
         _hudView.SetHeader("PRACTICE GREENS");
         _hudView.UpdateTargetStatistics(GetFieldName(settings.FieldType), settings.Distance);
-        // These handlers are removed again in ShutDown.
+        // These handlers are added once however often settings are applied, and removed again in ShutDown.
+        SessionAndActivityManager.Instance.OnShotWasDeleted -= UpdateGeneralPerfomance;
         SessionAndActivityManager.Instance.OnShotWasDeleted += UpdateGeneralPerfomance;
+        _clubPopUpManager.OnClubWasChanged -= OnSettingsWasChanged;
         _clubPopUpManager.OnClubWasChanged += OnSettingsWasChanged;
         // Called after ApplySettings so the new sub-activity takes the field type and distance
         // just set.
@@ -181,7 +183,9 @@ public class PracticeAreaController : IPracticeAreaController
         _fairwaysController.ApplySettings(settings);
         _hudView.SetHeader("FAIRWAYS");
         _hudView.UpdateTargetStatistics(GetFieldName(settings.FieldType), settings.Distance);
+        SessionAndActivityManager.Instance.OnShotWasDeleted -= UpdateGeneralPerfomance;
         SessionAndActivityManager.Instance.OnShotWasDeleted += UpdateGeneralPerfomance;
+        _clubPopUpManager.OnClubWasChanged -= OnSettingsWasChanged;
         _clubPopUpManager.OnClubWasChanged += OnSettingsWasChanged;
         OnSettingsWasChanged();
     }

@@ -205,12 +205,8 @@ public class RegistrationView : MonoBehaviour
 	{
 		if (!_regScreen3.CheckErrors())
 		{
-			bool isLeftHanded = false;
-			// Get current hand state
-			if (PlayerPrefs.GetInt("OfflineModeIsLefty", -1) != -1)
-			{
-				isLeftHanded = PlayerPrefsX.GetBool("OfflineModeIsLefty");
-			}
+			// The hand chosen on screen 1, stored before GenerateParameters reads it.
+			bool isLeftHanded = _regScreen1.LeftHandToggle.isOn;
 			ApplicationDataManager.instance.SetUserDataFromRegistration(_regScreen3.EmailUsernameReg.text
 			                                                            , isLeftHanded);
 

@@ -278,25 +278,14 @@ public class UIOptions : MonoBehaviour
 	/// </summary>
 	private void UpdatePlayerHandednessArray()
 	{
-	    // Stored lefty data marks player 0 as lefty whatever its switch says. This method only
-	    // ever sets entries to true.
-	    if (ApplicationDataManager.instance != null)
-	    {
-	        if (ApplicationDataManager.instance.GetPlayerHandednessIsLefty())
-	            _playerHandedness[0] = true;
-	    }
-
 		for (int i = 0; i < _customHandednessSwitches.Length; ++i)
 		{
 			// A switch at its minimum means lefty. Switches past the list size are ignored.
-			if(_customHandednessSwitches[i].value == _customHandednessSwitches[i].minValue)
+			if( i >= _playerHandedness.Count)
 			{
-				if( i >= _playerHandedness.Count)
-				{
-					continue;
-				}
-				_playerHandedness[i] = true;
+				continue;
 			}
+			_playerHandedness[i] = _customHandednessSwitches[i].value == _customHandednessSwitches[i].minValue;
 		}
 	}
 

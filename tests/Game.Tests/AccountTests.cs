@@ -61,6 +61,8 @@ namespace Game.Tests
         {
             Click("LoginScreen/CreateAccount");
             FillScreen1("Ann Marie", Email);
+            Click("RegistrationView/_regScreen1/RightHandToggle");
+            Click("RegistrationView/_regScreen1/LeftHandToggle");
             Click("RegistrationView/_regScreen1/Next");
             FillUsAddress();
             Click("RegistrationView/_regScreen2/Next");
@@ -76,6 +78,7 @@ namespace Game.Tests
             Assert.Equal("US", account.Fields["country"]);
             Assert.Equal("TX", account.Fields["shipping_state"]);
             Assert.Equal("1 Main Street", account.Fields["shipping_address1"]);
+            Assert.Equal("L", account.Fields["dexterity"]);
 
             SignIn(Email, "secret1", false);
             Assert.True(LoginManager.IsUserLoggedIn);

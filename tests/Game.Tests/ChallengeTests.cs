@@ -70,6 +70,8 @@ namespace Game.Tests
         [Fact]
         public void WizardChoicesReachTheGame()
         {
+            // A stored left-hander, switched to right after a visit of the handedness page.
+            PlayerPrefsX.SetBool("OfflineModeIsLefty", true);
             Scenes.LoadChallenge(Rules.ClosestToPin);
             var wizard = Object.FindObjectOfType<UIOptions>().transform.Find("Anchors");
             Assert.Contains("CLOSEST TO PIN", ChallengePlay.Texts(wizard));
@@ -79,6 +81,9 @@ namespace Game.Tests
             Scenes.ClickOn(wizard, "NumberOfPlayers/3");
             Scenes.ClickOn(wizard, "Buttons/Next");
             Assert.Equal(new[] { true, true, true, false, false, false }, Enumerable.Range(1, 6).Select(i => wizard.Find("Handedness/Player" + i).gameObject.activeSelf));
+            Scenes.ClickOn(wizard, "Buttons/Next");
+            Scenes.ClickOn(wizard, "Buttons/Back");
+            EngineHost.Click(wizard.Find("Handedness/Player1/Switch"));
             EngineHost.Click(wizard.Find("Handedness/Player2/Switch"));
             Scenes.ClickOn(wizard, "Buttons/Next");
             var settings = wizard.Find("ClosestToPinMP");
@@ -110,8 +115,11 @@ namespace Game.Tests
         [Fact]
         public void ClosestToPinScoresEachRoundInFeetAndInchesFromThePin()
         {
+            PlayerPrefsX.SetBool("OfflineModeIsLefty", true);
             Scenes.LoadChallenge(Rules.ClosestToPin);
             Scenes.ChooseChallengeSettings(1, false, 150, 1);
+            // The stored left-hander plays left.
+            Assert.True(Game.UiHolder.GameSettings.IsHandnessLefty);
             var camera = CameraToBallAtEachShotEnd();
             var flights = new[] { Hit(100f, 17f, 0f, 6500f), Hit(101f, 17f, 2f, 6500f, 150f), Hit(104f, 17f, -1f, 6500f, -100f) };
 

@@ -200,6 +200,7 @@ namespace Game.Tests
         {
             LoadRange(true);
             Fairways("_easyTabToggle", "_easy2Toggle", 200f);
+            Fairways("_easyTabToggle", "_easy2Toggle", 200f);
             Hit(140f, 12f, 0f, 2600f);
             var before = LastShot.Activity;
 
@@ -209,9 +210,16 @@ namespace Game.Tests
             var after = LastShot.Activity;
 
             Assert.NotSame(before, after);
+            // The next activity stored: no empty one between them.
+            Assert.Equal(before.Id + 1, after.Id);
             Assert.Same(before.Parent, after.Parent);
             Assert.Equal((before.SubTypeId, before.DistanceToTarget, before.AdditionalData), (after.SubTypeId, after.DistanceToTarget, after.AdditionalData));
             Assert.Equal("1 0 1 0%", HudStatistics);
+
+            // BACK ends the game: a club change then neither opens a sub-activity nor shows the old target.
+            Ui.FairwaysSettingsView.BackClicked();
+            Ui.ClubPopUpManager.SetClub("7 Iron");
+            Assert.False(EngineHost.Get<GameObject>(Ui.PracticeAreaHudView, "_extendedContent").activeSelf);
         }
     }
 }
