@@ -17,6 +17,7 @@ namespace Example
         public static void Play(CGameManager.GAME_RULES_TYPE challenge, string shotsFile, string[] args)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
+            if (int.Parse(Option(args, "--players", "1")) == 1) Practice.SignIn();
             Scenes.LoadChallenge(challenge);
             Console.WriteLine("== Setup");
             foreach (var text in Texts(UnityEngine.Object.FindObjectOfType<UIOptions>())) Console.WriteLine(text);

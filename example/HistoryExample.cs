@@ -76,10 +76,8 @@ namespace Example
             for (int i = 0; i < 3; i++)
             {
                 Scenes.LoadRange();
-                string output = Path.Combine(EngineHost.PersistentDataPath, "ShotsToEmulateOutput.csv");
-                PlayerPrefs.SetString("EmulatorInput", Path.GetFullPath(shotsFile));
-                PlayerPrefs.SetString("EmulatorOutput", output);
-                ShotsEmulatorController.EmulateShots();
+                string output = Program.TypeShotsFile(shotsFile);
+                Program.EmulateShots();
                 EngineHost.RunUntil(() => File.ReadAllLines(output).Length > File.ReadAllLines(shotsFile).Length, 120f);
                 EngineHost.RunFrames(2);
                 EngineHost.LoadScene(Scenes.MainMenu);

@@ -191,9 +191,9 @@ public class BagMappingGameData
         }
 
         // Gaps are divided by Count - 1 because n clubs have n - 1 gaps: gaps of 10 and 12 across
-        // 3 clubs average 11. With one club this divides by zero.
-        _avgCarryGAP /= _points.Count - 1;
-        _avgTotalGAP /= _points.Count - 1;
+        // 3 clubs average 11. One club has no gap, and its average stays 0.
+        _avgCarryGAP /= Math.Max(_points.Count - 1, 1);
+        _avgTotalGAP /= Math.Max(_points.Count - 1, 1);
         _avgTotalDispersion /= _points.Count;
         _avgCarryDispersion /= _points.Count;
         _avgOffline /= _points.Count;

@@ -265,7 +265,7 @@ public abstract class GameImprovementBehaviour : BaseGameBehaviour
         numericDisplays.ReplayShot();
     }
 
-    private void OnStoredFlightDeleted(TFlightData flightData)
+    protected void OnStoredFlightDeleted(TFlightData flightData)
     {
         if (!_isDeletingOwnFlights) OnFlightWasDeleted(flightData);
     }

@@ -241,6 +241,7 @@ public class ShotHistoryView : MonoBehaviour, IShowable
     public void OnNewSessionClick()
     {
         _tableView.ClearView();
+        _graphView.ClearView();
         CGameManager.instance.NewSession();
     }
 

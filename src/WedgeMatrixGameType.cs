@@ -125,7 +125,7 @@ public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameTyp
         // properties report the very first club and first swing.
         currentPoint = -1;
         currentShot = -1;
-        CFlightDataStorage.instance.OnFlightWasDeleted += OnFlightWasDeleted;
+        CFlightDataStorage.instance.OnFlightWasDeleted += OnStoredFlightDeleted;
         ShowNextTargetPopup();
         _nextPointView.ShowButtons(false, false, true);
         _pointInfoView.gameObject.SetActive(true);
@@ -169,13 +169,14 @@ public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameTyp
         }
 
         // Once the point is complete, the shot given by GetRemotenessShot is removed repeatedly
-        // until only maxBestShotsSelected remain.
+        // until only maxBestShotsSelected remain; its flight leaves the storage (and the session).
         if (isCurrentPointCompleted)
         {
             while (ActivePoint.ShotsCount > maxBestShotsSelected)
             {
                 var shotFlight = ActivePoint.GetRemotenessShot();
                 ActivePoint.RemoveShot(shotFlight);
+                CFlightDataStorage.instance.DeleteFlight(shotFlight);
             }
         }
 

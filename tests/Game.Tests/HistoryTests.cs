@@ -78,6 +78,10 @@ namespace Game.Tests
             Assert.All(drivers, d => Assert.Equal(drivers[0].flightColor, d.flightColor));
             Assert.NotEqual(drivers[0].flightColor, iron.flightColor);
             Assert.Equal("SHOW AVERAGE ONLY", Label(headers[0], "_collapseButtonLabel"));
+
+            Click(view.transform.Find("_newSessionButton"));
+            Hit("Driver", 150f);
+            Assert.Equal(new[] { "1", "AVG" }, Rows(OpenRangeHistory()).Select(r => r.ShotNumber));
             Assert.Empty(EngineHost.Exceptions);
         }
 

@@ -100,20 +100,21 @@ namespace Game.Tests
         public void WedgeMatrixAveragesEachSwingAndExportsThePdf()
         {
             Scenes.LoadImprovement(Rules.WedgeMatrix);
-            Scenes.ChooseImprovementSetup(new[] { "Sand Wedge" }, 2, 2, false);
+            Scenes.ChooseImprovementSetup(new[] { "Sand Wedge" }, 3, 2, false);
             Assert.Contains("NEXT UP: CLUB 1 - SWING 1", ChallengePlay.Texts(Popup));
             var swings = new List<TFlightData[]>();
             foreach (var speed in new[] { 42f, 56f, 70f, 84f })
             {
                 OnPopup("Proceed");
                 if (speed == 56f) Assert.Equal(new[] { "CLUB 1 OF 1", "1/2 SWING" }, ChallengePlay.Texts(Game.UiHolder.WedgeMatrixHudView));
-                swings.Add(new[] { Hit(speed, 30f, 0f, speed * 100f), Hit(speed + 2f, 29f, 1f, speed * 100f) });
+                swings.Add(new[] { Hit(speed, 30f, 0f, speed * 100f), Hit(speed + 2f, 29f, 1f, speed * 100f), Hit(speed - 6f, 30f, 9f, speed * 100f) });
             }
 
             Assert.True(Game.IsGameOver);
             Assert.Equal(new[] { 0, 1, 2, 3 }, swings.Select(s => s[0].swingLength));
+            Assert.Equal(swings[3].Take(2), CFlightDataStorage.instance.GetFlights());
             var results = Object.FindObjectOfType<WedgeMatrixResultsView>().transform;
-            var cells = swings.Select(s => Yards(s, f => f.carry).ToString("F0")).ToArray();
+            var cells = swings.Select(s => Yards(s.Take(2), f => f.carry).ToString("F0")).ToArray();
             Assert.Equal(new[] { "Sand Wedge" }.Concat(cells), ChallengePlay.Texts(results.Find("Table/Row0")));
             Assert.False(results.Find("Table/Row1").gameObject.activeSelf);
 
@@ -280,6 +281,7 @@ namespace Game.Tests
             Hit(150f, 12f, 0f, 2500f);
             Assert.True(Game.IsGameOver);
             var results = Object.FindObjectOfType<BagMappingResultsView>();
+            Assert.Equal("0.0 yd", Text(results.transform, "AvgGap/Value"));
             Assert.True(EngineHost.Click(results.transform.Find("Close")));
             var exit = Game.UiHolder.GameExitPanel;
             Assert.Equal(new[] { "NEW BAG MAPPING", "REPEAT BAG MAPPING", "EXIT" }, ChallengePlay.Texts(exit));
