@@ -19,6 +19,7 @@ namespace Example
         public static void Play(CGameManager.GAME_RULES_TYPE challenge, string shotsFile, string[] args)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
+            if (int.Parse(Option(args, "--players", "1")) == 1) Practice.SignIn();
             PlayerPrefsX.SetBool("OfflineModeIsLefty", args.Contains("--lefty"));
             Scenes.LoadChallenge(challenge);
             Console.WriteLine("== Setup");
