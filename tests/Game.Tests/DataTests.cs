@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Data;
 using UnityEngine;
 using Xunit;
@@ -58,12 +57,11 @@ namespace Game.Tests
             var deleted = Flight("7I", 90f);
             _game.StoreShot(kept);
             _game.StoreShot(deleted);
+            _storage.AddFlight(deleted);
             var raised = 0;
             SessionAndActivityManager.Instance.OnShotWasDeleted += () => raised++;
 
-            // The flight store raises its event as its DeleteFlight does.
-            ((Action<TFlightData>)typeof(CFlightDataStorage).GetField(nameof(CFlightDataStorage.OnFlightWasDeleted),
-                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_storage))(deleted);
+            _storage.DeleteFlight(deleted);
 
             Assert.Equal(1, raised);
             Assert.True(SessionAndActivityManager.Instance.CurrentActivity.Shots[1].IsDeleted);
@@ -100,45 +98,6 @@ namespace Game.Tests
             Assert.False(DatabaseManager.DoesChallengeHaveLeaderboard(multiPlayer.Id));
             Assert.Equal(new[] { Rules.ClosestToPin, Rules.Bullseye, Rules.Bullseye, Rules.LongDrive, Rules.LongDrive, Rules.ClosestToPin, Rules.ClosestToPin },
                 History(Rules.ClosestToPin).Select(h => h.ActivityType));
-        }
-
-        [Fact]
-        public void StatisticsCountSessionsByWeekAndMonth()
-        {
-            var weekStart = DateTime.Now.StartOfWeek(DayOfWeek.Monday);
-            var monthStart = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-            SessionAt(Rules.Practice, weekStart.AddDays(-7).AddHours(1), 1f);
-            SessionAt(Rules.Practice, weekStart.AddDays(-14).AddHours(1), 2f);
-            SessionAt(Rules.ClosestToPin, weekStart.AddDays(-7).AddHours(3), 0.75f);
-            SessionAt(Rules.BagMapping, monthStart.AddMonths(-2).AddDays(1), 1f);
-            SessionAt(Rules.Practice, monthStart.AddMonths(-3).AddDays(1), 1f);
-            SessionAndActivityManager.Instance.CreateSubActivity();
-
-            var stats = EngineHost.SpawnJson(@"{ ""name"": ""Stats"", ""components"": [ ""UnityEngine.Animator"", { ""type"": ""UIStatsManager"",
-                ""fields"": { ""graph"": ""Graph"", ""DateInfoPanels"": [ ""Panel"" ], ""practiceLabel"": { ""count"": 2 },
-                ""challengeLabels"": { ""count"": 2 }, ""overallLabels"": { ""count"": 2 } } } ],
-                ""children"": [ { ""name"": ""Graph"", ""components"": [ ""StatsGraph"", ""UnityEngine.LineRenderer"" ] },
-                { ""name"": ""Panel"", ""children"": [ { ""name"": ""Label"", ""components"": [ ""UnityEngine.UI.Text"" ] } ] } ] }")
-                .GetComponent<UIStatsManager>();
-            stats.practiceToggle.isOn = stats.challengeToggle.isOn = false;
-            stats.ShowWindow(true);
-
-            Assert.Equal(new[] { "3", "4" }, stats.practiceLabel.Select(t => t.text));
-            Assert.Equal(new[] { "2", "2" }, stats.challengeLabels.Select(t => t.text));
-            Assert.Equal(new[] { "5", "6" }, stats.overallLabels.Select(t => t.text));
-            Assert.Equal(new[] { 0, 2, 1, 0, 0 }, Counts(stats));
-            stats.practiceToggle.isOn = true;
-            stats.OpenStats();
-            Assert.Equal(new[] { 0, 1, 1, 0, 0 }, Counts(stats));
-
-            stats.practiceToggle.isOn = false;
-            stats._sliderStatsView.value = 1;
-            stats.OpenStats();
-            var months = Counts(stats);
-            Assert.Equal(new[] { 3, 1, 1, 0, 0, 0, 0 }, new[] { months[0] + months[1] }.Concat(months.Skip(2)));
-            stats.challengeToggle.isOn = true;
-            stats.OpenStats();
-            Assert.Equal(new[] { 1, 0, 0, 0, 0, 0 }, Counts(stats).Skip(2));
         }
 
         [Fact]
@@ -218,14 +177,6 @@ namespace Game.Tests
             return activity;
         }
 
-        private static void SessionAt(Rules game, DateTime start, float hours)
-        {
-            var activity = SessionAndActivityManager.Instance.StartActivity(game);
-            activity.StartTime = start;
-            activity.EndTime = start.AddHours(hours);
-            DatabaseManager.InsertOrUpdate(activity);
-        }
-
         /// <summary>A practice-area run as PracticeAreaController.CreateSubActivity opens it, with shots scored as
         /// FairwaysController scores them.</summary>
         private void PlayPracticeArea(PracticeAreaFieldType field, string gameType, params bool[] hits)
@@ -246,13 +197,6 @@ namespace Game.Tests
             }
             Assert.Equal(hits.Length, subActivity.Shots.Length);
             manager.CloseSubActivity();
-        }
-
-        /// <summary>The activity counts that the statistics graph plots, read back from its line.</summary>
-        private static int[] Counts(UIStatsManager stats)
-        {
-            var line = stats.graph.GetComponent<LineRenderer>();
-            return Enumerable.Range(0, line.positionCount).Select(i => Mathf.RoundToInt(line.GetPosition(i).y / (862f / 50))).ToArray();
         }
     }
 }

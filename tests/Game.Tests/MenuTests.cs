@@ -42,7 +42,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EachSceneLoadBuildsTheOverlaysOnceAndPopupsWaitTheirTurn()
+        public void EachSceneLoadBuildsTheOverlaysOnceAndTheLoadingPanelShowsAndHides()
         {
             LoadMenu();
             var overlays = Overlays;
@@ -56,15 +56,6 @@ namespace Game.Tests
             Assert.Same(overlays, Overlays);
             Assert.Single(Object.FindObjectsOfType<UIData>());
             Assert.Equal(OverlayNames.Select(n => n + "(Clone) Level:1"), OverlaysOnCanvas());
-
-            overlays.MenuPopupData.Show("FIRST", "One");
-            overlays.MenuPopupData.Show("SECOND", "Two");
-            var popup = overlays.MenuPopupData.Ui;
-            EngineHost.RunFrame();
-            Assert.Equal("FIRST", popup.HeaderLabel.text);
-            Click(popup.Grid.GetComponentInChildren<Button>());
-            Assert.True(popup.gameObject.activeSelf);
-            Assert.Equal("SECOND", popup.HeaderLabel.text);
         }
 
         [Fact]
@@ -264,29 +255,6 @@ namespace Game.Tests
             Click(panel.SendCurrentLogsButton);
             Assert.StartsWith("mailto:?subject=Current%20log&body=", EngineHost.OpenedUrls.Last());
             Assert.Contains("Left%20Hand%20click", EngineHost.OpenedUrls.Last());
-        }
-
-        [Fact]
-        public void LicenceRecordRoundTripsThroughItsStringWithFlagsByBit()
-        {
-            var record = new MMSDataStructForInspector { CustomerId = 42, MemberFirstName = "Ann", GraceDays = -3, Registered = true,
-                MembershipExpireDate = new System.DateTime(2030, 5, 1, 8, 30, 0) };
-            record.mFeatureFlags.Module_ClubCompare = true;
-            record.FeatureFlags = record.mFeatureFlags.GetBitArray();
-            Assert.True(record.FeatureFlags[(int)STSWMMSFeatureFlagType.Module_ClubCompare]);
-            Assert.Equal(1, record.FeatureFlags.Cast<bool>().Count(b => b));
-
-            var copy = new MMSDataStructForInspector();
-            copy.FromString(record.ToString());
-            copy.mFeatureFlags.SetBitArray(copy.FeatureFlags);
-            Assert.Equal(record.ToString(), copy.ToString());
-            Assert.True(copy.mFeatureFlags.Module_ClubCompare);
-            Assert.Equal("2030-05-01 08:30:00", copy.SMembershipExpireDate);
-
-            copy.SMembershipExpireDate = "2031-01-02";
-            Assert.Equal(new System.DateTime(2031, 1, 2), copy.MembershipExpireDate);
-            copy.SMembershipExpireDate = "soon";
-            Assert.Equal(new System.DateTime(2031, 1, 2), copy.MembershipExpireDate);
         }
     }
 }

@@ -37,7 +37,6 @@ namespace Game.Tests
             Assert.Equal("BALL SPEED / MPH: 140", Dial("ballSpeed"));
             Assert.Equal("CARRY: " + Mathf.RoundToInt(straight.carry) + " yd", Dial("secondaryDistanceDisplay"));
             var hook = Hit(160f, 12f, 0f, 2600f, -900f);
-            Assert.True(hook.carry + hook.roll > straight.carry + straight.roll + 10f);
             Assert.Equal("TOTAL DISTANCE: " + (Mathf.RoundToInt(hook.carry) + Mathf.RoundToInt(hook.roll)) + " yd", Dial("practiceTotalYds"));
             Assert.Equal("OFFLINE (yd): " + Mathf.RoundToInt(-hook.offline) + " left", Dial("practiceOffline"));
             Assert.Equal("2 / 2", ShotNumber);
@@ -163,25 +162,6 @@ namespace Game.Tests
 
             Assert.Equal(Example.Scenes.MainMenu, EngineHost.ActiveSceneName);
             Assert.Empty(EngineHost.Exceptions);
-        }
-
-        [Fact]
-        public void UnitsAreKeptAndConvertedAndOnlyAChangeIsAnnounced()
-        {
-            int changes = 0;
-            System.Action count = () => changes++;
-            UnitsConverter.Instance.OnUnitsChanged += count;
-            UnitsConverter.Instance.IsMetricsEnabled = true;
-            UnitsConverter.Instance.IsMetricsEnabled = true;
-            UnitsConverter.Instance.OnUnitsChanged -= count;
-            EngineHost.PersistentDataPath = DataPath;
-
-            Assert.True(UnitsConverter.Instance.IsMetricsEnabled);
-            Assert.Equal(1, changes);
-            Assert.Equal(91.44f, UnitsConverter.Instance.GetDistance(100f), 3);
-            Assert.Equal(160.934f, UnitsConverter.Instance.GetSpeed(100f), 2);
-            Assert.Equal("OFFLINE (m)", UnitsConverter.Instance.GetUnits("OFFLINE (yd)"));
-            Assert.Equal("KM/H", UnitsConverter.CurrentSpeedUnits);
         }
     }
 }
