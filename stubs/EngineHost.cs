@@ -41,8 +41,6 @@ public static partial class EngineHost
         set { Application.s_PersistentDataPath = value; PlayerPrefs.Forget(); }
     }
 
-    public static bool IsDebugBuild { get => Debug.isDebugBuild; set => Debug.isDebugBuild = value; }
-
     /// <summary>When set, an exception thrown by a script fails the host's call instead of only being logged.</summary>
     public static bool RethrowExceptions { get => EngineHostState.RethrowExceptions; set => EngineHostState.RethrowExceptions = value; }
 
@@ -112,10 +110,6 @@ public static partial class EngineHost
     /// <summary>Builds a scene object from a JSON description (the format of the .prefab files under Resources).</summary>
     public static GameObject SpawnJson(string json, Transform parent = null) => Builder.BuildSceneObject(json, parent);
 
-    /// <summary>Inside this scope, spawned objects wait: their null fields are filled and they wake when it closes
-    /// (a scene builder runs in one). Set references between them first; a member set to null stays null.</summary>
-    public static IDisposable Building() => Builder.OpenScope();
-
     public static void Set(object target, string member, object value)
     {
         Builder.SetFromHost(target, member, value);
@@ -142,10 +136,7 @@ public static partial class EngineHost
             {
                 if (!go.activeInHierarchy || Hidden(go)) continue;
                 foreach (var c in go.m_Components)
-                {
                     if (c is UnityEngine.UI.Text t && TextShown(t)) texts.Add(t.text);
-                    else if (c is TextMesh tm && !string.IsNullOrEmpty(tm.text)) texts.Add(tm.text);
-                }
             }
         texts.AddRange(GUILayout.s_LastFrame);
         return texts;

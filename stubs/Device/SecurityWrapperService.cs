@@ -34,7 +34,6 @@ namespace Security
         private float _searchStartTime;
         private ConnectionStateType? _hostState;
         private bool _isArmed;
-        private bool _isPuttingMode;
 
         private SecurityWrapperService()
         {
@@ -92,7 +91,6 @@ namespace Security
             IsLefty = false;
             TotalShotsTaken = 0;
             _isArmed = true;
-            _isPuttingMode = false;
             Search();
             UpdateMMS();
         }
@@ -149,15 +147,9 @@ namespace Security
             };
         }
 
-        public void SetShotModeNormal()
-        {
-            _isPuttingMode = false;
-        }
+        public void SetShotModeNormal() { }
 
-        public void SetShotModePutting()
-        {
-            _isPuttingMode = true;
-        }
+        public void SetShotModePutting() { }
 
         /// <summary>The flight parameters are the device's to work out, so those passed in are not used.</summary>
         void IDalviRelSW.MakeTestShot(RIPESpeedParamsType speed, RIPESpinParamsType spin, RIPEFlightParamsType flight)

@@ -8,15 +8,12 @@ namespace UnityEngine.UI.Extensions
     [RequireComponent(typeof(RectTransform))]
     public class UILineRenderer : MaskableGraphic
     {
-        [SerializeField] private Texture m_Texture;
         [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] private Vector2[] m_points = new Vector2[0];
         [SerializeField] private float lineThickness = 2f;
         [SerializeField] private bool relativeSize;
         [SerializeField] private bool lineList;
         [SerializeField] private bool lineCaps;
-
-        public override Texture mainTexture => m_Texture != null ? m_Texture : base.mainTexture;
 
         // Setting null keeps no points (nothing is drawn).
         public Vector2[] Points

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class GUILayoutOption { }
-
     public static class GUILayout
     {
         internal static readonly List<string> s_Drawn = new List<string>();
@@ -14,8 +12,8 @@ namespace UnityEngine
         internal static void EndFrame() { s_LastFrame.Clear(); s_LastFrame.AddRange(s_Drawn); }
         internal static void Record(string text) { if (!string.IsNullOrEmpty(text)) s_Drawn.Add(text); }
 
-        public static void Label(string text, params GUILayoutOption[] options) => Record(text);
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
+        public static void Label(string text) => Record(text);
+        public static Vector2 BeginScrollView(Vector2 scrollPosition) => scrollPosition;
         public static void EndScrollView() { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rect struct and RectOffset class.
+// Stand-in for the Unity engine: Rect struct.
 using System;
 using System.Globalization;
 
@@ -97,22 +97,5 @@ namespace UnityEngine
             return "(x:" + m_XMin.ToString(format, formatProvider) + ", y:" + m_YMin.ToString(format, formatProvider)
                 + ", width:" + m_Width.ToString(format, formatProvider) + ", height:" + m_Height.ToString(format, formatProvider) + ")";
         }
-    }
-
-    [Serializable]
-    public class RectOffset
-    {
-        [SerializeField] private int m_Left, m_Right, m_Top, m_Bottom;
-        public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
-        public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
-
-        public RectOffset() { }
-
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
-
-        public override string ToString() => "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
     }
 }

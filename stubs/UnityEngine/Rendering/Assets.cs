@@ -28,8 +28,6 @@ namespace UnityEngine
             m_Pixels = Enumerable.Repeat(new Color(0.804f, 0.804f, 0.804f, 1f), base.width * base.height).ToArray();
         }
 
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray()); return t; } }
-
         private int Index(int x, int y)
         {
             x = Mathf.Clamp(x, 0, width - 1);
@@ -60,10 +58,6 @@ namespace UnityEngine
                 for (int x = 0; x < (int)source.width; x++)
                     SetPixel(destX + x, destY + y, Color.clear);
         }
-    }
-
-    public class RenderTexture : Texture
-    {
     }
 
     public sealed class Sprite : Object

@@ -77,12 +77,6 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public class TextMesh : Component
-    {
-        [SerializeField] private string m_Text = "";
-        public string text { get => m_Text; set => m_Text = value ?? ""; }
-    }
-
     public class Camera : Behaviour
     {
         [SerializeField] private float m_FieldOfView = 60f;
@@ -92,9 +86,8 @@ namespace UnityEngine
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
-        public RenderTexture targetTexture { get; set; }
-        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
-        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
         public float aspect { get => (float)pixelWidth / pixelHeight; set { } }
 
         // Camera space: x right, y up, z forward (scale of the camera's transform ignored).
@@ -169,19 +162,16 @@ namespace UnityEngine
     {
         private Color m_Color = Color.white;
         private float m_Alpha = 1f;
-        public bool cull { get; set; }
         public void SetColor(Color color) => m_Color = color;
         public Color GetColor() => m_Color;
         public void SetAlpha(float alpha) => m_Alpha = alpha;
         public float GetAlpha() => m_Alpha;
         public void Clear() { }
-        public void SetMaterial(Material material, Texture texture) { }
     }
 
-    // Keeps the state that was last played and the parameters that were set; there are no clips.
+    // Keeps the state that was last played; there are no clips.
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
         public string CurrentState { get; private set; }
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
@@ -193,8 +183,6 @@ namespace UnityEngine
 
         private float m_StateTime;
 
-        public void SetTrigger(string name) => m_Params[name] = true;
-        public void ResetTrigger(string name) => m_Params.Remove(name);
         public void Update(float deltaTime) { }
     }
 

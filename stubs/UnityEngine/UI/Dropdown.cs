@@ -8,9 +8,9 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        protected internal class DropdownItem : MonoBehaviour, IPointerEnterHandler, ICancelHandler
+        protected internal class DropdownItem : MonoBehaviour, IPointerEnterHandler
         {
             [NonSerialized] private Text m_Text;
             [NonSerialized] private Image m_Image;
@@ -23,12 +23,6 @@ namespace UnityEngine.UI
             public virtual void OnPointerEnter(PointerEventData eventData)
             {
                 if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-            }
-
-            public virtual void OnCancel(BaseEventData eventData)
-            {
-                var d = GetComponentInParent<Dropdown>();
-                if (d != null) d.Hide();
             }
         }
 
@@ -152,7 +146,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData) => Show();
         public virtual void OnSubmit(BaseEventData eventData) => Show();
-        public virtual void OnCancel(BaseEventData eventData) => Hide();
 
         // Opens the list: a "Dropdown List" child with one item (a Toggle and its label) per option, the current
         // one on, and a full-screen "Blocker" button under the root canvas that closes it.

@@ -1,29 +1,12 @@
 // Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, RawImage, raycaster).
-// Also the canvas element and mesh/material interfaces. Meshes are built on demand (BuildMesh); nothing is drawn.
+// Also the mesh/material interfaces. Meshes are built on demand (BuildMesh); nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine
-{
-    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
-    public interface ISerializationCallbackReceiver { void OnBeforeSerialize(); void OnAfterDeserialize(); }
-}
-
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
-
-    public interface ICanvasElement
-    {
-        void Rebuild(CanvasUpdate executing);
-        Transform transform { get; }
-        void LayoutComplete();
-        void GraphicUpdateComplete();
-        bool IsDestroyed();
-    }
-
     public interface IMeshModifier
     {
         void ModifyMesh(Mesh mesh);
@@ -31,36 +14,21 @@ namespace UnityEngine.UI
     }
 
     public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
-    public interface IMaskable { void RecalculateMasking(); }
-
-    public interface IClippable
-    {
-        GameObject gameObject { get; }
-        RectTransform rectTransform { get; }
-        void RecalculateClipping();
-        void Cull(Rect clipRect, bool validRect);
-        void SetClipRect(Rect value, bool validRect);
-        void SetClipSoftness(Vector2 clipSoftness);
-    }
 
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
     [RequireComponent(typeof(CanvasRenderer))]
-    public abstract class Graphic : UIBehaviour, ICanvasElement
+    public abstract class Graphic : UIBehaviour
     {
         private static Material s_DefaultUI;
-        protected static Texture2D s_WhiteTexture;
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
 
-        [NonSerialized] private bool m_VertsDirty;
-        [NonSerialized] private bool m_MaterialDirty;
         [NonSerialized] private UnityAction m_OnDirtyLayoutCallback;
         [NonSerialized] private UnityAction m_OnDirtyVertsCallback;
         [NonSerialized] private UnityAction m_OnDirtyMaterialCallback;
-        [NonSerialized] private Mesh m_Mesh;
 
         protected Graphic() { }
 
@@ -96,11 +64,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Texture mainTexture => s_WhiteTexture ??= Texture2D.whiteTexture;
-
-        // The mesh last built for this graphic (by Rebuild or BuildMesh).
-        public Mesh workerMesh => m_Mesh ??= new Mesh();
-
         // ---- dirtiness ------------------------------------------------------------------------
 
         public virtual void SetAllDirty()
@@ -117,35 +80,12 @@ namespace UnityEngine.UI
 
         public virtual void SetVerticesDirty()
         {
-            m_VertsDirty = true;
             m_OnDirtyVertsCallback?.Invoke();
         }
 
         public virtual void SetMaterialDirty()
         {
-            m_MaterialDirty = true;
             m_OnDirtyMaterialCallback?.Invoke();
-        }
-
-        public virtual void Rebuild(CanvasUpdate update)
-        {
-            if (update != CanvasUpdate.PreRender) return;
-            if (m_VertsDirty) { UpdateGeometry(); m_VertsDirty = false; }
-            if (m_MaterialDirty) { UpdateMaterial(); m_MaterialDirty = false; }
-        }
-
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
-        protected virtual void UpdateMaterial() => canvasRenderer.SetMaterial(materialForRendering, mainTexture);
-
-        protected virtual void UpdateGeometry()
-        {
-            using (var vh = new VertexHelper())
-            {
-                BuildMesh(vh);
-                vh.FillMesh(workerMesh);
-            }
         }
 
         // Builds the graphic's mesh as the canvas would: OnPopulateMesh, then every IMeshModifier on the object.
@@ -203,7 +143,6 @@ namespace UnityEngine.UI
         }
 
         protected override void OnRectTransformDimensionsChange() => SetVerticesDirty();
-        protected override void OnTransformParentChanged() => SetAllDirty();
         protected override void OnDidApplyAnimationProperties() => SetAllDirty();
 
         // ---- misc -----------------------------------------------------------------------------
@@ -229,41 +168,14 @@ namespace UnityEngine.UI
             => CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
     }
 
-    public abstract class MaskableGraphic : Graphic, IClippable, IMaskable, IMaterialModifier
+    public abstract class MaskableGraphic : Graphic, IMaterialModifier
     {
-        [Serializable] public class CullStateChangedEvent : UnityEvent<bool> { }
-
-        [SerializeField] private CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
-        [NonSerialized] protected bool m_ShouldRecalculateStencil = true;
-
         public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
-
-        public virtual void Cull(Rect clipRect, bool validRect) => UpdateCull(!validRect);
-
-        private void UpdateCull(bool cull)
-        {
-            var cr = canvasRenderer;
-            if (cr.cull == cull) return;
-            cr.cull = cull;
-            m_OnCullStateChanged?.Invoke(cull);
-            SetVerticesDirty();
-        }
-
-        public virtual void SetClipRect(Rect clipRect, bool validRect) { }
-        public virtual void SetClipSoftness(Vector2 clipSoftness) { }
-        public virtual void RecalculateClipping() { }
-        public virtual void RecalculateMasking() { m_ShouldRecalculateStencil = true; SetMaterialDirty(); }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            m_ShouldRecalculateStencil = true;
-        }
     }
 
     // ---- Image -------------------------------------------------------------------------------
 
-    public class Image : MaskableGraphic, ISerializationCallbackReceiver, ILayoutElement, ICanvasRaycastFilter
+    public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
@@ -271,14 +183,12 @@ namespace UnityEngine.UI
         public enum OriginVertical { Bottom, Top }
 
         [SerializeField] private Sprite m_Sprite;
-        [NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [Range(0, 1)] [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private bool m_FillClockwise = true;
         [SerializeField] private int m_FillOrigin;
-        [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
 
         protected Image() { useLegacyMeshGeneration = false; }
 
@@ -287,14 +197,6 @@ namespace UnityEngine.UI
             get => m_Sprite;
             set { if (ReferenceEquals(m_Sprite, value)) return; m_Sprite = value; SetAllDirty(); }
         }
-
-        public Sprite overrideSprite
-        {
-            get => activeSprite;
-            set { if (ReferenceEquals(m_OverrideSprite, value)) return; m_OverrideSprite = value; SetAllDirty(); }
-        }
-
-        private Sprite activeSprite => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite;
 
         public Type type { get => m_Type; set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
 
@@ -307,31 +209,12 @@ namespace UnityEngine.UI
         public bool fillClockwise { get => m_FillClockwise; set { if (m_FillClockwise == value) return; m_FillClockwise = value; SetVerticesDirty(); } }
         public int fillOrigin { get => m_FillOrigin; set { if (m_FillOrigin == value) return; m_FillOrigin = value; SetVerticesDirty(); } }
 
-        public float pixelsPerUnit
-        {
-            get
-            {
-                float spritePpu = activeSprite != null ? activeSprite.pixelsPerUnit : 100f;
-                return spritePpu / 100f * m_PixelsPerUnitMultiplier;
-            }
-        }
-
-        public override Texture mainTexture
-        {
-            get
-            {
-                if (activeSprite != null) return activeSprite.texture;
-                if (material != null && material.mainTexture != null) return material.mainTexture;
-                return base.mainTexture;
-            }
-        }
-
         protected override void OnPopulateMesh(VertexHelper vh)
         {
             var r = GetPixelAdjustedRect();
-            if (activeSprite != null && m_PreserveAspect && activeSprite.rect.height > 0 && r.height > 0)
+            if (m_Sprite != null && m_PreserveAspect && m_Sprite.rect.height > 0 && r.height > 0)
             {
-                float spriteRatio = activeSprite.rect.width / activeSprite.rect.height, rectRatio = r.width / r.height;
+                float spriteRatio = m_Sprite.rect.width / m_Sprite.rect.height, rectRatio = r.width / r.height;
                 if (spriteRatio > rectRatio) { float h = r.width / spriteRatio; r.y += (r.height - h) * rectTransform.pivot.y; r.height = h; }
                 else { float w = r.height * spriteRatio; r.x += (r.width - w) * rectTransform.pivot.x; r.width = w; }
             }
@@ -355,20 +238,6 @@ namespace UnityEngine.UI
             }
             AddQuad(vh, r, new Rect(0f, 0f, 1f, 1f));
         }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth => 0;
-        public virtual float preferredWidth => activeSprite == null ? 0 : activeSprite.rect.width / pixelsPerUnit;
-        public virtual float flexibleWidth => -1;
-        public virtual float minHeight => 0;
-        public virtual float preferredHeight => activeSprite == null ? 0 : activeSprite.rect.height / pixelsPerUnit;
-        public virtual float flexibleHeight => -1;
-        public virtual int layoutPriority => 0;
-
-        public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) => true;
-        public virtual void OnBeforeSerialize() { }
-        public virtual void OnAfterDeserialize() { m_FillAmount = Mathf.Clamp01(m_FillAmount); }
     }
 
     public class RawImage : MaskableGraphic
@@ -382,16 +251,6 @@ namespace UnityEngine.UI
         {
             get => m_Texture;
             set { if (ReferenceEquals(m_Texture, value)) return; m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); }
-        }
-
-        public override Texture mainTexture
-        {
-            get
-            {
-                if (m_Texture != null) return m_Texture;
-                if (material != null && material.mainTexture != null) return material.mainTexture;
-                return base.mainTexture;
-            }
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)

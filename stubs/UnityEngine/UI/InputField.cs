@@ -4,7 +4,6 @@
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 namespace UnityEngine
 {
@@ -17,8 +16,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IUpdateSelectedHandler, IBeginDragHandler, IDragHandler, IEndDragHandler,
-        IPointerClickHandler, ISubmitHandler, ICanvasElement, ILayoutElement
+    public class InputField : Selectable, IUpdateSelectedHandler, IPointerClickHandler, ISubmitHandler
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
@@ -31,20 +29,20 @@ namespace UnityEngine.UI
         [Serializable] public class EndEditEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
-        [FormerlySerializedAs("text")] [SerializeField] protected Text m_TextComponent;
+        [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
-        [FormerlySerializedAs("inputType")] [SerializeField] private InputType m_InputType = InputType.Standard;
-        [FormerlySerializedAs("asteriskChar")] [SerializeField] private char m_AsteriskChar = '*';
-        [FormerlySerializedAs("keyboardType")] [SerializeField] private TouchScreenKeyboardType m_KeyboardType = TouchScreenKeyboardType.Default;
+        [SerializeField] private InputType m_InputType = InputType.Standard;
+        [SerializeField] private char m_AsteriskChar = '*';
+        [SerializeField] private TouchScreenKeyboardType m_KeyboardType = TouchScreenKeyboardType.Default;
         [SerializeField] private LineType m_LineType = LineType.SingleLine;
-        [FormerlySerializedAs("validation")] [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
-        [FormerlySerializedAs("characterLimit")] [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
+        [SerializeField] private int m_CharacterLimit;
         [SerializeField] private EndEditEvent m_OnEndEdit = new EndEditEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
-        [FormerlySerializedAs("onValueChange")] [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private OnValidateInput m_OnValidateInput;
-        [FormerlySerializedAs("mValue")] [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private bool m_ReadOnly;
         [SerializeField] private bool m_ShouldActivateOnSelect = true;
 
@@ -302,9 +300,6 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnUpdateSelected(BaseEventData eventData) { }
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
 
         protected override void OnEnable()
         {
@@ -318,19 +313,5 @@ namespace UnityEngine.UI
             DeactivateInputField();
             base.OnDisable();
         }
-
-        public virtual void Rebuild(CanvasUpdate update) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth => 0;
-        public virtual float preferredWidth => m_TextComponent != null ? TextLayout.Width(text, m_TextComponent.fontSize, false) : 0;
-        public virtual float flexibleWidth => -1;
-        public virtual float minHeight => 0;
-        public virtual float preferredHeight => m_TextComponent != null ? TextLayout.Height(text, m_TextComponent.fontSize, m_TextComponent.lineSpacing) : 0;
-        public virtual float flexibleHeight => -1;
-        public virtual int layoutPriority => 1;
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: UI Selectable (with its settings structs) and Button.
-// Interactable state, selection states and their colour/sprite/animation transitions, navigation.
+// Interactable state, selection states and their colour transitions, navigation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 namespace UnityEngine.UI
 {
@@ -48,39 +47,6 @@ namespace UnityEngine.UI
     }
 
     [Serializable]
-    public struct SpriteState : IEquatable<SpriteState>
-    {
-        [SerializeField] private Sprite m_HighlightedSprite;
-        [SerializeField] private Sprite m_PressedSprite;
-        [SerializeField] private Sprite m_SelectedSprite;
-        [SerializeField] private Sprite m_DisabledSprite;
-
-        public Sprite highlightedSprite { get => m_HighlightedSprite; set => m_HighlightedSprite = value; }
-        public Sprite pressedSprite { get => m_PressedSprite; set => m_PressedSprite = value; }
-        public Sprite selectedSprite { get => m_SelectedSprite; set => m_SelectedSprite = value; }
-        public Sprite disabledSprite { get => m_DisabledSprite; set => m_DisabledSprite = value; }
-
-        public bool Equals(SpriteState o) => ReferenceEquals(m_HighlightedSprite, o.m_HighlightedSprite) && ReferenceEquals(m_PressedSprite, o.m_PressedSprite)
-            && ReferenceEquals(m_SelectedSprite, o.m_SelectedSprite) && ReferenceEquals(m_DisabledSprite, o.m_DisabledSprite);
-    }
-
-    [Serializable]
-    public class AnimationTriggers
-    {
-        [SerializeField] private string m_NormalTrigger = "Normal";
-        [SerializeField] private string m_HighlightedTrigger = "Highlighted";
-        [SerializeField] private string m_PressedTrigger = "Pressed";
-        [SerializeField] private string m_SelectedTrigger = "Selected";
-        [SerializeField] private string m_DisabledTrigger = "Disabled";
-
-        public string normalTrigger { get => m_NormalTrigger; set => m_NormalTrigger = value; }
-        public string highlightedTrigger { get => m_HighlightedTrigger; set => m_HighlightedTrigger = value; }
-        public string pressedTrigger { get => m_PressedTrigger; set => m_PressedTrigger = value; }
-        public string selectedTrigger { get => m_SelectedTrigger; set => m_SelectedTrigger = value; }
-        public string disabledTrigger { get => m_DisabledTrigger; set => m_DisabledTrigger = value; }
-    }
-
-    [Serializable]
     public struct Navigation : IEquatable<Navigation>
     {
         [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
@@ -108,25 +74,21 @@ namespace UnityEngine.UI
             && selectOnDown == o.selectOnDown && selectOnLeft == o.selectOnLeft && selectOnRight == o.selectOnRight;
     }
 
-    [ExecuteAlways]
-    [SelectionBase]
     [DisallowMultipleComponent]
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
         ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
         // The enabled selectables, in order of creation.
         private static readonly List<Selectable> s_Selectables = new List<Selectable>();
 
-        [FormerlySerializedAs("navigation")] [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
-        [FormerlySerializedAs("transition")] [SerializeField] private Transition m_Transition = Transition.ColorTint;
-        [FormerlySerializedAs("colors")] [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        [FormerlySerializedAs("spriteState")] [SerializeField] private SpriteState m_SpriteState;
-        [FormerlySerializedAs("animationTriggers")] [SerializeField] private AnimationTriggers m_AnimationTriggers = new AnimationTriggers();
-        [Tooltip("Can the Selectable be interacted with?")] [SerializeField] private bool m_Interactable = true;
-        [FormerlySerializedAs("highlightGraphic")] [FormerlySerializedAs("m_HighlightGraphic")] [SerializeField] private Graphic m_TargetGraphic;
+        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] private Transition m_Transition = Transition.ColorTint;
+        [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
 
         [NonSerialized] private bool m_IsPointerInside;
         [NonSerialized] private bool m_IsPointerDown;
@@ -139,8 +101,6 @@ namespace UnityEngine.UI
         public Transition transition { get => m_Transition; set { if (m_Transition == value) return; m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get => m_Colors; set { if (m_Colors == value) return; m_Colors = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { if (ReferenceEquals(m_TargetGraphic, value)) return; m_TargetGraphic = value; OnSetProperty(); } }
-        public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
-        public Animator animator => GetComponent<Animator>();
 
         public bool interactable
         {
@@ -215,24 +175,16 @@ namespace UnityEngine.UI
             m_EnableCalled = false;
         }
 
-        protected override void OnCanvasGroupChanged() => OnSetProperty();
         protected override void OnDidApplyAnimationProperties() => OnSetProperty();
-        protected override void OnTransformParentChanged() { base.OnTransformParentChanged(); OnSetProperty(); }
 
         private void OnSetProperty() => DoStateTransition(currentSelectionState, false);
 
         protected virtual void InstantClearState()
         {
-            string trigger = m_AnimationTriggers?.normalTrigger;
             m_IsPointerInside = false;
             m_IsPointerDown = false;
             m_HasSelection = false;
-            switch (m_Transition)
-            {
-                case Transition.ColorTint: StartColorTween(Color.white, true); break;
-                case Transition.SpriteSwap: DoSpriteSwap(null); break;
-                case Transition.Animation: TriggerAnimation(trigger); break;
-            }
+            if (m_Transition == Transition.ColorTint) StartColorTween(Color.white, true);
         }
 
         // ---- transitions ----------------------------------------------------------------------
@@ -241,49 +193,22 @@ namespace UnityEngine.UI
         {
             if (!gameObject.activeInHierarchy) return;
             Color tint;
-            Sprite sprite;
-            string trigger;
-            var triggers = m_AnimationTriggers ?? new AnimationTriggers();
             switch (state)
             {
-                case SelectionState.Normal: tint = m_Colors.normalColor; sprite = null; trigger = triggers.normalTrigger; break;
-                case SelectionState.Highlighted: tint = m_Colors.highlightedColor; sprite = m_SpriteState.highlightedSprite; trigger = triggers.highlightedTrigger; break;
-                case SelectionState.Pressed: tint = m_Colors.pressedColor; sprite = m_SpriteState.pressedSprite; trigger = triggers.pressedTrigger; break;
-                case SelectionState.Selected: tint = m_Colors.selectedColor; sprite = m_SpriteState.selectedSprite; trigger = triggers.selectedTrigger; break;
-                case SelectionState.Disabled: tint = m_Colors.disabledColor; sprite = m_SpriteState.disabledSprite; trigger = triggers.disabledTrigger; break;
-                default: tint = Color.black; sprite = null; trigger = string.Empty; break;
+                case SelectionState.Normal: tint = m_Colors.normalColor; break;
+                case SelectionState.Highlighted: tint = m_Colors.highlightedColor; break;
+                case SelectionState.Pressed: tint = m_Colors.pressedColor; break;
+                case SelectionState.Selected: tint = m_Colors.selectedColor; break;
+                case SelectionState.Disabled: tint = m_Colors.disabledColor; break;
+                default: tint = Color.black; break;
             }
-            switch (m_Transition)
-            {
-                case Transition.ColorTint: StartColorTween(tint * m_Colors.colorMultiplier, instant); break;
-                case Transition.SpriteSwap: DoSpriteSwap(sprite); break;
-                case Transition.Animation: TriggerAnimation(trigger); break;
-            }
+            if (m_Transition == Transition.ColorTint) StartColorTween(tint * m_Colors.colorMultiplier, instant);
         }
 
         private void StartColorTween(Color targetColor, bool instant)
         {
             if (m_TargetGraphic == null) return;
             m_TargetGraphic.CrossFadeColor(targetColor, instant ? 0f : m_Colors.fadeDuration, true, true);
-        }
-
-        private void DoSpriteSwap(Sprite newSprite)
-        {
-            if (image == null) return;
-            image.overrideSprite = newSprite;
-        }
-
-        private void TriggerAnimation(string triggername)
-        {
-            var a = animator;
-            if (m_Transition != Transition.Animation || a == null || !a.isActiveAndEnabled || string.IsNullOrEmpty(triggername)) return;
-            var t = m_AnimationTriggers;
-            a.ResetTrigger(t.normalTrigger);
-            a.ResetTrigger(t.highlightedTrigger);
-            a.ResetTrigger(t.pressedTrigger);
-            a.ResetTrigger(t.selectedTrigger);
-            a.ResetTrigger(t.disabledTrigger);
-            a.SetTrigger(triggername);
         }
 
         private void EvaluateAndTransitionToSelectionState()
@@ -331,22 +256,6 @@ namespace UnityEngine.UI
         {
             if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnDown;
             return (m_Navigation.mode & Navigation.Mode.Vertical) != 0 ? Step(1) : null;
-        }
-
-        private void Navigate(AxisEventData eventData, Selectable sel)
-        {
-            if (sel != null && sel.IsActive()) eventData.selectedObject = sel.gameObject;
-        }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right: Navigate(eventData, FindSelectableOnRight()); break;
-                case MoveDirection.Up: Navigate(eventData, FindSelectableOnUp()); break;
-                case MoveDirection.Left: Navigate(eventData, FindSelectableOnLeft()); break;
-                case MoveDirection.Down: Navigate(eventData, FindSelectableOnDown()); break;
-            }
         }
 
         // ---- pointer and selection events ----------------------------------------------------
@@ -403,7 +312,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [FormerlySerializedAs("onClick")] [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         protected Button() { }
 

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UI Slider and Scrollbar.
-// Clamped values, onValueChanged on change, fill and handle rects placed by the value, dragging by rect maths.
+// Stand-in for the Unity engine: UI Slider.
+// Clamped values, onValueChanged on change, fill and handle rects placed by the value, a press sets it by rect maths.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
+    public class Slider : Selectable
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 
@@ -78,10 +78,6 @@ namespace UnityEngine.UI
             if (IsActive()) UpdateVisuals();
         }
 
-        public virtual void Rebuild(CanvasUpdate executing) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
         // The fill spans from the start to the value; the handle's anchors sit at the value.
         private void UpdateVisuals()
         {
@@ -130,154 +126,10 @@ namespace UnityEngine.UI
             else UpdateDrag(eventData, eventData.pressEventCamera);
         }
 
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!MayDrag(eventData)) return;
-            UpdateDrag(eventData, eventData.pressEventCamera);
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
-
-        public override void OnMove(AxisEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) { base.OnMove(eventData); return; }
-            float step = m_WholeNumbers ? 1f : (maxValue - minValue) * 0.1f;
-            bool horizontal = axis == 0;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Left:
-                    if (horizontal && FindSelectableOnLeft() == null) Set(reverseValue ? value + step : value - step); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Right:
-                    if (horizontal && FindSelectableOnRight() == null) Set(reverseValue ? value - step : value + step); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Up:
-                    if (!horizontal && FindSelectableOnUp() == null) Set(reverseValue ? value - step : value + step); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Down:
-                    if (!horizontal && FindSelectableOnDown() == null) Set(reverseValue ? value + step : value - step); else base.OnMove(eventData);
-                    break;
-            }
-        }
-
         // Along its own axis an automatic slider takes the move itself.
         public override Selectable FindSelectableOnLeft() => navigation.mode == Navigation.Mode.Automatic && axis == 0 ? null : base.FindSelectableOnLeft();
         public override Selectable FindSelectableOnRight() => navigation.mode == Navigation.Mode.Automatic && axis == 0 ? null : base.FindSelectableOnRight();
         public override Selectable FindSelectableOnUp() => navigation.mode == Navigation.Mode.Automatic && axis == 1 ? null : base.FindSelectableOnUp();
         public override Selectable FindSelectableOnDown() => navigation.mode == Navigation.Mode.Automatic && axis == 1 ? null : base.FindSelectableOnDown();
-    }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
-    {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
-
-        [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
-        [Range(0f, 1f)] [SerializeField] private float m_Value;
-        [Range(0f, 1f)] [SerializeField] private float m_Size = 0.2f;
-        [Range(0, 11)] [SerializeField] private int m_NumberOfSteps;
-        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        protected Scrollbar() { }
-
-        public float size { get => m_Size; set { var v = Mathf.Clamp01(value); if (m_Size == v) return; m_Size = v; UpdateVisuals(); } }
-        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        private float StepSize => m_NumberOfSteps > 1 ? 1f / (m_NumberOfSteps - 1) : 0.1f;
-        private int axis => m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1;
-        private bool reverseValue => m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom;
-
-        public float value
-        {
-            get
-            {
-                float v = m_Value;
-                if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                return v;
-            }
-            set => Set(value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
-        private void Set(float input, bool sendCallback = true)
-        {
-            float old = value;
-            m_Value = Mathf.Clamp01(input);
-            if (old == value) return;
-            UpdateVisuals();
-            if (sendCallback) m_OnValueChanged.Invoke(value);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            Set(m_Value, false);
-            UpdateVisuals();
-        }
-
-        public virtual void Rebuild(CanvasUpdate executing) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
-        // The handle covers size of the track, placed by the value.
-        private void UpdateVisuals()
-        {
-            if (m_HandleRect == null || !(m_HandleRect.parent is RectTransform)) return;
-            Vector2 min = Vector2.zero, max = Vector2.one;
-            float movement = Mathf.Clamp01(value) * (1 - size);
-            if (reverseValue) { min[axis] = 1 - movement - size; max[axis] = 1 - movement; }
-            else { min[axis] = movement; max[axis] = movement + size; }
-            m_HandleRect.anchorMin = min;
-            m_HandleRect.anchorMax = max;
-        }
-
-        private bool MayDrag(PointerEventData eventData) => IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left;
-
-        private void UpdateDrag(PointerEventData eventData)
-        {
-            var container = m_HandleRect != null ? m_HandleRect.parent as RectTransform : null;
-            if (container == null) return;
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(container, eventData.position, eventData.pressEventCamera, out var local)) return;
-            var r = container.rect;
-            float remaining = r.size[axis] * (1 - size);
-            if (remaining <= 0) return;
-            float pos = (local - r.position)[axis] - r.size[axis] * size * 0.5f;
-            float v = Mathf.Clamp01(pos / remaining);
-            Set(reverseValue ? 1 - v : v);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData) { if (MayDrag(eventData)) UpdateDrag(eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { if (MayDrag(eventData)) UpdateDrag(eventData); }
-
-        public override void OnPointerDown(PointerEventData eventData)
-        {
-            if (!MayDrag(eventData)) return;
-            base.OnPointerDown(eventData);
-        }
-
-        public override void OnMove(AxisEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) { base.OnMove(eventData); return; }
-            bool horizontal = axis == 0;
-            float s = reverseValue ? -StepSize : StepSize;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Left: if (horizontal && FindSelectableOnLeft() == null) Set(value - s); else base.OnMove(eventData); break;
-                case MoveDirection.Right: if (horizontal && FindSelectableOnRight() == null) Set(value + s); else base.OnMove(eventData); break;
-                case MoveDirection.Up: if (!horizontal && FindSelectableOnUp() == null) Set(value + s); else base.OnMove(eventData); break;
-                case MoveDirection.Down: if (!horizontal && FindSelectableOnDown() == null) Set(value - s); else base.OnMove(eventData); break;
-            }
-        }
-
-        public override Selectable FindSelectableOnLeft() => navigation.mode == Navigation.Mode.Automatic && axis == 0 ? null : base.FindSelectableOnLeft();
-        public override Selectable FindSelectableOnRight() => navigation.mode == Navigation.Mode.Automatic && axis == 0 ? null : base.FindSelectableOnRight();
-        public override Selectable FindSelectableOnUp() => navigation.mode == Navigation.Mode.Automatic && axis == 1 ? null : base.FindSelectableOnUp();
-        public override Selectable FindSelectableOnDown() => navigation.mode == Navigation.Mode.Automatic && axis == 1 ? null : base.FindSelectableOnDown();
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UI Text.
 // A plain glyph layout: half the font size per character, one quad per character (an empty one for '\n'), lines split only at '\n'.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
@@ -38,16 +37,6 @@ namespace UnityEngine.UI
             foreach (var m in mask) if (!m) n++;
             return n;
         }
-
-        internal static float Width(string s, int fontSize, bool richText)
-        {
-            int max = 0;
-            foreach (var line in (s ?? "").Split('\n')) max = Math.Max(max, VisibleLength(line.TrimEnd('\r'), richText));
-            return max * Advance(fontSize);
-        }
-
-        internal static float Height(string s, int fontSize, float lineSpacing)
-            => string.IsNullOrEmpty(s) ? LineHeight(fontSize, 1f) : (s.Split('\n').Length) * LineHeight(fontSize, lineSpacing);
 
         // One quad (top-left, top-right, bottom-right, bottom-left) per character except line breaks, laid out left to
         // right from the start that the alignment gives each line; tag characters get empty quads.
@@ -99,7 +88,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic, ILayoutElement
+    public class Text : MaskableGraphic
     {
         [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
@@ -146,15 +135,5 @@ namespace UnityEngine.UI
             foreach (var q in TextLayout.Quads(text, m_FontSize, m_LineSpacing, m_Alignment, m_RichText, GetPixelAdjustedRect(), color))
                 toFill.AddUIVertexQuad(q);
         }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth => 0;
-        public virtual float preferredWidth => TextLayout.Width(text, m_FontSize, m_RichText);
-        public virtual float flexibleWidth => -1;
-        public virtual float minHeight => 0;
-        public virtual float preferredHeight => TextLayout.Height(text, m_FontSize, m_LineSpacing);
-        public virtual float flexibleHeight => -1;
-        public virtual int layoutPriority => 0;
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler, ICanvasElement
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         public enum ToggleTransition { None, Fade }
 
@@ -18,7 +18,7 @@ namespace UnityEngine.UI
         // Typed UIBehaviour so that the scene builder does not give every toggle a group of its own; holds a ToggleGroup.
         [SerializeField] private UIBehaviour m_Group;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        [Tooltip("Is the toggle currently on or off?")] [SerializeField] private bool m_IsOn;
+        [SerializeField] private bool m_IsOn;
 
         protected Toggle() { }
 
@@ -41,10 +41,6 @@ namespace UnityEngine.UI
         }
 
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        public virtual void Rebuild(CanvasUpdate executing) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
 
         protected override void OnEnable()
         {

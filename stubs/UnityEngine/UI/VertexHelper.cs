@@ -161,7 +161,6 @@ namespace UnityEngine.UI
         }
     }
 
-    [ExecuteAlways]
     public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
     {
         [NonSerialized] private Graphic m_Graphic;
