@@ -36,11 +36,11 @@ public static class DatabaseManager
     /// <summary>The shots of the main activity @id and of its sub-activities.</summary>
     private const string ShotsOfMainActivity = "isDeleted = 0 AND (activityId = @id OR activityId IN (SELECT id FROM Activity WHERE parentId = @id))";
 
-    private static readonly Dictionary<Type, (string Table, (PropertyInfo Property, string Column)[] Columns)> s_Mappings =
+    private static readonly Dictionary<Type, (string Table, (PropertyInfo Property, string Column)[] Columns)> _mappings =
         new Dictionary<Type, (string, (PropertyInfo, string)[])>();
-    private static readonly MethodInfo s_GetInstance = typeof(DataEntry).GetMethod(nameof(DataEntry.GetInstance));
-    private static readonly object s_SchemaLock = new object();
-    private static string s_SchemaPath;
+    private static readonly MethodInfo _getInstance = typeof(DataEntry).GetMethod(nameof(DataEntry.GetInstance));
+    private static readonly object _schemaLock = new object();
+    private static string _schemaPath;
 
     private static string CurrentUserId => LoginManager.IsUserLoggedIn ? LoginManager.UserData.Id.ToString() : null;
 
@@ -350,7 +350,7 @@ public static class DatabaseManager
         if (value is DBNull)
             return null;
         if (typeof(DataEntry).IsAssignableFrom(type))
-            return s_GetInstance.MakeGenericMethod(type).Invoke(null, new object[] { Convert.ToInt32(value) });
+            return _getInstance.MakeGenericMethod(type).Invoke(null, new object[] { Convert.ToInt32(value) });
         if (type == typeof(DateTime))
             return ToDate(value);
         if (type == typeof(bool))
@@ -368,16 +368,16 @@ public static class DatabaseManager
 
     private static (string Table, (PropertyInfo Property, string Column)[] Columns) Mapping(Type type)
     {
-        lock (s_Mappings)
+        lock (_mappings)
         {
-            if (!s_Mappings.TryGetValue(type, out var mapping))
+            if (!_mappings.TryGetValue(type, out var mapping))
             {
                 mapping = (type.GetCustomAttribute<DataTableAttribute>().Name,
                     type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
                         .Where(p => p.IsDefined(typeof(DataColumnAttribute)))
                         .Select(p => (p, p.GetCustomAttribute<DataColumnAttribute>().Name))
                         .ToArray());
-                s_Mappings[type] = mapping;
+                _mappings[type] = mapping;
             }
             return mapping;
         }
@@ -395,9 +395,9 @@ public static class DatabaseManager
         var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path }.ToString());
         connection.Open();
         bool newFile;
-        lock (s_SchemaLock)
+        lock (_schemaLock)
         {
-            newFile = path != s_SchemaPath;
+            newFile = path != _schemaPath;
             if (newFile)
             {
                 foreach (var type in typeof(DataEntry).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(DataEntry)) && t.IsDefined(typeof(DataTableAttribute))))
@@ -407,7 +407,7 @@ public static class DatabaseManager
                                                              $"{string.Join(", ", mapping.Columns.Select(c => $"\"{c.Column}\" {SqlType(c.Property.PropertyType)}"))})"))
                         command.ExecuteNonQuery();
                 }
-                s_SchemaPath = path;
+                _schemaPath = path;
             }
         }
         // Another file is another store: the rows held in memory came from the previous one.

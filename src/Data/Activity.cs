@@ -23,7 +23,7 @@ namespace Data
         public const int GameImprovementTypeId = 103;
 
         /// <summary>TypeId and SubTypeId of a game's main activity.</summary>
-        private static readonly (CGameManager.GAME_RULES_TYPE game, int typeId, int subTypeId)[] s_GameTypeIds =
+        private static readonly (CGameManager.GAME_RULES_TYPE game, int typeId, int subTypeId)[] _gameTypeIds =
         {
             (CGameManager.GAME_RULES_TYPE.Practice, PracticeTypeId, 200),
             (CGameManager.GAME_RULES_TYPE.ClosestToPin, ChallengeTypeId, (int)ChallengesSubType.ClosestToPin),
@@ -79,16 +79,16 @@ namespace Data
         /// <summary>Tags a main activity with its game; a range session started without a chosen game is practice.</summary>
         internal void SetGameRulesType(CGameManager.GAME_RULES_TYPE gameRulesType)
         {
-            var ids = s_GameTypeIds.FirstOrDefault(e => e.game == gameRulesType);
+            var ids = _gameTypeIds.FirstOrDefault(e => e.game == gameRulesType);
             if (ids.typeId == 0)
-                ids = s_GameTypeIds[0];
+                ids = _gameTypeIds[0];
             TypeId = ids.typeId;
             SubTypeId = ids.subTypeId;
         }
 
         internal static CGameManager.GAME_RULES_TYPE GetGameRulesType(int typeId, int subTypeId)
         {
-            return s_GameTypeIds.FirstOrDefault(e => e.typeId == typeId && e.subTypeId == subTypeId).game;
+            return _gameTypeIds.FirstOrDefault(e => e.typeId == typeId && e.subTypeId == subTypeId).game;
         }
     }
 }

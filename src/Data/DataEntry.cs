@@ -10,7 +10,7 @@ namespace Data
     /// </summary>
     public abstract class DataEntry
     {
-        private static readonly Dictionary<(Type, int), DataEntry> s_Live = new Dictionary<(Type, int), DataEntry>();
+        private static readonly Dictionary<(Type, int), DataEntry> _live = new Dictionary<(Type, int), DataEntry>();
 
         private readonly int _id;
 
@@ -27,15 +27,15 @@ namespace Data
         /// </summary>
         public static T GetInstance<T>(int id) where T : DataEntry
         {
-            lock (s_Live)
+            lock (_live)
             {
-                if (s_Live.TryGetValue((typeof(T), id), out var live))
+                if (_live.TryGetValue((typeof(T), id), out var live))
                     return (T)live;
 
                 var entry = (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
                     null, new object[] { id }, null);
                 DatabaseManager.Load(entry);
-                s_Live[(typeof(T), id)] = entry;
+                _live[(typeof(T), id)] = entry;
                 return entry;
             }
         }
@@ -43,9 +43,9 @@ namespace Data
         /// <summary>Drops every live instance, so that rows are read from the database again.</summary>
         internal static void ForgetAll()
         {
-            lock (s_Live)
+            lock (_live)
             {
-                s_Live.Clear();
+                _live.Clear();
             }
         }
     }
