@@ -97,8 +97,6 @@ public static partial class EngineHost
 
     public static void PressKey(KeyCode key) => Input.Press(key);
 
-    public static void SeedRandom(int seed) => UnityEngine.Random.InitState(seed);
-
     // ---- scene objects ---------------------------------------------------------------------
 
     /// <summary>Builds a scene object with these components, filling the serialized fields as a scene would.</summary>
