@@ -19,12 +19,13 @@ namespace Example
         public static void Play(CGameManager.GAME_RULES_TYPE challenge, string shotsFile, string[] args)
         {
             UnitsConverter.Instance.IsMetricsEnabled = false;
-            if (int.Parse(Option(args, "--players", "1")) == 1) Practice.SignIn();
+            int players = int.Parse(Option(args, "--players", "1"));
+            if (players == 1) Practice.SignIn();
             PlayerPrefsX.SetBool("OfflineModeIsLefty", args.Contains("--lefty"));
             Scenes.LoadChallenge(challenge);
             Console.WriteLine("== Setup");
             foreach (var text in Texts(UnityEngine.Object.FindObjectOfType<UIOptions>())) Console.WriteLine(text);
-            Scenes.ChooseChallengeSettings(int.Parse(Option(args, "--players", "1")), int.Parse(Option(args, "--rounds", "3")) == 6,
+            Scenes.ChooseChallengeSettings(players, int.Parse(Option(args, "--rounds", "3")) == 6,
                 int.Parse(Option(args, "--distance", "0")), int.Parse(Option(args, "--difficulty", "1")),
                 Option(args, "--hands", "").Split('/', StringSplitOptions.RemoveEmptyEntries));
 

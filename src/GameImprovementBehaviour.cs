@@ -209,7 +209,6 @@ public abstract class GameImprovementBehaviour : BaseGameBehaviour
         base.ResetGame();
         var storage = CFlightDataStorage.instance;
         storage.OnFlightWasDeleted -= OnStoredFlightDeleted;
-        storage.OnFlightWasDeleted -= OnFlightWasDeleted;
         tracerManager.DestroyLastAmount(storage.ShotsCount);
         storage.ClearAllData();
         numericDisplays.NewSession();
