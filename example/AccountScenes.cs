@@ -31,7 +31,13 @@ namespace Example
               { "type": "RegistrationView", "fields": { "CreateAccountErrorText": "RegistrationView/CreateAccountError/Text" } } ], "children": [
               { "name": "_regScreen1", "active": false, "components": [ "RegistrationScreen1" ], "children": [
                   { "name": "WhereFindUs", "components": [ { "type": "UnityEngine.UI.Dropdown", "fields": { "m_Options": { "m_Options": [
-                      { "m_Text": "Select..." }, { "m_Text": "Friend" }, { "m_Text": "Web search" } ] } } } ] } ] },
+                      { "m_Text": "Select..." }, { "m_Text": "Friend" }, { "m_Text": "Web search" } ] } } } ] },
+                  { "name": "Gender", "components": [ { "type": "UnityEngine.UI.ToggleGroup", "fields": { "m_AllowSwitchOff": true } } ] },
+                  { "name": "Male", "components": [ { "type": "UnityEngine.UI.Toggle", "fields": { "group": "RegistrationView/_regScreen1/Gender" } } ] },
+                  { "name": "Female", "components": [ { "type": "UnityEngine.UI.Toggle", "fields": { "group": "RegistrationView/_regScreen1/Gender" } } ] },
+                  { "name": "Hands", "components": [ { "type": "UnityEngine.UI.ToggleGroup", "fields": { "m_AllowSwitchOff": true } } ] },
+                  { "name": "LeftHandToggle", "components": [ { "type": "UnityEngine.UI.Toggle", "fields": { "group": "RegistrationView/_regScreen1/Hands" } } ] },
+                  { "name": "RightHandToggle", "components": [ { "type": "UnityEngine.UI.Toggle", "fields": { "group": "RegistrationView/_regScreen1/Hands" } } ] } ] },
               { "name": "_regScreen2", "active": false, "components": [ "RegistrationScreen2" ], "children": [
                   { "name": "Country", "components": [ "UnityEngine.UI.Dropdown" ] }, { "name": "State", "components": [ "UnityEngine.UI.Dropdown" ] } ] },
               { "name": "_regScreen3", "active": false, "components": [ "RegistrationScreen3" ], "children": [

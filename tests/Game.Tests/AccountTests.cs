@@ -46,9 +46,12 @@ namespace Game.Tests
             Assert.Contains("Username and password were invalid.", Text("LoginScreen/_userFeedback"));
             Assert.False(Find<Toggle>("LoginScreen/_rememberMeToggle").isOn);
 
+            ApplicationDataManager.instance.SetUserDataFromRegistration(Email, true);
+            SecurityWrapperService.Instance.SetConnectionState(SecurityWrapperService.ConnectionStateType.Connected);
             SignIn(Email, "secret1", true);
             Assert.True(LoginManager.IsUserLoggedIn);
             Assert.Equal("Ann", LoginManager.UserData.FirstName);
+            Assert.True(SecurityWrapperService.Instance.IsLefty);
             Assert.Equal("Hide", Animator("LoginScreen"));
             Assert.False(Active("LoginScreen/_userFeedback"));
             Assert.True(Active("UserProfileButton/_loggedInImage"));
@@ -61,8 +64,8 @@ namespace Game.Tests
         {
             Click("LoginScreen/CreateAccount");
             FillScreen1("Ann Marie", Email);
-            Click("RegistrationView/_regScreen1/RightHandToggle");
             Click("RegistrationView/_regScreen1/LeftHandToggle");
+            Click("RegistrationView/_regScreen1/RightHandToggle");
             Click("RegistrationView/_regScreen1/Next");
             FillUsAddress();
             Click("RegistrationView/_regScreen2/Next");
@@ -78,12 +81,13 @@ namespace Game.Tests
             Assert.Equal("US", account.Fields["country"]);
             Assert.Equal("TX", account.Fields["shipping_state"]);
             Assert.Equal("1 Main Street", account.Fields["shipping_address1"]);
-            Assert.Equal("L", account.Fields["dexterity"]);
+            Assert.Equal("R", account.Fields["dexterity"]);
 
             SignIn(Email, "secret1", false);
             Assert.True(LoginManager.IsUserLoggedIn);
             Assert.Equal(account.Id, LoginManager.UserData.Id);
             Assert.Equal("Ann Marie", LoginManager.UserData.FirstName);
+            Assert.False(SecurityWrapperService.Instance.IsLefty);
         }
 
         [Fact]
