@@ -22,7 +22,8 @@ public abstract class GameImprovementBehaviour : BaseGameBehaviour
     protected bool setupCompleted;
     protected Activity subActivity;
 
-    /// <summary>The flights of the point in play, still in the flight store, for a redo of the point.</summary>
+    /// <summary>The flights played in the point in play, for a redo of the point (the trimmed ones have
+    /// already left the flight store).</summary>
     private readonly List<TFlightData> _pointFlights = new List<TFlightData>();
     /// <summary>Set while the game itself deletes flights (trimming a point, redoing it): those are not the
     /// player's deletes.</summary>

@@ -99,7 +99,8 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
     }
 
     /// <summary>
-    /// Titles the speed and offline dials in the current units; CGameManager calls it again when they change.
+    /// Titles the speed and offline dials in the current units; CGameManager calls it again when
+    /// they change.
     /// </summary>
     public void OnUnitsChanged()
     {
@@ -238,8 +239,8 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         // updates exactly once more.
         if (_isUpdateDistancePanel || _isUpdateDistancePanelOnce)
         {
-            // After NewSession the panel shows zeros until the next shot starts or ResetDials clears
-            // the flag.
+            // After NewSession the panel shows zeros until the next shot starts or ResetDials
+            // clears the flag.
             if (_isNewSession)
             {
                 UpdateDistanceDisplay(null);

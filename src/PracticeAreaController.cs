@@ -165,7 +165,8 @@ public class PracticeAreaController : IPracticeAreaController
         _practiceGreensController.ApplySettings(settings);
         _hudView.SetHeader("PRACTICE GREENS");
         _hudView.UpdateTargetStatistics(GetFieldName(settings.FieldType), settings.Distance);
-        // These handlers are added once however often settings are applied, and removed again in ShutDown.
+        // These handlers are added once however often settings are applied, and removed again in
+        // ShutDown.
         SessionAndActivityManager.Instance.OnShotWasDeleted -= UpdateGeneralPerfomance;
         SessionAndActivityManager.Instance.OnShotWasDeleted += UpdateGeneralPerfomance;
         _clubPopUpManager.OnClubWasChanged -= OnSettingsWasChanged;
