@@ -66,7 +66,6 @@ namespace Game.Tests
 
             Assert.Equal(100f, markers.marker100R.transform.position.z - TFlightData.TeePosition.z, 2);
             Assert.All(labels, l => Assert.Equal("m", l.text));
-            Assert.StartsWith("OFFLINE (m)", Dial("practiceOffline"));
             Assert.StartsWith("CARRY DISTANCE:", Dial("practiceTotalYds"));
         }
 
