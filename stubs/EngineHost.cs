@@ -16,13 +16,11 @@ public static partial class EngineHost
     {
         Engine.Reset();
         SceneManager.ClearEvents();
-        Application.ClearEvents();
         Engine.s_SceneBuilders.Clear();
         Engine.s_SceneNames.Clear();
         Time.Reset();
         Input.Reset();
         Resources.Clear();
-        Debug.s_Log.Clear();
         Debug.s_Exceptions.Clear();
         Application.s_OpenedUrls.Clear();
         GUILayout.s_Drawn.Clear();
@@ -41,13 +39,6 @@ public static partial class EngineHost
         set { Application.s_PersistentDataPath = value; PlayerPrefs.Forget(); }
     }
 
-    /// <summary>When set, an exception thrown by a script fails the host's call instead of only being logged.</summary>
-    public static bool RethrowExceptions { get => EngineHostState.RethrowExceptions; set => EngineHostState.RethrowExceptions = value; }
-
-    /// <summary>How many levels of child objects the stand-in makes for component fields that a description leaves null.</summary>
-    public static int AutoFillDepth { get => Builder.AutoFillDepth; set => Builder.AutoFillDepth = value; }
-
-    public static IReadOnlyList<string> Log => Debug.s_Log;
     public static IReadOnlyList<Exception> Exceptions => Debug.s_Exceptions;
     public static IReadOnlyList<string> OpenedUrls => Application.s_OpenedUrls;
 

@@ -11,9 +11,6 @@ namespace UnityEngine.UI.Extensions
         [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] private Vector2[] m_points = new Vector2[0];
         [SerializeField] private float lineThickness = 2f;
-        [SerializeField] private bool relativeSize;
-        [SerializeField] private bool lineList;
-        [SerializeField] private bool lineCaps;
 
         // Setting null keeps no points (nothing is drawn).
         public Vector2[] Points
@@ -34,7 +31,7 @@ namespace UnityEngine.UI.Extensions
             if (m_points == null) return list;
             var r = rectTransform != null ? rectTransform.rect : new Rect(0, 0, 1, 1);
             foreach (var p in m_points)
-                list.Add(relativeSize ? new Vector2(r.xMin + p.x * r.width, r.yMin + p.y * r.height) : new Vector2(r.xMin + p.x, r.yMin + p.y));
+                list.Add(new Vector2(r.xMin + p.x, r.yMin + p.y));
             return list;
         }
 
@@ -42,16 +39,14 @@ namespace UnityEngine.UI.Extensions
         {
             vh.Clear();
             var pts = LocalPoints();
-            int step = lineList ? 2 : 1;
             Color32 c = color;
-            for (int i = 0; i + 1 < pts.Count; i += step)
+            for (int i = 0; i + 1 < pts.Count; i++)
             {
                 Vector2 a = pts[i], b = pts[i + 1];
                 var dir = b - a;
                 if (dir.sqrMagnitude < 1e-12f) continue;
                 dir.Normalize();
                 var n = new Vector2(-dir.y, dir.x) * (lineThickness * 0.5f);
-                if (lineCaps) { a -= dir * (lineThickness * 0.5f); b += dir * (lineThickness * 0.5f); }
                 int start = vh.currentVertCount;
                 vh.AddVert(a - n, c, new Vector2(m_UVRect.xMin, m_UVRect.yMin));
                 vh.AddVert(a + n, c, new Vector2(m_UVRect.xMin, m_UVRect.yMax));

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug and the log, kept in memory for the host and echoed to stderr when asked.
+// Stand-in for the Unity engine: Debug. The log is echoed to stderr when asked; exceptions are kept for the host.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        internal static readonly List<string> s_Log = new List<string>();
         internal static readonly List<Exception> s_Exceptions = new List<Exception>();
         internal static bool s_Echo = Environment.GetEnvironmentVariable("ENGINE_LOG") == "1";
 
@@ -23,9 +22,7 @@ namespace UnityEngine
         internal static void Write(LogType type, object message)
         {
             string text = message?.ToString() ?? "Null";
-            s_Log.Add(type + ": " + text);
             if (s_Echo) Console.Error.WriteLine(type + ": " + text);
-            Application.RaiseLog(text, type == LogType.Exception ? Environment.StackTrace : "", type);
         }
 
         public static void Log(object message) => Write(LogType.Log, message);

@@ -211,7 +211,6 @@ namespace UnityEngine
         internal static void ReportException(Exception e)
         {
             Debug.LogException(e);
-            if (EngineHostState.RethrowExceptions) throw new AggregateException(e);
         }
 
         // ---- destruction ---------------------------------------------------------------------
@@ -350,10 +349,5 @@ namespace UnityEngine
                 CallMessage(b, message, null);
             }
         }
-    }
-
-    internal static class EngineHostState
-    {
-        internal static bool RethrowExceptions;
     }
 }

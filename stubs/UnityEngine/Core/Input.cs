@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
         internal static void Press(KeyCode key) => s_Pending.Add(key);
 
@@ -16,19 +14,12 @@ namespace UnityEngine
         {
             s_Down.Clear();
             s_Down.UnionWith(s_Pending);
-            s_Held.UnionWith(s_Pending);
             s_Pending.Clear();
         }
 
-        internal static void EndFrame()
-        {
-            s_Up.Clear();
-            s_Up.UnionWith(s_Down);
-            s_Held.ExceptWith(s_Down);
-            s_Down.Clear();
-        }
+        internal static void EndFrame() => s_Down.Clear();
 
-        internal static void Reset() { s_Pending.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); }
+        internal static void Reset() { s_Pending.Clear(); s_Down.Clear(); }
 
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
     }

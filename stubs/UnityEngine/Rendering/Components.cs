@@ -175,15 +175,7 @@ namespace UnityEngine
         public string CurrentState { get; private set; }
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            CurrentState = stateName;
-            m_StateTime = Time.time;
-        }
-
-        private float m_StateTime;
-
-        public void Update(float deltaTime) { }
+        public void Play(string stateName, int layer, float normalizedTime) => CurrentState = stateName;
     }
 
     public static class Screen

@@ -55,7 +55,6 @@ namespace UnityEngine.UI
         // Typed Graphic so that the scene builder does not make children for them; they hold Images and a Text.
         [SerializeField] private Graphic m_CaptionImage;
         [SerializeField] private Graphic m_ItemText;
-        [SerializeField] private Graphic m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();

@@ -1,19 +1,14 @@
 // Stand-in for the Unity engine: UI graphics (Graphic, MaskableGraphic, Image, RawImage, raycaster).
-// Also the mesh/material interfaces. Meshes are built on demand (BuildMesh); nothing is drawn.
-using System;
+// Also the mesh modifier interface. Meshes are built on demand (BuildMesh); nothing is drawn.
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public interface IMeshModifier
     {
-        void ModifyMesh(Mesh mesh);
         void ModifyMesh(VertexHelper verts);
     }
-
-    public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
 
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
@@ -25,10 +20,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-
-        [NonSerialized] private UnityAction m_OnDirtyLayoutCallback;
-        [NonSerialized] private UnityAction m_OnDirtyVertsCallback;
-        [NonSerialized] private UnityAction m_OnDirtyMaterialCallback;
 
         protected Graphic() { }
 
@@ -54,17 +45,7 @@ namespace UnityEngine.UI
             set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); }
         }
 
-        public virtual Material materialForRendering
-        {
-            get
-            {
-                var current = material;
-                foreach (var m in GetComponents<IMaterialModifier>()) current = m.GetModifiedMaterial(current);
-                return current;
-            }
-        }
-
-        // ---- dirtiness ------------------------------------------------------------------------
+        // ---- dirtiness: nothing is cached, meshes are built on demand ---------------------------
 
         public virtual void SetAllDirty()
         {
@@ -73,20 +54,11 @@ namespace UnityEngine.UI
             SetMaterialDirty();
         }
 
-        public virtual void SetLayoutDirty()
-        {
-            m_OnDirtyLayoutCallback?.Invoke();
-        }
+        public virtual void SetLayoutDirty() { }
 
-        public virtual void SetVerticesDirty()
-        {
-            m_OnDirtyVertsCallback?.Invoke();
-        }
+        public virtual void SetVerticesDirty() { }
 
-        public virtual void SetMaterialDirty()
-        {
-            m_OnDirtyMaterialCallback?.Invoke();
-        }
+        public virtual void SetMaterialDirty() { }
 
         // Builds the graphic's mesh as the canvas would: OnPopulateMesh, then every IMeshModifier on the object.
         public void BuildMesh(VertexHelper vh)
@@ -168,10 +140,7 @@ namespace UnityEngine.UI
             => CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
     }
 
-    public abstract class MaskableGraphic : Graphic, IMaterialModifier
-    {
-        public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     // ---- Image -------------------------------------------------------------------------------
 
@@ -184,7 +153,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private bool m_PreserveAspect;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [Range(0, 1)] [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private bool m_FillClockwise = true;
@@ -212,12 +180,6 @@ namespace UnityEngine.UI
         protected override void OnPopulateMesh(VertexHelper vh)
         {
             var r = GetPixelAdjustedRect();
-            if (m_Sprite != null && m_PreserveAspect && m_Sprite.rect.height > 0 && r.height > 0)
-            {
-                float spriteRatio = m_Sprite.rect.width / m_Sprite.rect.height, rectRatio = r.width / r.height;
-                if (spriteRatio > rectRatio) { float h = r.width / spriteRatio; r.y += (r.height - h) * rectTransform.pivot.y; r.height = h; }
-                else { float w = r.height * spriteRatio; r.x += (r.width - w) * rectTransform.pivot.x; r.width = w; }
-            }
             vh.Clear();
             if (m_Type == Type.Filled)
             {

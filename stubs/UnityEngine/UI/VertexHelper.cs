@@ -49,22 +49,6 @@ namespace UnityEngine.UI
 
         public VertexHelper() { }
 
-        public VertexHelper(Mesh m)
-        {
-            m_Positions.AddRange(m.vertices);
-            for (int i = 0; i < m_Positions.Count; i++)
-            {
-                m_Colors.Add(i < m.colors.Length ? (Color32)m.colors[i] : new Color32(255, 255, 255, 255));
-                m_Uv0S.Add(i < m.uv.Length ? (Vector4)m.uv[i] : Vector4.zero);
-                m_Uv1S.Add(Vector4.zero);
-                m_Uv2S.Add(Vector4.zero);
-                m_Uv3S.Add(Vector4.zero);
-                m_Normals.Add(i < m.normals.Length ? m.normals[i] : s_DefaultNormal);
-                m_Tangents.Add(s_DefaultTangent);
-            }
-            m_Indices.AddRange(m.triangles);
-        }
-
         public void Clear()
         {
             m_Positions.Clear(); m_Colors.Clear();
@@ -84,18 +68,6 @@ namespace UnityEngine.UI
             vertex.uv3 = m_Uv3S[i];
             vertex.normal = m_Normals[i];
             vertex.tangent = m_Tangents[i];
-        }
-
-        public void FillMesh(Mesh mesh)
-        {
-            if (m_Positions.Count >= 65000) throw new ArgumentException("Mesh can not have more than 65000 vertices");
-            mesh.Clear();
-            mesh.vertices = m_Positions.ToArray();
-            mesh.colors = m_Colors.ConvertAll(c => (Color)c).ToArray();
-            mesh.uv = m_Uv0S.ConvertAll(v => (Vector2)v).ToArray();
-            mesh.normals = m_Normals.ToArray();
-            mesh.triangles = m_Indices.ToArray();
-            mesh.RecalculateBounds();
         }
 
         public void Dispose() => Clear();
@@ -192,15 +164,6 @@ namespace UnityEngine.UI
         {
             if (graphic != null) graphic.SetVerticesDirty();
             base.OnDidApplyAnimationProperties();
-        }
-
-        public virtual void ModifyMesh(Mesh mesh)
-        {
-            using (var vh = new VertexHelper(mesh))
-            {
-                ModifyMesh(vh);
-                vh.FillMesh(mesh);
-            }
         }
 
         public abstract void ModifyMesh(VertexHelper vh);
