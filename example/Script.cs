@@ -8,9 +8,11 @@ namespace Example
 {
     /// <summary>
     /// Plays a script of user input on the loaded scene, one command a line ('#' starts a comment):
-    ///   type PATH TEXT   types TEXT into the input field at PATH (a scene path, e.g. MainCanvas/Account/LoginScreen/_usernameInput)
+    ///   type PATH TEXT   types TEXT into the input field at PATH (a scene path, e.g. MainCanvas/Account/LoginScreen/_usernameInput);
+    ///                    a backspace character in TEXT deletes the character before the caret
     ///   click PATH       clicks the button or toggle at PATH (the rest of the line: overlays are named "X(Clone) Level:N")
     ///   pick PATH OPTION picks OPTION in the dropdown at PATH
+    ///   key KEY          presses the key (a KeyCode name, e.g. Tab or A) and runs a frame so the scene reads it
     ///   wait [SECONDS]   runs SECONDS of frames, or one second's while the sign-in server answers
     ///   evaluation       shows the evaluation-period window as the device does for a unit that is not registered
     ///   load SCENE       loads SCENE for practice through the dashboard's Load, behind the loading screen
@@ -38,6 +40,7 @@ namespace Example
                     case "type": done = EngineHost.TypeText(target?.GetComponent<InputField>(), parts.Length > 2 ? parts[2] : ""); break;
                     case "click": done = EngineHost.Click(target); break;
                     case "pick": done = EngineHost.SelectOption(target?.GetComponent<Dropdown>(), parts[2]); break;
+                    case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(parts[1])); EngineHost.RunFrame(); break;
                     case "shot":
                         var shot = Array.ConvertAll(parts[2].Split(' '), float.Parse);
                         ((Security.IDalviRelSW)Security.SecurityWrapperService.Instance).MakeTestShot(new RIPESpeedParamsType { totalSpeed = float.Parse(parts[1]),

@@ -37,6 +37,11 @@ namespace Game.Tests
         [Fact]
         public void SignInWithTheRightPasswordOnlyAndRememberTheChoice()
         {
+            Click("LoginScreen/_usernameInput");
+            EngineHost.PressKey(KeyCode.Tab);
+            EngineHost.RunFrame();
+            Assert.Same(Find<InputField>("LoginScreen/_passwordInput").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+
             CreateAccount(Email, "Ann");
 
             SignIn(Email, "wrong", true);

@@ -199,6 +199,9 @@ namespace Game.Tests
             Assert.InRange(flight.horizontalAngle, -25f, 24f);
             Assert.True(PlayerPrefs.HasKey("DebugPanelSettings"));
             Assert.Equal("1", panel.LocalTotalShotsCounter.text);
+
+            EngineHost.PressKey(KeyCode.A);
+            Assert.True(EngineHost.RunUntil(() => CGameManager.instance.IsReadyForShot && CFlightDataStorage.instance.ShotsCount == 2));
         }
 
         [Fact]
