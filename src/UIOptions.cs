@@ -598,10 +598,14 @@ public class UIOptions : MonoBehaviour
 		ChallengeSettingsContainer settings = null;
 
 		// Switches on CGameSelectManager.GameSelected, while the pages were built from
-		// CGameManager.currentGameType, so the two must agree. In single player it must be one of
-		// these three types, or settings is still null when handedness is read below.
+		// CGameManager.currentGameType, so the two must agree. Practice has no settings page, so
+		// it starts with the stored hand.
 		switch (CGameSelectManager.GameSelected)
 		{
+			case CGameManager.GAME_RULES_TYPE.Practice:
+				_anchors.SetActive(false);
+				StartCoroutine("Wait");
+				break;
 			case CGameManager.GAME_RULES_TYPE.ClosestToPin:
 				settings = isMp ? _closestToPinSettingMulti : _closestToPinSetting;
 				SetUpClosestToPin(settings.GetRoundsNumber(), GetYardsToPin(settings));
@@ -617,7 +621,7 @@ public class UIOptions : MonoBehaviour
 		}
 
         // handedness needs to be set from the settings container in SP mode as there is no such UI page
-        if (!isMp)
+        if (!isMp && settings != null)
             CGameManager.instance.UiHolder.GameSettings.UpdateHandnessValue(settings.IsPlayerLefty());
 
         settings = null;

@@ -109,6 +109,15 @@ namespace Game.Tests
             Assert.True(Game.IsReadyForShot);
             Assert.Equal("Player1", EngineHost.Get<Text>(Object.FindObjectOfType<RoundsAndTurnsView>(), "_playerNameTxt").text);
             Assert.False(Game.UiHolder.GameSettings.IsHandnessLefty);
+
+            // Practice has only the player-select page: its start starts the game.
+            Scenes.LoadRange();
+            var practice = UIOptions.Create();
+            practice.InitialSetUp();
+            EngineHost.RunFrame();
+            Scenes.ClickOn(practice.transform.Find("Anchors"), "PlayerSelect/SinglePlayer");
+            Scenes.ClickOn(practice.transform.Find("Anchors"), "Buttons/Start");
+            Assert.True(EngineHost.RunUntil(() => practice.isReadyForGameStart, 1f));
             Assert.Empty(EngineHost.Exceptions);
         }
 
