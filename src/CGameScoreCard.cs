@@ -569,7 +569,7 @@ public class CGameScoreCard
 
         if(resultsList != null) 
         {
-            if(place > resultsList.Length)
+            if(place > _rankedPlayers.Count)
             {
                 return "OutOfBounds";
             }

@@ -250,6 +250,7 @@ namespace Game.Tests
             card.CreateFinalResultsByScore(CGameScoreCard.SORT_DIRECTION.ASCENDING, CGameScoreCard.POINTS_TYPE.INCHES);
             Assert.Equal(new[] { 0.5f, 1.5f, 3f }, new uint[] { 1, 2, 3 }.Select(card.GetPlayerScoreAtLeaderboardPlace));
             Assert.Equal(new[] { "A", "B", "C" }, Places(card.GetPlayerNameByWinningRank));
+            Assert.Equal("OutOfBounds", card.GetPlayerNameByWinningRank(4));
             Assert.Equal(0.5f, card.GetHighestScoreByPlayer("A"));
             Assert.Equal(-1f, card.GetPlayerScoreAtLeaderboardPlace(6));
 
