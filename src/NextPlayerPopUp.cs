@@ -74,6 +74,10 @@ public class NextPlayerPopUp : MonoBehaviour
     /// <param name="name">Name.</param>
     public void SetPlayerFade(string round, string name)
     {
+        // Called each frame while the next-up timer counts: the announcement already shown keeps
+        // its fade. A new one stops a fade still running.
+        if (_isActive && _roundTxt.text == round && _playerLabel.text == name) return;
+        StopAllCoroutines();
         _roundTxt.text = round;
         _playerLabel.text = name;
 
@@ -93,6 +97,7 @@ public class NextPlayerPopUp : MonoBehaviour
     /// <param name="name">Name.</param>
     public void SetPlayer(string round, string name)
     {
+        StopAllCoroutines();
         _roundTxt.text = round;
         _playerLabel.text = name;
 
@@ -109,6 +114,8 @@ public class NextPlayerPopUp : MonoBehaviour
         // Skips the fade when nothing is showing, so repeated calls don't start extra fade-outs.
         if (!_isActive) return;
 
+        _isActive = false;
+        StopAllCoroutines();
         StartCoroutine(FadeOut());
     }
 
@@ -127,8 +134,8 @@ public class NextPlayerPopUp : MonoBehaviour
             yield return null;
         }
 
-        // Disabled only after the fade finishes, and _isActive is cleared then, so TurnOffPopUp
-        // during a fade-out starts a second one.
+        // Disabled only after the fade finishes; _isActive was cleared as it started, so a new
+        // announcement during the fade-out stops it.
         _toggleObject.gameObject.SetActive(false);
         _isActive = false;
     }

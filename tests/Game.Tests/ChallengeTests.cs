@@ -102,6 +102,14 @@ namespace Game.Tests
             Assert.True(Game.UiHolder.GameSettings.IsHandnessLefty);
             Assert.Contains("Player2", EngineHost.ScreenTexts());
             Assert.Contains("Round 1", EngineHost.ScreenTexts());
+            // The announcement fades in while the next-up timer counts, then out; a new one during the fade-out stays.
+            var announcement = NextPlayerPopUp.instance.transform.GetChild(0).GetComponent<CanvasGroup>();
+            EngineHost.RunSeconds(0.75f);
+            Assert.True(announcement.alpha > 0.9f);
+            Assert.True(EngineHost.RunUntil(() => announcement.alpha < 0.9f, 3f));
+            NextPlayerPopUp.instance.SetPlayerFade("Round 2", "Player1");
+            EngineHost.RunSeconds(1f);
+            Assert.True(announcement.gameObject.activeSelf && announcement.alpha > 0.9f);
 
             Game.RequestExitGame(Game.UiHolder.GameExitPanel);
             Assert.True(EngineHost.Click(Game.UiHolder.GameExitPanel.transform.Find("_repeatGameButton")));
