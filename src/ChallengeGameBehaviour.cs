@@ -222,8 +222,6 @@ public abstract class ChallengeGameBehaviour : BaseGameBehaviour
             }
             KTWatchNextUp.DoOnce();
         }
-        // The timer is advanced on every call, so while counting it advances twice per call.
-        KTWatchNextUp.UpdateDeltaTime();
 
 
 
