@@ -161,8 +161,8 @@ public class BagMappingIndividualResultsView : MonoBehaviour
         _clubNameLabel.text = _pointSetup.ClubName;
         _clubIcon.sprite = Resources.Load<Sprite>("_Textures/clubs/" + Club.GetClubHighresSpriteName(_pointSetup.ClubName));
 
-        // AvgTotal and AvgCarry are printed without unit conversion, unlike the dispersion and
-        // offline values below.
+        // AvgTotal and AvgCarry are already in the current units; the dispersion and offline
+        // values below are in yards and converted here.
         float avgDistanceYards = isTotal ? _pointSetup.AvgTotal : _pointSetup.AvgCarry;
         _avgDistanceValue.text = avgDistanceYards.ToString("F0");
         _avgDistanceUnits.text = distLongUnits;
@@ -434,10 +434,11 @@ public class BagMappingIndividualResultsView : MonoBehaviour
 
         // The ellipse's rotation centre is the average point shifted down by half the graph
         // height, plus the ellipse centre offset scaled to pixels. The second step then moves it
-        // down to the graph's lower bound. ellipseCenterPoint is scaled without unit conversion,
-        // unlike a and b.
+        // down to the graph's lower bound. ellipseCenterPoint is converted to the current units,
+        // as a and b are.
         Vector2 orientation = new Vector2(avgX, avgY) - new Vector2(0f, _graphTransform.rect.height * 0.5f)
-                            + ellipseCenterPoint * yardsToPixelsKoef; // rotation center
+                            + new Vector2(UnitsConverter.Instance.GetDistance(ellipseCenterPoint.x),
+                                          UnitsConverter.Instance.GetDistance(ellipseCenterPoint.y)) * yardsToPixelsKoef; // rotation center
 
         orientation = new Vector2(orientation.x, orientation.y - _graphYLow * yardsToPixelsKoef);
 

@@ -345,9 +345,10 @@ public class TargetPracticeGameType : ChallengeGameBehaviour
         if (currentBall.GetTrajectory().IsMidFlight(0.6f) && !lateShotCutComplete)
         {
             lateShotCutComplete = true;
-            // The predicted resting distance is in world units compared with a yard radius, with
-            // no conversion; the height difference is included.
-            if ((currentBall.GetTrajectory().GetRestingPosition() - pin.transform.position).magnitude < ring02_RadiusYards)
+            // The predicted resting point's flat distance from the pin, in yards as the rings are
+            // scored.
+            Vector3 restFromPin = currentBall.GetTrajectory().GetRestingPosition() - pin.transform.position;
+            if (new Vector2(restFromPin.x, restFromPin.z).magnitude * 1.09361f < ring02_RadiusYards)
             {
                 golfCameraManager.SetCameraBehavior(CGolfCamera.CAMERA_BEHAVIOR.CAMERA_45_DEGREES_ZOOM);
                 golfCameraManager.LookAtTarget(true);

@@ -237,6 +237,7 @@ public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameTyp
 
     public void SetupUpdated(List<WedgeMatrixPointSetup> pointSetups, bool isLefty, bool isTotal)
     {
+        _isTotal = isTotal;
         GameData.UpdateSetup(pointSetups);
 
         if (MembershipManager.GetAccess(STSWMMSFeatureFlagType.Settings_GolferOrientation))
