@@ -82,9 +82,9 @@ public class BatchShotData
             if (!float.TryParse(shotData[4], out batchShot.BackSpin))
                 return null;
 
-            // Backspin entered as a positive number is stored negated, so this path never keeps a
-            // positive backspin.
-            if (batchShot.BackSpin > 0)
+            // Backspin entered as a negative number is stored as its size, so this path keeps it
+            // positive, as the total spin path gives it.
+            if (batchShot.BackSpin < 0)
                 batchShot.BackSpin *= -1;
 
             // Check SideSpin
@@ -113,9 +113,9 @@ public class BatchShotData
 
      public static void BackSpinToTotalSpin(float backSpin, float sideSpin, out float totalSpin, out float spinAxis)
     {
-        // For example, a backspin of -3000 with a sidespin of 500 gives an axis of about -80.5 and
-        // a total of about 3041.
-        spinAxis  = 90.0f - Mathf.Atan2(sideSpin, backSpin) * Mathf.Rad2Deg;
+        // The inverse of TotalSpinToBackSpin: for example, a backspin of 3000 with a sidespin of
+        // 500 gives an axis of about 9.5 and a total of about 3041.
+        spinAxis  = Mathf.Atan2(sideSpin, backSpin) * Mathf.Rad2Deg;
         // The total is a magnitude, so it is never negative.
         totalSpin = Mathf.Sqrt(backSpin * backSpin + sideSpin * sideSpin);
     }

@@ -182,7 +182,7 @@ public class ClubDataGraphView : MonoBehaviour
         // lands on the line.
         var array = traj.Select(point => new Vector2((point.location.x - xOffset) * zoomCoeff * unitsConvertCoeff, point.location.z * zoomCoeff * unitsConvertCoeff)).ToArray();
         _rightGraph.Points = array;
-        while (_leftGraphGroup1.alpha < 1)
+        while (_rightGraphGroup1.alpha < 1)
         {
             _rightGraphGroup1.alpha += Time.deltaTime;
             yield return null;

@@ -53,16 +53,16 @@ public partial class ClubDataGraphicBase : MonoBehaviour
         _putterClub.gameObject.SetActive(false);
 
         string clubID = Club.GetClubIDFromName(clubName);
-        string type = Club.GetTypeFromID(clubID);
+        string type = Club.GetTypeFromID(clubID ?? Club.UNDEFINED);
 
         if (type != null)
         {
-            // An unknown type gives -1, which matches no case. All graphics then stay hidden and
-            // _activeClub keeps its previous value.
+            // A club the catalogue does not know, or a type the table lacks, is shown as Undefined
+            // is, so _activeClub is always set.
             int index =
                 dictionary.TryGetValue(type, out int output)
                     ? output
-                    : -1;
+                    : 0;
 
             switch (index)
             {

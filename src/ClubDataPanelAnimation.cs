@@ -11,6 +11,8 @@ public class ClubDataPanelAnimation : MonoBehaviour
 
     public void StartAnimation(float delay = 0f)
     {
+        if (_animCoroutine != null)
+            StopCoroutine(_animCoroutine);
         _animCoroutine = StartCoroutine(StartAnimationProcess(delay));
     }
 

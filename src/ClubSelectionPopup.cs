@@ -100,7 +100,7 @@ public class ClubSelectionPopup : MonoBehaviour
         }
 
         // Provisional state only; UpdateView later applies the full rules.
-        _compareButton.interactable = _currentSelectedToggle == null || CGameManager.instance.currentGameType == CGameManager.GAME_RULES_TYPE.Practice;
+        _compareButton.interactable = _currentSelectedToggle != null && CGameManager.instance.currentGameType == CGameManager.GAME_RULES_TYPE.Practice;
     }
 
     /// <summary>

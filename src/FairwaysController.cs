@@ -180,6 +180,6 @@ public class FairwaysController
 
         // Stored before the centerline is hidden, so ShutDown can put it back.
         _savedCenterlineSetting = CGameManager.instance.UiHolder.GameSettings.IsCenterlineEnabled;
-        CGameManager.instance.UiHolder.GameSettings.EnableCenterline(false, false);
+        CGameManager.instance.UiHolder.GameSettings.EnableCenterline(false, _savedCenterlineSetting);
 	}
 }

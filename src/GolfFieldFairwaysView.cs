@@ -17,6 +17,8 @@ public class GolfFieldFairwaysView : MonoBehaviour
     [SerializeField]
     Texture2D _wedgeMatrixTexture;
     Material _dogTargetMat;
+    Texture _dogTargetTexture;
+    float _dogTargetVerticalLimit;
 
     const float MaxDistance = 365.75998f;
     const float DefaultDistanceToLowerThreshold = 68.58f;
@@ -35,6 +37,9 @@ public class GolfFieldFairwaysView : MonoBehaviour
         // Reading .material gives this renderer its own material, so the parameter changes stay on
         // this target.
         _dogTargetMat = _dogTarget.GetComponent<MeshRenderer>().material;
+        // The dog-leg layout's own texture and vertical limit, which the wedge matrix replaces.
+        _dogTargetTexture = _dogTargetMat.GetTexture(Albedo);
+        _dogTargetVerticalLimit = _dogTargetMat.GetFloat(TargetVerticalLimit);
     }
 
     public void ShowFairways(bool show)
@@ -63,6 +68,8 @@ public class GolfFieldFairwaysView : MonoBehaviour
         var targetFirstBoneStartWidth = _dogTargetMat.GetFloat(BorderTextureWidth);
         var centerPointSizeMetersAddToFirstBoneLength = targetFirstBoneStartWidth * MaxDistance;
 
+        _dogTargetMat.SetTexture(Albedo, _dogTargetTexture);
+        _dogTargetMat.SetFloat(TargetVerticalLimit, _dogTargetVerticalLimit);
         _dogTargetMat.SetFloat(DogTargetWidth, widthMeters / MaxDistance);
         // Same mapping as the flat view: the lower threshold shifts by 0.7 of the width, then is
         // scaled by MaxDistance.
@@ -79,7 +86,8 @@ public class GolfFieldFairwaysView : MonoBehaviour
 
     public void SetWedgeMatrixParams(float widthMeters, float lengthMeters)
     {
-        // Replaces the target texture; nothing in this class sets it back for the dog-leg layout.
+        // Replaces the target texture and vertical limit; SetDogTargetParams sets both back for
+        // the dog-leg layout.
         _dogTargetMat.SetTexture(Albedo, _wedgeMatrixTexture);
         _dogTargetMat.SetFloat(DogTargetWidth, widthMeters / MaxDistance);
         // Zero distance and near-zero angle give a straight area starting at the lower edge;

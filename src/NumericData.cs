@@ -42,10 +42,6 @@ public class NumericData : MonoBehaviour
 
 	private int fontStartSize = 0;
 
-	private float animationTime = 0.5f;
-
-	private float countTimer = 0f;
-
 	private string specialChar = string.Empty;
 
 	private UI_NeedleAnimator needle = null;
@@ -238,8 +234,8 @@ public class NumericData : MonoBehaviour
 			}
 			else
 			{
-				animationTime = 0.5f;
-				countTimer = 0f;
+				float animationTime = 0.5f;
+				float countTimer = 0f;
 				float currentVal = 0f;
 				SetValueFontSize(currentDataAmount, canCenter, centeredValue);
 				while (animationTime > countTimer)

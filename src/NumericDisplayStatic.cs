@@ -344,6 +344,9 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         {
             yield return waitOneTenthTime;
         }
+        // Storage emptied meanwhile (a new session, the last shot deleted): the dial stays at zero.
+        if (mostRecentFlight == null)
+            yield break;
         
         var color = ClubData3pSettings.GetTextColorByPartnerId(mostRecentFlight.partnerId3p);
 

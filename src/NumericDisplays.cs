@@ -55,8 +55,8 @@ public class NumericDisplays : MonoBehaviour
 	private bool animationIsRequested = false;
 	private bool totalDistanceVisualReset = false;
 	/// <summary>
-	/// Reassigned on every physics step and by AnimateData, so it may be the newest flight or the
-	/// selected one depending on which ran last.
+	/// The shot the dials show: set by AnimateData to the selected flight (and by SetPanels to the
+	/// newest). FixedUpdate reads the newest flight into a local of its own.
 	/// </summary>
 	private TFlightData mostRecentFlight;
 	private const string ShotNumberTemplate = "{0} / {1}";
@@ -100,7 +100,7 @@ public class NumericDisplays : MonoBehaviour
 	/// </summary>
 	private void FixedUpdate()
 	{
-		mostRecentFlight = CFlightDataStorage.instance.GetMostRecentFlight();
+		var mostRecentFlight = CFlightDataStorage.instance.GetMostRecentFlight();
 		if (mostRecentFlight != null)
 		{
 			if(CGameManager.instance.currentGameType == CGameManager.GAME_RULES_TYPE.Practice)
@@ -204,6 +204,8 @@ public class NumericDisplays : MonoBehaviour
 		{
 			yield return waitForSeconds;
 		}
+		// A reset to no shot (a new session, the last shot deleted) leaves the dial at zero.
+		if (mostRecentFlight == null) yield break;
 		Color32 partnerColor = ClubData3pSettings.GetTextColorByPartnerId(mostRecentFlight.partnerId3p);
 		// A third-party club head speed, when present, wins over the simulator's own value and is
 		// tinted with that partner's colour.
@@ -254,6 +256,8 @@ public class NumericDisplays : MonoBehaviour
 	public void UpdateCurrentAvg()
 	{
 		SetDisplayForAvg();
+		// The selected shot, which previous and next change without animating.
+		mostRecentFlight = CFlightDataStorage.instance.GetFlightData(_selectedShot - 1);
 		if (mostRecentFlight != null)
 		{
 			var ballSpeed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.totalSpeedMPH);

@@ -38,7 +38,7 @@ public class RangeMarkers : MonoBehaviour
 		// keeps them in step with later unit changes.
 		UnitsConverter.Instance.OnUnitsChanged += OnDistanceUnitsChanged;
 		// Must be set before the call below, which reads it for both rows.
-		tempMetersFromCenterLine = metersFromCenterLine * METER_TO_YARD;
+		tempMetersFromCenterLine = metersFromCenterLine;
 		OnDistanceUnitsChanged();
 	}
 

@@ -80,7 +80,7 @@ public class SkyProBLEManager
         }
         catch (Exception e)
         {
-            //Do nothing
+            AppLog.LogError("SkyPro service was not stopped!");
         }
     }
 

@@ -117,13 +117,13 @@ public class UI_NeedleAnimator : MonoBehaviour
     }
 
     /// <summary>
-    /// The needle rotates from the midpoint by value / halfDelta. Positive values turn against the
-    /// sweep direction.
+    /// The needle rotates from the midpoint by value / halfDelta, the value clamped to half the sweep
+    /// either way so the needle stops at its ends. Positive values turn against the sweep direction.
     /// </summary>
     void BiDirectionalUpdate(float currentValue)
     {
         float halfDelta = deltaAnglesEuler / 2;
-        Mathf.Clamp(currentValue,midPositionEuler - halfDelta,midPositionEuler + halfDelta);
+        currentValue = Mathf.Clamp(currentValue,-Mathf.Abs(halfDelta),Mathf.Abs(halfDelta));
 
         float valueMulitplier = currentValue / halfDelta;
 

@@ -22,7 +22,7 @@ namespace Security
         private const float MetresToYards = 1.09361f;
         private const float RpmToRadPerSecond = 2f * Mathf.PI / 60f;
 
-        /// <summary>Backspin is read as a magnitude (batch files give it negated); positive side spin curves the
+        /// <summary>Backspin is read as a magnitude, whatever its sign; positive side spin curves the
         /// ball to the right, as does a positive horizontal angle.</summary>
         internal static RIPEShotResultType Fly(RIPESpeedParamsType speed, RIPESpinParamsType spin)
         {

@@ -246,19 +246,49 @@ namespace Game.Tests
         {
             Example.Scenes.LoadRange();
             EnableSensor();
-            BLEInterface.HoldReads = true;
-            Example.Clubs.Swing(40f, 0.1f, 0.3f);
-            Assert.True(WaitFor(() => SkyProBLEManager.IsReadInProgress));
+            // A swing whose values the sensor is still reading, then the read let through.
+            void SwingHeld(float clubSpeed)
+            {
+                BLEInterface.HoldReads = true;
+                Example.Clubs.Swing(clubSpeed, 0.1f, 0.3f);
+                Assert.True(WaitFor(() => SkyProBLEManager.IsReadInProgress));
+            }
+            void Release()
+            {
+                BLEInterface.HoldReads = false;
+                Assert.True(SpinWait.SpinUntil(() => !SkyProBLEManager.IsReadInProgress, 5000));
+                Thread.Sleep(50);
+                EngineHost.RunSeconds(1f);
+            }
+            SwingHeld(40f);
 
             var flight = Hit(120f, 16f, 7000f);
             Assert.EndsWith(": 0", Example.Program.DialText("clubSpeed"));
 
-            BLEInterface.HoldReads = false;
-            Assert.True(SpinWait.SpinUntil(() => !SkyProBLEManager.IsReadInProgress, 5000));
-            Thread.Sleep(50);
-            EngineHost.RunSeconds(1f);
+            Release();
             Assert.NotNull(flight.clubHeadSpeed3p);
             Assert.EndsWith(": 89", Example.Program.DialText("clubSpeed"));
+
+            // The older shot replayed while the next swing is still being read keeps its own club speed.
+            SwingHeld(30f);
+            var next = Hit(130f, 16f, 7000f);
+            var displays = CGameManager.instance.UiHolder.NumericDisplays;
+            Assert.True(EngineHost.Click(EngineHost.Get<Button>(displays, "_prevShotButton")));
+            Assert.True(EngineHost.RunUntil(() => displays.replayShotButton.gameObject.activeSelf));
+            Assert.True(EngineHost.Click(displays.replayShotButton));
+            EngineHost.RunFrames(1);
+            Assert.True(EngineHost.RunUntil(() => !CGameManager.instance.IsReplay));
+            Release();
+            Assert.NotNull(next.clubHeadSpeed3p);
+            Assert.EndsWith(": 89", Example.Program.DialText("clubSpeed"));
+
+            // A new session while a swing is still being read leaves the club speed dial at zero.
+            SwingHeld(35f);
+            Hit(125f, 16f, 7000f);
+            CGameManager.instance.NewSession();
+            Release();
+            Assert.EndsWith(": 0", Example.Program.DialText("clubSpeed"));
+            Assert.Empty(EngineHost.Exceptions);
         }
     }
 }

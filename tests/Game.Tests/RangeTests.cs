@@ -94,6 +94,12 @@ namespace Game.Tests
             Assert.Equal(new[] { "3", "7I", "120.0", "16.0" }, rows[2].Take(4));
             Assert.True(flights[1].carry < flights[0].carry);
             Assert.Equal("7 Iron", flights[1].clubName);
+
+            // A line's back and side spin read as the same shot as its total spin and axis: 3000 rpm at 10 degrees.
+            var pair = BatchShotData.CreateShot("D 150 12 0 2954 521", false);
+            var total = BatchShotData.CreateShot("D 150 12 0 3000 10", true);
+            Assert.Equal(total.BackSpin, pair.BackSpin, 0);
+            Assert.Equal(10f, pair.SpinAxis, 1);
         }
 
         [Fact]
@@ -108,6 +114,10 @@ namespace Game.Tests
             Click("_prevShotButton");
             Click("_nextShotButton");
             Assert.Equal("2 / 3", ShotNumber);
+            Assert.Equal("BALL SPEED / MPH: 120", Dial("ballSpeed"));
+            // Refreshing the averages keeps the selected shot on the ball speed dial.
+            Displays.UpdateCurrentAvg();
+            EngineHost.RunSeconds(1f);
             Assert.Equal("BALL SPEED / MPH: 120", Dial("ballSpeed"));
             Click("deleteShotButton");
             EngineHost.RunSeconds(1f);

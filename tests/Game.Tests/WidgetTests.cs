@@ -35,6 +35,11 @@ namespace Game.Tests
             needle.SetUpNeedlePositions(0, 90, UI_NeedleAnimator.NEEDLE_DIRECTION.EULER_NEGATIVE);
             needle.UpdateNeedle(100);
             Assert.Equal(270f, needle.transform.localEulerAngles.z, 2);
+
+            // A two-sided needle over 0 to 270 rests at 135 and stops at its ends.
+            needle.SetUpNeedlePositions(0, 270, UI_NeedleAnimator.NEEDLE_DIRECTION.BI_DIRECTIONAL);
+            needle.UpdateNeedle(200);
+            Assert.Equal(0f, needle.transform.localEulerAngles.z, 2);
         }
 
         [Fact]
