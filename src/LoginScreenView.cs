@@ -87,8 +87,7 @@ public class LoginScreenView : MonoBehaviour
     {
 		PlayAnimatorState(AnimatorShowState);
 		_loadingScreen.SetActive(false);
-		// Only these two codes set a message; any other code leaves the feedback text hidden from
-		// the earlier clear.
+		// These two codes have their own message; any other code shows the network error.
 		switch (errorCode)
         {
             case LoginManager.AuthErrorCode.UserNotInDBError:
@@ -96,6 +95,9 @@ public class LoginScreenView : MonoBehaviour
                 break;
             case LoginManager.AuthErrorCode.AuthError:
                 AuthenticationError(true, sError_CredentialsFailed);
+                break;
+            default:
+                AuthenticationError(true, sError_LoginError);
                 break;
         }
 

@@ -260,15 +260,16 @@ public class RegistrationScreen2 : MonoBehaviour
     {
         _currentCountryValue = Country.options[currentValue].text.Replace("\r", "");
         Debug.Log(Country.options[Country.value].text);
-        // Reads the option at Country.value, not currentValue; the two match when the dropdown's
-        // own event makes the call.
-        if (Country.options[Country.value].text.Equals("United States"))
+        // Compares the stripped name, as CheckErrors does.
+        if (_currentCountryValue.Equals("United States"))
         {
             ZipTextError.gameObject.SetActive(true);
             ZipCaptionError.gameObject.SetActive(true);
             StateTextError.gameObject.SetActive(true);
-            // Shows the current state selection in the state label when the field unlocks.
+            // Shows the current state selection in the state label when the field unlocks, and
+            // caches it again, since another country dropped it.
             StateTextError.text = State.options[State.value].text;
+            StateValueChange(State.value);
             StateCaptionError.gameObject.SetActive(true);
             Zip.enabled    = true;
             Zip.interactable = true;

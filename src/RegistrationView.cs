@@ -9,7 +9,7 @@ public class RegistrationView : MonoBehaviour
 {
 
 	public static readonly Color NormalTextColor = new Color32(50, 50, 50, 180);
-	public static readonly Color32 ErrorTextColor = new Color32(50, 50, 50, 180);
+	public static readonly Color32 ErrorTextColor = new Color32(255, 0, 0, 180);
 	public static readonly Color32 ErrorFillColor = new Color32(255, 152, 152, 180);
 
 	private const string AnimatorShowState = "Show";

@@ -66,13 +66,15 @@ public class SelectedShotsView : MonoBehaviour
         shotGraphButton.Init(rowView, _graphShotSelectedAction);
         go.SetActive(true);
         // The average row goes last. Other rows use their shot number as sibling index, so
-        // ShotNumber must parse as an int.
+        // ShotNumber must parse as an int, and a selected average row is put back last.
         if (rowView.IsAvg)
             shotGraphButton.transform.SetAsLastSibling();
         else
         {
             var index = int.Parse(rowView.ShotNumber);
             shotGraphButton.transform.SetSiblingIndex(index);
+            foreach (var selected in _selectedShots)
+                if (selected.Key.IsAvg) selected.Value.transform.SetAsLastSibling();
         } 
 
         _selectedShots.Add(rowView, go);

@@ -161,16 +161,16 @@ public class SessionHistoryItem : MonoBehaviour
                 int hours = minutes / 60;
                 minutes = minutes % 60;
 
-                // Minutes are not zero-padded, so 1500 minutes reads "1 DAYS / 1:0 HRS".
-                return string.Concat(days, " DAYS / ", hours, ':', minutes, " HRS");
+                // Minutes are zero-padded, so 1500 minutes reads "1 DAYS / 1:00 HRS".
+                return string.Concat(days, " DAYS / ", hours, ':', minutes.ToString("00"), " HRS");
             }
             else
             {
                 int hours = minutes / 60;
                 minutes = minutes % 60;
 
-                // Minutes are not padded here either, so 65 minutes reads "1:5 HRS".
-                return string.Concat(hours, ':', minutes, " HRS");
+                // Minutes are padded here too, so 65 minutes reads "1:05 HRS".
+                return string.Concat(hours, ':', minutes.ToString("00"), " HRS");
             }
         }
 

@@ -154,8 +154,7 @@ public class SessionHistoryView : MonoBehaviour
 
         if (LoginManager.IsUserLoggedIn)
         {
-            // This flag is cleared only by the success callback. If the query fails,
-            // WaitForAsyncOperation keeps waiting and the loader stays visible.
+            // Both callbacks clear this flag; a failed query leaves an empty list.
             _asyncOpInProgress = true;
             DatabaseManager.GetHistoryActivityDataByUserAsync(LoginManager.UserData.Id.ToString(),
                                                               _currentActivityType,
@@ -167,7 +166,12 @@ public class SessionHistoryView : MonoBehaviour
                                                                   _historyActivities = historyData.ToList();
                                                                   _asyncOpInProgress = false;
                                                               },
-                                                              (Exception exception) => AppLog.LogException(exception, true));
+                                                              (Exception exception) =>
+                                                              {
+                                                                  AppLog.LogException(exception, true);
+                                                                  _historyActivities = new List<HistoryActivityData>();
+                                                                  _asyncOpInProgress = false;
+                                                              });
 
             // Runs the page setup on the main thread after the query finishes. It reads
             // _historyActivities only once the flag has cleared.
@@ -215,8 +219,11 @@ public class SessionHistoryView : MonoBehaviour
             if (item.ShotsData.Count == 0)
             {
                 // Sessions with no shots are dropped from the list, and n is decremented so the
-                // same row takes the next activity. _totalPages is not recalculated after this.
+                // same row takes the next activity. The last page index is counted again.
                 _historyActivities.RemoveAt(index);
+                _totalPages = Math.Max(0, _historyActivities.Count - 1) / _historyItems.Length;
+                UpdatePagesLabel();
+                UpdateNavigationButtonsVisiblity();
                 n--;
                 continue;
             }

@@ -229,7 +229,7 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
         // Shifts down by half the width so the origin sits at the image's vertical centre.
         centerPoint = centerPoint * camOffset - new Vector2(0, _ellipseImage.Width * 0.5f);
         // Swaps axes and negates, turning (forward, lateral) into image (x, y).
-        centerPoint = new Vector2(UnitsConverter.Instance.GetDistance(centerPoint.y), -1 * UnitsConverter.Instance.GetDistance(centerPoint.x));
+        centerPoint = new Vector2(centerPoint.y, -1 * centerPoint.x);
 
         var eA = (!useTotal ? UnitsConverter.Instance.GetDistance(dispData.EllipseCarryAYards) :
             UnitsConverter.Instance.GetDistance(dispData.EllipseTotalAYards)) * camOffset;

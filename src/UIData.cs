@@ -395,8 +395,9 @@ public class EvaluationPeriodWindowData
         _validationResult = license.ValidationResult;
         Ui.Root.SetActive(true);
 
-        // A positive delay starts the auto-hide countdown that Update runs.
-        if (delay > 0f) _delayTime = delay;
+        // A positive delay starts the auto-hide countdown that Update runs; any other keeps the
+        // window until a button hides it.
+        _delayTime = delay > 0f ? delay : float.PositiveInfinity;
 
         Ui.Header.text = license.Header;
         Ui.WarningText.text = license.Body;

@@ -261,11 +261,11 @@ public class UIStatsManager : MonoBehaviour
         // further.
         if (_sliderStatsView.value == 0)
         {
-            startDate = GetStartDateMonths();
+            startDate = GetStartDateWeeks();
         }
         else
         {
-            startDate = GetStartDateWeeks();
+            startDate = GetStartDateMonths();
         }
         TimeSpan timeSpan = new TimeSpan();
         timeSpan = DateTime.Today - startDate;

@@ -73,6 +73,9 @@ namespace Game.Tests
             Click("RegistrationView/_regScreen1/RightHandToggle");
             Click("RegistrationView/_regScreen1/Next");
             FillUsAddress();
+            // Another country and back again keeps the state shown.
+            EngineHost.SelectOption(Find<Dropdown>("RegistrationView/_regScreen2/Country"), "Canada");
+            EngineHost.SelectOption(Find<Dropdown>("RegistrationView/_regScreen2/Country"), "United States");
             Click("RegistrationView/_regScreen2/Next");
             FillScreen3("secret1", "secret1");
             Click("RegistrationView/_regScreen3/Create");
@@ -179,7 +182,10 @@ namespace Game.Tests
 
             Type("RegistrationView/_regScreen2/Address1", "1 Main Street");
             Type("RegistrationView/_regScreen2/City", "Toronto");
-            EngineHost.SelectOption(Find<Dropdown>("RegistrationView/_regScreen2/Country"), "United States");
+            // A label read from the config with a trailing carriage return.
+            Find<Dropdown>("RegistrationView/_regScreen2/Country").options[1].text = "United States\r";
+            EngineHost.SelectOption(Find<Dropdown>("RegistrationView/_regScreen2/Country"), "United States\r");
+            Assert.True(Find<InputField>("RegistrationView/_regScreen2/Zip").interactable);
             Click("RegistrationView/_regScreen2/Next");
             Assert.True(Active("RegistrationView/_regScreen2/StateError"));
             Assert.True(Active("RegistrationView/_regScreen2/ZipError"));

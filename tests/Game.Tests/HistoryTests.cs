@@ -139,6 +139,16 @@ namespace Game.Tests
             Click(rows[1]);
             Click(EngineHost.Get<Toggle>(view, "_tableTabToggle"));
             Assert.Equal(2, graph.GetComponentsInChildren<GraphCurve>().Count(c => c.FlightData != null));
+
+            // In metres the average's ellipse sits at its distance in metres over the graph's 350.
+            Click(EngineHost.Get<Toggle>(view, "_tableTabToggle"));
+            UnitsConverter.Instance.IsMetricsEnabled = true;
+            Click(EngineHost.Get<Toggle>(view, "_tableTabToggle"));
+            var dispersion = new ShotsDispersionData();
+            foreach (var shot in shots) dispersion.AddShot(shot);
+            var ellipse = graph.GetComponentsInChildren<Image>().Single(i => i.enabled && i.name.StartsWith("_ellipseImagePrefab"));
+            var center = (Vector4)EngineHost.Get<System.Collections.Generic.Dictionary<string, object>>(ellipse.material, "m_Props")["_EllipseCenter"];
+            Assert.Equal(UnitsConverter.Instance.GetDistance(dispersion.EllipseTotalCenterPoint.y) / 350f, center.x, 3);
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -262,6 +272,12 @@ namespace Game.Tests
             Assert.Equal("130", Cells(Rows(history)[0])[0]);
             Assert.False(EngineHost.Get<GameObject>(history, "_newSessionButton").activeSelf);
             Assert.Empty(EngineHost.Exceptions);
+
+            // A database file that cannot be read: the loader goes and the table stays empty.
+            File.WriteAllText(Path.Combine(DataPath, "LocalDatabase.db"), "not a database");
+            Click(EngineHost.Get<Toggle>(view, "_challengesToggle"));
+            Assert.True(WaitFor(() => !EngineHost.Get<GameObject>(view, "_loader").activeSelf));
+            Assert.Equal("PAGE 1 OF 1", Label(view, "_pageLabel"));
         }
 
         [Fact]
@@ -380,9 +396,9 @@ namespace Game.Tests
             Assert.Equal("1 MIN", Duration(TimeSpan.FromSeconds(30)));
             Assert.Equal("1 MIN", Duration(TimeSpan.FromSeconds(119)));
             Assert.Equal("60 MIN", Duration(TimeSpan.FromMinutes(60)));
-            Assert.Equal("1:5 HRS", Duration(TimeSpan.FromMinutes(65)));
-            Assert.Equal("24:0 HRS", Duration(TimeSpan.FromMinutes(1440)));
-            Assert.Equal("1 DAYS / 1:0 HRS", Duration(TimeSpan.FromMinutes(1500)));
+            Assert.Equal("1:05 HRS", Duration(TimeSpan.FromMinutes(65)));
+            Assert.Equal("24:00 HRS", Duration(TimeSpan.FromMinutes(1440)));
+            Assert.Equal("1 DAYS / 1:00 HRS", Duration(TimeSpan.FromMinutes(1500)));
         }
 
         [Fact]

@@ -152,6 +152,11 @@ namespace Game.Tests
             Assert.True(evaluation.Ui.Root.activeSelf);
             EngineHost.RunSeconds(5.1f);
             Assert.False(evaluation.Ui.Root.activeSelf);
+
+            // No delay: shown until the user presses a button.
+            evaluation.Show(new DalviRelSW.MMSLicense { Header = "EVALUATION", Body = "Days left: 3" }, 0f);
+            EngineHost.RunSeconds(10f);
+            Assert.True(evaluation.Ui.Root.activeSelf);
         }
 
         [Fact]
