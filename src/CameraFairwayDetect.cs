@@ -37,6 +37,7 @@ public class CameraFairwayDetect : MonoBehaviour
             // is tested, and anything not pure black counts as detected.
             texture.ReadPixels(new Rect((int)(Screen.width * 0.5f) - 1, (int)(Screen.height * 0.5f) - 1, 2, 2), 0, 0);
             var pixel = texture.GetPixel(0, 0);
+            Destroy(texture);
             _wasDetected = !pixel.Equals(Color.black);
             _grab = false;
             _done = true;

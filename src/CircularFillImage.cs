@@ -25,6 +25,11 @@ public class CircularFillImage : MonoBehaviour
         _lastFillColor = _image.color;
     }
 
+    private void OnDestroy()
+    {
+        Destroy(_imageMaterial);
+    }
+
     /// <summary>
     /// Play filling animation with customized parameter: fill color and animation curve.
     /// </summary>
@@ -52,7 +57,7 @@ public class CircularFillImage : MonoBehaviour
 
         float time = 0.0f;
         // The curve needs at least one key. The loop stops before time reaches endTime, so the
-        // last key's radius may never be set.
+        // last key's radius is set after it.
         var endTime = curve[curve.length - 1].time;
         while (time < endTime)
         {
@@ -62,6 +67,7 @@ public class CircularFillImage : MonoBehaviour
             time += Time.deltaTime;
             yield return _wait;
         }
+        _imageMaterial.SetFloat("_FillRadius", curve.Evaluate(endTime));
 
         _lastFillColor = fillColor;
     }

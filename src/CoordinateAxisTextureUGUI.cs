@@ -202,7 +202,7 @@ public class CoordinateAxisTextureUGUI : MonoBehaviour
 
     private void SetPixel(int x, int y, Color color)
     {
-        if (x < 0 || y < 0 || x > _sizeX || y > _sizeY) return;
+        if (x < 0 || y < 0 || x >= _sizeX || y >= _sizeY) return;
         var i = x + y*_sizeX;
         if (i > 0 && i < _generatedColors.Length - 1)
         {

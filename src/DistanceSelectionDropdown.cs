@@ -40,6 +40,18 @@ public class DistanceSelectionDropdown : MonoBehaviour
 		OnDistanceValueChanged();
 	}
 
+	private void OnEnable()
+	{
+		// An open popup gets its blocker back; OnDisable removed it with the hidden screen.
+		if (_isOpened)
+			AddBlocker();
+	}
+
+	private void OnDisable()
+	{
+		DestroyBlocker();
+	}
+
 	public void Setup(int distance, int minValue, int maxValue)
 	{
 		_distanceSlider.minValue = minValue;

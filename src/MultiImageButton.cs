@@ -33,6 +33,9 @@ public class MultiImageButton : Button
 			case Selectable.SelectionState.Pressed:
 				tintColor = colors.pressedColor;
 				break;
+			case Selectable.SelectionState.Selected:
+				tintColor = colors.selectedColor;
+				break;
 			case Selectable.SelectionState.Disabled:
 				tintColor = colors.disabledColor;
 				break;

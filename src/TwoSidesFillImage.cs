@@ -25,6 +25,11 @@ public class TwoSidesFillImage : MonoBehaviour
         _lastFillColor = _image.color;
     }
 
+    private void OnDestroy()
+    {
+        Destroy(_imageMaterial);
+    }
+
     public void Play()
     {
         // Blue fill, with the factor falling linearly from 0.5 to 0 over one second.

@@ -26,6 +26,7 @@ public class UIToggleGraphicGroup : MonoBehaviour
 
     private void OnToggleChanged(bool value)
     {
+        StopAllCoroutines();
         StartCoroutine(SmoothColorLerp(value));
     }
     

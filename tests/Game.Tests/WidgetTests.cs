@@ -145,6 +145,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ImageButtonsTintTheirGraphicsWithTheSelectedColourAfterAClick()
+        {
+            EngineHost.Spawn<UnityEngine.EventSystems.EventSystem>();
+            foreach (var (type, field) in new[] { ("MultipleImageButton", "AdditionalGraphics"), ("MultiImageButton", "_graphics") })
+            {
+                var button = EngineHost.SpawnJson(@"{ ""name"": ""Settings"", ""components"": [ ""UnityEngine.UI.Image"",
+                    { ""type"": """ + type + @""", ""fields"": { """ + field + @""": [ ""Icon"" ] } } ],
+                    ""children"": [ { ""name"": ""Icon"", ""components"": [ ""UnityEngine.UI.Image"" ] } ] }");
+
+                EngineHost.Click(button);
+
+                Assert.Same(button, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+                Assert.Equal(button.GetComponent<Selectable>().colors.selectedColor, button.transform.Find("Icon").GetComponent<Image>().canvasRenderer.GetColor());
+            }
+        }
+
+        [Fact]
         public void LetterSpacingShiftsGlyphsAroundTheCentre()
         {
             var text = EngineHost.Spawn<Text>();
