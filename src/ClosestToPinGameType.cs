@@ -21,14 +21,14 @@ public class ClosestToPinGameType : ChallengeGameBehaviour
 
         // Sets up the pin object for closest-to-pin: pin, flag and green shown; target rings and
         // yard markers hidden.
-        PinManager a = pin.GetComponent<PinManager>();
-        if (a != null)
+        PinManager pinManager = pin.GetComponent<PinManager>();
+        if (pinManager != null)
         {
-            a.targetRings.SetActive(false);
-            a.yardMarkers.SetActive(false);
-            a.pinAndFlag.SetActive(true);
-            a.theGreen.SetActive(true);
-            a.SetToggleToPin();
+            pinManager.targetRings.SetActive(false);
+            pinManager.yardMarkers.SetActive(false);
+            pinManager.pinAndFlag.SetActive(true);
+            pinManager.theGreen.SetActive(true);
+            pinManager.SetToggleToPin();
         }
 
 
@@ -115,17 +115,17 @@ public class ClosestToPinGameType : ChallengeGameBehaviour
             {
                 //from best to worst
                 string playerName = scoreCard.GetPlayerNameAtLeaderboardPlace((uint)i + 1);
-                float f = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
+                float placeScore = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
                 // A negative score marks a leaderboard place that has no score yet, so its row is
                 // shown blank.
-                if (f < 0f)
+                if (placeScore < 0f)
                 {
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, "");
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, "");
                 }
                 else
                 {
-                    string score = CGameScoreCard.GetFormattedScoreWithUnits(f, CGameScoreCard.POINTS_TYPE.INCHES);
+                    string score = CGameScoreCard.GetFormattedScoreWithUnits(placeScore, CGameScoreCard.POINTS_TYPE.INCHES);
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, playerName);
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, score);
                 }
@@ -139,7 +139,7 @@ public class ClosestToPinGameType : ChallengeGameBehaviour
             {
                 string date = scoreCard.GetDateAtLeaderboardPlace((uint)i + 1);
                 // "InvalidEntry" marks a leaderboard place that has no stored entry.
-                if (date == "InvalidEntry")
+                if (date == CGameScoreCard.invalidEntry)
                 {
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, "");
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, "");
@@ -148,8 +148,8 @@ public class ClosestToPinGameType : ChallengeGameBehaviour
                 {
 
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, date);
-                    float f = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
-                    string score = CGameScoreCard.GetFormattedScoreWithUnits(f, CGameScoreCard.POINTS_TYPE.INCHES);
+                    float placeScore = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
+                    string score = CGameScoreCard.GetFormattedScoreWithUnits(placeScore, CGameScoreCard.POINTS_TYPE.INCHES);
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, score);
                 }
             }

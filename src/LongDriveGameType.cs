@@ -27,15 +27,15 @@ public class LongDriveGameType
         ktWatchBall.OverideTimerToWaitValue(watchBallTimeSeconds);
         ktWatchWinnerScreen.OverideTimerToWaitValue(winnerScreenTimeSeconds);
 
-        PinManager a = pin.GetComponent<PinManager>();
-        if (a != null)
+        PinManager pinManager = pin.GetComponent<PinManager>();
+        if (pinManager != null)
         {
-            a.pinAndFlag.SetActive(false);
-            a.theGreen.SetActive(false);
-            a.targetRings.SetActive(false);
-            a.yardMarkers.SetActive(false);
-            a.SetToggleToPin();
-            a.SetToggleToMarkers();
+            pinManager.pinAndFlag.SetActive(false);
+            pinManager.theGreen.SetActive(false);
+            pinManager.targetRings.SetActive(false);
+            pinManager.yardMarkers.SetActive(false);
+            pinManager.SetToggleToPin();
+            pinManager.SetToggleToMarkers();
         }
 
 
@@ -107,8 +107,8 @@ public class LongDriveGameType
             {
                 //from best to worst
                 string playerName = scoreCard.GetPlayerNameAtLeaderboardPlace((uint)i + 1);
-                float f = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
-                if (f < 0f)
+                float placeScore = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
+                if (placeScore < 0f)
                 {
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, "");
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, "");
@@ -117,7 +117,7 @@ public class LongDriveGameType
                 {
                     // A score of (near) zero marks an out-of-bounds drive, since shots outside the
                     // fairway are scored as 0. It is shown as "OB".
-                    string score = !ExtensionsMethods.NearEquals(f, 0f, 4) ? f + " " + UnitsConverter.CurrentDistanceUnitsShort : "OB";
+                    string score = !ExtensionsMethods.NearEquals(placeScore, 0f, 4) ? placeScore + " " + UnitsConverter.CurrentDistanceUnitsShort : "OB";
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, playerName);
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, score);
                 }
@@ -130,7 +130,7 @@ public class LongDriveGameType
             for (int i = 0; i < 3; ++i)
             {
                 string date = scoreCard.GetDateAtLeaderboardPlace((uint)i + 1);
-                if (date == "InvalidEntry")
+                if (date == CGameScoreCard.invalidEntry)
                 {
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, "");
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, "");
@@ -139,8 +139,8 @@ public class LongDriveGameType
                 {
 
                     _uiMiniScoreBoard.UpdateDataRow(i, 1, (i + 1)+". " + date);
-                    float f = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
-                    string score = !ExtensionsMethods.NearEquals(f, 0f, 4) ? f + " " + UnitsConverter.CurrentDistanceUnitsShort : "OB";
+                    float placeScore = scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1);
+                    string score = !ExtensionsMethods.NearEquals(placeScore, 0f, 4) ? placeScore + " " + UnitsConverter.CurrentDistanceUnitsShort : "OB";
                     _uiMiniScoreBoard.UpdateDataRow(i, 2, score);
                 }
             }
@@ -204,27 +204,27 @@ public class LongDriveGameType
                 float roll = UnitsConverter.Instance.GetDistance(mostRecentFlight.roll);
                 // Carry and roll are rounded separately before they are added, so 150.4 + 20.4
                 // gives 170.
-                float distanceFromTarget = Mathf.RoundToInt(carry) + Mathf.RoundToInt(roll);
+                float driveDistance = Mathf.RoundToInt(carry) + Mathf.RoundToInt(roll);
                 // The fairway is centred on the pin's x position and spans half the width on each
                 // side. For MEDIUM in yards, that is ±75·0.9144·0.5 ≈ ±34.3 scene units. Ball
                 // positions exactly on the edge count as out.
                 bool isWithinFairways = currentBall.gameObject.transform.position.x < pin.transform.position.x + fieldWidthYards * (UnitsConverter.Instance.IsMetricsEnabled ? 1f : 0.9144f) * 0.5f && currentBall.gameObject.transform.position.x > pin.transform.position.x - fieldWidthYards * (UnitsConverter.Instance.IsMetricsEnabled? 1f : 0.9144f) * 0.5f;
                 if (isWithinFairways)
                 {
-                    scoreCard.AddTrackSheetScore(iCurrentRound - 1, iPlayerTurn - 1, distanceFromTarget);
+                    scoreCard.AddTrackSheetScore(iCurrentRound - 1, iPlayerTurn - 1, driveDistance);
                     uiPillPanel.Display(false, Mathf.RoundToInt(carry) + Mathf.RoundToInt(roll));
                 }
                 else
                 {
                     // Out-of-bounds shots score 0. This also sets lastShotScore to 0, so an
                     // out-of-bounds drive never replaces a player's best-ball marker.
-                    distanceFromTarget = 0;
+                    driveDistance = 0;
                     scoreCard.AddTrackSheetScore(iCurrentRound - 1, iPlayerTurn - 1, 0f);
                     uiPillPanel.Display(false, 0);
                 }
 
-                lastShotScore = distanceFromTarget;
-                UpdateChallengeScore(distanceFromTarget);
+                lastShotScore = driveDistance;
+                UpdateChallengeScore(driveDistance);
 
                 uiDialsHUD.SetActive(true);
                 _isPillPanelWasShowing = true;

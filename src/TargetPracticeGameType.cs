@@ -213,17 +213,17 @@ public class TargetPracticeGameType : ChallengeGameBehaviour
 			// Else it is a single player game show single player info
             for (int i = 0; i < 3; ++i)
 			{
-				string name = scoreCard.GetDateAtLeaderboardPlace((uint)i + 1);
+				string date = scoreCard.GetDateAtLeaderboardPlace((uint)i + 1);
 				// "InvalidEntry" marks a leaderboard place with no data; that row is blanked
 				// rather than left showing old text.
-				if(name == "InvalidEntry")
+				if(date == CGameScoreCard.invalidEntry)
 				{
 					_uiMiniScoreBoard.UpdateDataRow(i, 1, "");
 				    _uiMiniScoreBoard.UpdateDataRow(i, 2, "" );
 				}
 				else
 				{
-	            	_uiMiniScoreBoard.UpdateDataRow(i, 1, name);
+	            	_uiMiniScoreBoard.UpdateDataRow(i, 1, date);
 	            	_uiMiniScoreBoard.UpdateDataRow(i, 2, scoreCard.GetPlayerScoreAtLeaderboardPlace((uint)i + 1) + " PTS");
 				}
         	}
@@ -274,7 +274,7 @@ public class TargetPracticeGameType : ChallengeGameBehaviour
         Vector2 lastShotDistance = new Vector2(pin.transform.position.x, pin.transform.position.z) - new Vector2(currentBall.transform.position.x, currentBall.transform.position.z);
 		// Metres to yards: 10 m from the pin gives 10 * 1.09361 = 10.94 yd, compared against the
 		// ring radii, which are in yards.
-		float carry2feet = lastShotDistance.magnitude * 1.09361f; // COnverts back to Yards 2 feet accuracy for scoring
+		float yardsFromPin = lastShotDistance.magnitude * 1.09361f; // COnverts back to Yards 2 feet accuracy for scoring
 
         if (CSimulationManager.instance.isSimulationComplete)
 		{
@@ -292,36 +292,36 @@ public class TargetPracticeGameType : ChallengeGameBehaviour
 				int points = 0;
 				// Nested tests go from outer to inner ring; a distance equal to a radius falls
 				// into the outer band, and one at or past ring02 scores zero.
-				if(carry2feet < ring02_RadiusYards)
+				if(yardsFromPin < ring02_RadiusYards)
 				{						
-					if(carry2feet < ring01_RadiusYards)
+					if(yardsFromPin < ring01_RadiusYards)
 					{
-						if(carry2feet < bullseyeRadiusYards)
+						if(yardsFromPin < bullseyeRadiusYards)
 						{
 							points = pointsBullseye;
 							TargetRingGlow(TARGET_RINGS.BULLSEYE);
 						}
-						else // carry2Feet < ring01_RadiusYards and > bullseyeRadiusYards
+						else // yardsFromPin < ring01_RadiusYards and > bullseyeRadiusYards
 						{
 							points = pointsRing1;
 							TargetRingGlow(TARGET_RINGS.RING1);
 						}
 					}
-					else // carry2feet < ring02_RadiusYards and > ring01_RadiusYards
+					else // yardsFromPin < ring02_RadiusYards and > ring01_RadiusYards
 					{
 						points = pointsRing2;
 						TargetRingGlow(TARGET_RINGS.RING2);
 					}
 				}
-				else // carry2Feet > ring02_RadiusYards
+				else // yardsFromPin > ring02_RadiusYards
 				{
 					TargetRingGlow(TARGET_RINGS.OB_NOGLOW);
 				}
 				// The raw yardage is kept as lastShotScore while points go to the track sheet and
 				// challenge score.
-				lastShotScore = carry2feet;
+				lastShotScore = yardsFromPin;
 				
-				scoreCard.AddTrackSheetScore(iCurrentRound - 1, iPlayerTurn - 1, (float)points);
+				scoreCard.AddTrackSheetScore(iCurrentRound - 1, iPlayerTurn - 1, points);
 				UpdateChallengeScore(points);
 				
             	// update the leaderboards
