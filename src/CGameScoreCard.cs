@@ -306,8 +306,7 @@ public class CGameScoreCard
                 score *= 36f;
                 int feet = (int)score / 12;
                 int inches = (int)score - (feet * 12);
-                string s = "" + "" + feet + "'" + inches + "\"";
-                return (s);
+                return feet + "'" + inches + "\"";
             }
         }
         return "";
@@ -517,16 +516,16 @@ public class CGameScoreCard
                     select entry).ToList() 
                 select new Tuple<string, float>(playerName, playerEntries.Sum(entry => entry.score));
             
-            var SortedPlayers = crossSection.OrderByDescending(arg1=>arg1.Item2);
+            var sortedPlayers = crossSection.OrderByDescending(arg1=>arg1.Item2);
             
-            foreach (var player in SortedPlayers)
+            foreach (var playerTotal in sortedPlayers)
             {
-                foreach (var name in _rankedPlayers)
+                foreach (var player in _rankedPlayers)
                 {
-                    if(name.playerName.Equals(player.Item1))
+                    if(player.playerName.Equals(playerTotal.Item1))
                     {
-                        tempPlayers.Add(name);
-                        _rankedPlayers.Remove(name);
+                        tempPlayers.Add(player);
+                        _rankedPlayers.Remove(player);
                         break;
                     }
                 }

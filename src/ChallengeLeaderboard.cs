@@ -308,8 +308,8 @@ public class ChallengeLeaderboard : MonoBehaviour
         _bestScore = challengeHistoryData.GetBestScore(Data.Activity.GetChallengesSubTypeForGameRulesType(gameRulesType));
         _bestShotDate = DateTime.Parse(challengeHistoryData.ChallengeStartTime);
 
-        Data.Activity.ChallengesSubType calType = Data.Activity.GetChallengesSubTypeForGameRulesType(gameRulesType);
-        var topScores = DatabaseManager.GetChallengeTopScores(calType, TopEntriesMaxCount,
+        Data.Activity.ChallengesSubType subType = Data.Activity.GetChallengesSubTypeForGameRulesType(gameRulesType);
+        var topScores = DatabaseManager.GetChallengeTopScores(subType, TopEntriesMaxCount,
             CGameManager.ConvertGameTypeToQueryAggregateFunc(gameRulesType), gameRulesType == CGameManager.GAME_RULES_TYPE.ClosestToPin);
 
         // Zero or negative scores are dropped, so empty records never take one of the eight rows.

@@ -41,12 +41,12 @@ public class ChallengeSettingsContainer : MonoBehaviour
 		{
 			_playerHandednessSwitch.onValueChanged.AddListener(OnPlayerHandednessChangedEventHandler);
 
-			bool plyerIsLefrty = ApplicationDataManager.instance.GetPlayerHandednessIsLefty();
+			bool playerIsLefty = ApplicationDataManager.instance.GetPlayerHandednessIsLefty();
 			// Lefty maps to switch value 0, matching the handler where values below 0.5 mean
 			// lefty.
-			_playerHandednessSwitch.value = plyerIsLefrty ? 0 : 1;
+			_playerHandednessSwitch.value = playerIsLefty ? 0 : 1;
 			// Set here too, as a switch already at that value raises no change event.
-			_isLefty = plyerIsLefrty;
+			_isLefty = playerIsLefty;
 		}
 
 		if (_difficultyTogglesArray.Length > 0)
@@ -69,7 +69,7 @@ public class ChallengeSettingsContainer : MonoBehaviour
 	private void OnRoundsNumberChangedEventHandler(float val)
 	{
 		// Switch values below 0.5 mean 3 rounds, anything else 6; e.g. 0.2 gives 3, 0.8 gives 6.
-		_roundsNumber = val < 0.5f ? 3 : 6;
+		_roundsNumber = val < 0.5f ? DefRoundsNumber : MaxRoundsNumber;
 	}
 
 

@@ -29,7 +29,7 @@ public class DistanceSlider : Slider
 	private bool _increaseBtnPressed = false;
 	private float _startChangingTime = 0;
 
-	private float _value;
+	private float _repeatProgress;
 
 	public int CurrentDistance
 	{
@@ -71,13 +71,13 @@ public class DistanceSlider : Slider
 		if (Time.time - _startChangingTime < StartChangingDelay)
 			return;
 
-		// At 20 per second, _value reaches 1 about every 0.05 s, giving roughly 20 steps per
+		// At 20 per second, _repeatProgress reaches 1 about every 0.05 s, giving roughly 20 steps per
 		// second.
-		_value += Time.deltaTime * ChangingSpeed;
+		_repeatProgress += Time.deltaTime * ChangingSpeed;
 
-		if (_value >= 1.0f)
+		if (_repeatProgress >= 1.0f)
 		{
-			_value = 0;
+			_repeatProgress = 0;
 
 			if (_decreaseBtnPressed)
 				OnDecreaseDistanceBtnClicked();
@@ -105,14 +105,12 @@ public class DistanceSlider : Slider
 
 	private void OnIncreaseDistanceBtnClicked()
 	{
-		var val = _distSlider.value + 1.0f;
-		_distSlider.value = Mathf.Clamp(val, MinMaxDistance.x, MinMaxDistance.y);
+		_distSlider.value = Mathf.Clamp(_distSlider.value + 1.0f, MinMaxDistance.x, MinMaxDistance.y);
 	}
 
 	private void OnDecreaseDistanceBtnClicked()
 	{
-		var val = _distSlider.value - 1.0f;
-		_distSlider.value = Mathf.Clamp(val, MinMaxDistance.x, MinMaxDistance.y);
+		_distSlider.value = Mathf.Clamp(_distSlider.value - 1.0f, MinMaxDistance.x, MinMaxDistance.y);
 	}
 
 	private void OnIncreaseBtnPointerUp(BaseEventData arg0)

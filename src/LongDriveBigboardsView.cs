@@ -11,8 +11,8 @@ public class LongDriveBigboardsView : MonoBehaviour
     {
         // Loads and instantiates the prefab from a Resources path, so the prefab must stay at that
         // path.
-        GameObject half = (GameObject)Instantiate(Resources.Load<GameObject>(PrefabPath));
-        return half.GetComponent<LongDriveBigboardsView>();
+        GameObject view = Instantiate(Resources.Load<GameObject>(PrefabPath));
+        return view.GetComponent<LongDriveBigboardsView>();
     }
 
     public void DestroyView()

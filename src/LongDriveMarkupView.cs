@@ -18,8 +18,8 @@ public class LongDriveMarkupView : MonoBehaviour
 
     public static LongDriveMarkupView Create()
     {
-        GameObject half = (GameObject)Instantiate(Resources.Load<GameObject>(PrefabPath));
-        return half.GetComponent<LongDriveMarkupView>();
+        GameObject view = Instantiate(Resources.Load<GameObject>(PrefabPath));
+        return view.GetComponent<LongDriveMarkupView>();
     }
 
     private void Awake()

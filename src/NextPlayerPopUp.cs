@@ -127,8 +127,7 @@ public class NextPlayerPopUp : MonoBehaviour
         // time goes from 0 to 1 over FadeTime seconds and is used directly as the Lerp factor.
         while (time < 1f)
         {
-            float fadeOut = Mathf.Lerp(startingLevel, 0f, time);
-            _toggleObject.alpha = fadeOut;
+            _toggleObject.alpha = Mathf.Lerp(startingLevel, 0f, time);
 
             time += (Time.deltaTime / FadeTime);
             yield return null;
@@ -147,8 +146,7 @@ public class NextPlayerPopUp : MonoBehaviour
 
         while (time < 1f)
         {
-            float fadeOut = Mathf.Lerp(startingLevel, 1f, time);
-            _toggleObject.alpha = fadeOut;
+            _toggleObject.alpha = Mathf.Lerp(startingLevel, 1f, time);
 
             time += (Time.deltaTime / FadeTime);
             yield return null;

@@ -29,13 +29,13 @@ public class PerformanceView : MonoBehaviour
 
         RemoveOldPerformanceItems();
 
-        foreach (var scoreReplayData in greenPerfomanceData)
+        foreach (var performanceData in greenPerfomanceData)
         {
             // The prefab serves as a template in its own parent, so new items appear beside it and
             // are switched on only after being filled.
             var item = Instantiate(_itemViewPrefab, _itemViewPrefab.transform.parent);
             var performanceItem = item.GetComponent<IPerformaceItem>();
-            performanceItem.FillData(scoreReplayData);
+            performanceItem.FillData(performanceData);
             item.SetActive(true);
 
             _performanceItems.Add(performanceItem);

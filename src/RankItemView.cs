@@ -133,11 +133,11 @@ public class RankItemView : MonoBehaviour
         _playerNameTxt.text = string.Empty;
     }
 
-    public void SetRank(int id)
+    public void SetRank(int rank)
     {
         // Shows the number exactly as passed, with no offset added, so the caller decides whether
         // ranks start at 0 or 1.
-        _rankTxt.text = id + "";
+        _rankTxt.text = rank + "";
     }
 
     public void SetDate(string date)

@@ -22,7 +22,7 @@ public class TurnItemView : MonoBehaviour
     public TurnItemView CloneItself(bool reset)
     {
         // The clone shares this item's parent, so it lands in the same layout as the template.
-        GameObject go = GameObject.Instantiate(this.gameObject, this.transform.parent) as GameObject;
+        GameObject go = GameObject.Instantiate(this.gameObject, this.transform.parent);
         // Activated explicitly because the template item may itself be inactive.
         go.SetActive(true);
 

@@ -152,8 +152,7 @@ public class UIOptions : MonoBehaviour
 			return null;
 		}
 
-		var obj = Instantiate(prefab, canvas.transform);
-		return obj.GetComponent<UIOptions>();
+		return Instantiate(prefab, canvas.transform).GetComponent<UIOptions>();
 	}
 
 
@@ -501,8 +500,8 @@ public class UIOptions : MonoBehaviour
 			if(_playersPlaying >= 2)
 			{
 				//Disable all handedness toggles, then parse through only the ones that are activated.
-				foreach(var sw in _customHandednessSwitches)
-					sw.transform.parent.gameObject.SetActive(false);
+				foreach(var handednessSwitch in _customHandednessSwitches)
+					handednessSwitch.transform.parent.gameObject.SetActive(false);
 
 				// Needs at least _playersPlaying switches. Each switch's parent is the row that
 				// gets toggled.
@@ -623,8 +622,6 @@ public class UIOptions : MonoBehaviour
         // handedness needs to be set from the settings container in SP mode as there is no such UI page
         if (!isMp && settings != null)
             CGameManager.instance.UiHolder.GameSettings.UpdateHandnessValue(settings.IsPlayerLefty());
-
-        settings = null;
     }
 
 	private int GetYardsToPin( ChallengeSettingsContainer settings )
