@@ -397,7 +397,7 @@ public class BagMappingGameType : GameImprovementBehaviour, IBagMappingGameType,
                 return;
 
             // These fixed type and subtype ids tag the subactivity as bag mapping.
-            subActivity.TypeId = 103;
+            subActivity.TypeId = Data.Activity.GameImprovementTypeId;
             subActivity.SubTypeId = 202;
 
             AppLog.Log("Added new Bag Mapping subactivity. ID = " + subActivity.Id, true);

@@ -27,8 +27,7 @@ public class BagMappingHudView : MonoBehaviour
     public void BlockSettingsButton(bool block)
     {
         // The button is disabled exactly when block is true.
-        var settingsEnabled = !block;
-        _settingsButton.SetDisabled(!settingsEnabled);
+        _settingsButton.SetDisabled(block);
     }
 
     public void SetupClicked()

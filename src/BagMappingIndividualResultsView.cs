@@ -163,8 +163,8 @@ public class BagMappingIndividualResultsView : MonoBehaviour
 
         // AvgTotal and AvgCarry are already in the current units; the dispersion and offline
         // values below are in yards and converted here.
-        float avgDistanceYards = isTotal ? _pointSetup.AvgTotal : _pointSetup.AvgCarry;
-        _avgDistanceValue.text = avgDistanceYards.ToString("F0");
+        float avgDistance = isTotal ? _pointSetup.AvgTotal : _pointSetup.AvgCarry;
+        _avgDistanceValue.text = avgDistance.ToString("F0");
         _avgDistanceUnits.text = distLongUnits;
 
         string avgHeaderText = isTotal ? "TOTAL" : "CARRY";
@@ -189,20 +189,20 @@ public class BagMappingIndividualResultsView : MonoBehaviour
         _shotShapeTendencyImageLeft.gameObject.SetActive(avgTendency < 0);
         _shotShapeTendencyImageRight.gameObject.SetActive(avgTendency >= 0);
 
-        float gapToNextClubYards = isTotal ? _pointSetup.GAPTotalNextPoint : _pointSetup.GAPCarryNextPoint;
-        _gapToNextClubValue.text = _pointSetup.HasNextPoint ? gapToNextClubYards.ToString("F1") : "N/A";
+        float gapToNextClub = isTotal ? _pointSetup.GAPTotalNextPoint : _pointSetup.GAPCarryNextPoint;
+        _gapToNextClubValue.text = _pointSetup.HasNextPoint ? gapToNextClub.ToString("F1") : "N/A";
         _gapToNextClubUnits.text = _pointSetup.HasNextPoint ? distUnits : "";
         // Gap validity is still computed when no neighbour exists, but then neither icon is shown.
-        bool isGapToNextOk = IsGapOk(gapToNextClubYards);
-        _gapToNextClubImageOk.gameObject.SetActive(_pointSetup.HasNextPoint ? isGapToNextOk : false);
+        bool isGapToNextOk = IsGapOk(gapToNextClub);
+        _gapToNextClubImageOk.gameObject.SetActive(_pointSetup.HasNextPoint && isGapToNextOk);
         _gapToNextClubImageWarn.gameObject.SetActive(_pointSetup.HasNextPoint && !isGapToNextOk);
 
 
-        float gapToPrevClubYards = isTotal ? _pointSetup.GAPTotalPrevPoint : _pointSetup.GAPCarryPrevPoint;
-        _gapToPrevClubValue.text = _pointSetup.HasPrevPoint ? gapToPrevClubYards.ToString("F1") : "N/A";
+        float gapToPrevClub = isTotal ? _pointSetup.GAPTotalPrevPoint : _pointSetup.GAPCarryPrevPoint;
+        _gapToPrevClubValue.text = _pointSetup.HasPrevPoint ? gapToPrevClub.ToString("F1") : "N/A";
         _gapToPrevClubUnits.text = _pointSetup.HasPrevPoint ? distUnits : "";
-        bool isGapToPrevOk = IsGapOk(gapToPrevClubYards);
-        _gapToPrevClubImageOk.gameObject.SetActive(_pointSetup.HasPrevPoint ? isGapToPrevOk : false);
+        bool isGapToPrevOk = IsGapOk(gapToPrevClub);
+        _gapToPrevClubImageOk.gameObject.SetActive(_pointSetup.HasPrevPoint && isGapToPrevOk);
         _gapToPrevClubImageWarn.gameObject.SetActive(_pointSetup.HasPrevPoint && !isGapToPrevOk);
 
         FillShotsTable(isTotal);
@@ -308,8 +308,7 @@ public class BagMappingIndividualResultsView : MonoBehaviour
         // span gives a step of 5, and a 100 span gives 12.5, which rounds to 12 and then to 10. A
         // step of 0 would loop forever, hence the minimum.
         int step = Mathf.RoundToInt((yHigh - yLow) / 8f);
-        float f = step / 5f;
-        step = Mathf.RoundToInt(f) * 5;
+        step = Mathf.RoundToInt(step / 5f) * 5;
         if (step == 0)
             step = MinStep;
 
