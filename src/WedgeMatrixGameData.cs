@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 
 /// <summary>
@@ -9,9 +8,6 @@ using System.Linq;
 /// </summary>
 public class WedgeMatrixGameData
 {
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private DateTime ti;
-
     private IList<WedgeMatrixPointSetup> _points;
 
     public WedgeMatrixGameData(IList<WedgeMatrixPointSetup> points, DateTime startTime)
@@ -20,11 +16,7 @@ public class WedgeMatrixGameData
         GameStartTime = startTime;
     }
 
-    public DateTime GameStartTime
-    {
-        get => ti;
-        private set => ti = value;
-    }
+    public DateTime GameStartTime { get; private set; }
 
     public IList<WedgeMatrixPointSetup> Points
     {

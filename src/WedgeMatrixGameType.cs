@@ -106,7 +106,7 @@ public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameTyp
             // step.
             return ActivePoint.IsLastSwing 
                 ? SwingTypes.OneQuarter
-                : (SwingTypes)(NextPointInList.CurrentSwing + 1);
+                : NextPointInList.CurrentSwing + 1;
         }
     }
 
@@ -367,7 +367,7 @@ public class WedgeMatrixGameType : GameImprovementBehaviour, IWedgeMatrixGameTyp
             if (subActivity == null) return;
 
             // Fixed type and subtype ids for this mode's sub-activities.
-            subActivity.TypeId = 103;
+            subActivity.TypeId = Activity.GameImprovementTypeId;
             subActivity.SubTypeId = 203;
 
             var additionalData = new JSONObject();

@@ -36,15 +36,14 @@ public class WedgeMatrixHudView : MonoBehaviour
     public void UpdatePanel(int pointNumber, int maxPoints, SwingTypes swingType)
     {
         _pointNumberLabel.text = $"CLUB {pointNumber} OF {maxPoints}";
-        // The enum value 0 shows its name alone; every other value gets " SWING" appended.
-        _currentSwingLabel.text = $"{swingType.GetSwingTypeString()}{( (int)swingType == 0? "" : " SWING")}";
+        // The quarter swing shows its name alone; every other value gets " SWING" appended.
+        _currentSwingLabel.text = $"{swingType.GetSwingTypeString()}{(swingType == SwingTypes.OneQuarter ? "" : " SWING")}";
     }
 
     public void BlockSettingsButton(bool block)
     {
-        // Double negation: the button is disabled exactly when block is true.
-        bool disabled = !block;
-        _settingsButton.SetDisabled(!disabled);
+        // The button is disabled exactly when block is true.
+        _settingsButton.SetDisabled(block);
     }
 
     public void SetupClicked()

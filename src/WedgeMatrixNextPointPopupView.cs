@@ -76,12 +76,12 @@ public class WedgeMatrixNextPointPopupView : MonoBehaviour
         _clubImage.sprite = Resources.Load<Sprite>("_Textures/clubs/" + Club.GetClubHighresSpriteName(setup.ClubName));
 
         // The quarter swing shows the pitch label instead of the swing-type header.
-        _swingTypeHeader.gameObject.SetActive(!(swingType == SwingTypes.OneQuarter));
+        _swingTypeHeader.gameObject.SetActive(swingType != SwingTypes.OneQuarter);
         _pitchType.gameObject.SetActive(swingType == SwingTypes.OneQuarter);
 
         _swingTypeHeader.text = swingType.GetSwingTypeString();
         // Fill grows in quarters: enum value 0 gives 0.25, value 3 gives 1.0.
-        _swingTypeFill.fillAmount = ((int) swingType + 1) / (float) 4;
+        _swingTypeFill.fillAmount = ((int) swingType + 1) / 4f;
         _swingTypeFill.color = swingType.GetSwingTypeColor();
 
         gameObject.SetActive(true);

@@ -48,11 +48,11 @@ public class WmPdfExportController : ExportController
 
         // This also fills _graphBars, so it must run before DrawRectangles.
         Dictionary<string, string> dataDictionary = GetFinalExportData(gameData, isTotal);
-        var tables = coroutinesTool.StartCoroutine(
+        var fillTemplate = coroutinesTool.StartCoroutine(
             Service.AddAndFillTemplate("Wedge_Matrix_Export_OVERVIEW_Template.pdf", dataDictionary, false));
 
         // Waits for the template to be filled before the bars are drawn on it.
-        yield return tables;
+        yield return fillTemplate;
 
         Service.DrawRectangles(_graphBars);
 
@@ -152,17 +152,16 @@ public class WmPdfExportController : ExportController
 
                 // With isTotal the value is carry plus roll; otherwise it is carry only. The table
                 // cell and the bar use the same value.
-                var dataF = isTotal ? avgData.carryAvg + avgData.rollAvg : avgData.carryAvg;
-                dataDictionary.Add(string.Format(TableCellTemplate, j, i), dataF.ToString("F0"));
+                var avgDistance = isTotal ? avgData.carryAvg + avgData.rollAvg : avgData.carryAvg;
+                dataDictionary.Add(string.Format(TableCellTemplate, j, i), avgDistance.ToString("F0"));
 
                 // Each club occupies a 60-unit slot with four 7-unit bars side by side, one per
                 // swing type in enum order. The bars grow upward from a baseline at 92.
                 var x = 513 + 60 * i + 7 * j;
                 // The bar height is the value scaled to a 356-unit chart height for roundMax. For
                 // example, 65 of 130 gives 178.
-                var y = dataF / roundMax * 356;
-                var graph = new GraphBarInfo(x, 92, x + 7, 92 + y, cellColors[(SwingTypes)j]);
-                _graphBars.Add(graph);
+                var y = avgDistance / roundMax * 356;
+                _graphBars.Add(new GraphBarInfo(x, 92, x + 7, 92 + y, cellColors[(SwingTypes)j]));
             }
         }
 
