@@ -60,8 +60,8 @@ public partial class ClubDataGraphicBase : MonoBehaviour
             // A club the catalogue does not know, or a type the table lacks, is shown as Undefined
             // is, so _activeClub is always set.
             int index =
-                dictionary.TryGetValue(type, out int output)
-                    ? output
+                ClubTypeIndices.TryGetValue(type, out int typeIndex)
+                    ? typeIndex
                     : 0;
 
             switch (index)
@@ -99,7 +99,7 @@ public partial class ClubDataGraphicBase : MonoBehaviour
     /// Built lazily and shared by all instances. "Undefined" falls back to the driver graphic, and
     /// all wedges use the iron graphic.
     /// </summary>
-    private static System.Collections.Generic.Dictionary<string, int> dictionary
+    private static System.Collections.Generic.Dictionary<string, int> ClubTypeIndices
     {
         get
         {
