@@ -61,7 +61,7 @@ public class NumericData : MonoBehaviour
 		}
 		if (degreeLabel != null)
 		{
-			degreeLabel.gameObject.SetActive(value: true);
+			degreeLabel.gameObject.SetActive(true);
 		}
 		if (filledSpriteR != null)
 		{
@@ -100,11 +100,11 @@ public class NumericData : MonoBehaviour
 		{
 			if (!string.IsNullOrEmpty(measurment))
 			{
-				titleText.text = string.Format("<color=#8bc400ff>{0} / </color>{1}", title, measurment);
+				titleText.text = string.Format(TitleFormatWithMeasurements, title, measurment);
 			}
 			else
 			{
-				titleText.text = string.Format("<color=#8bc400ff>{0}</color>", title);
+				titleText.text = string.Format(TitleFormat, title);
 			}
 		}
 		if (dataAmount != null)
@@ -118,14 +118,14 @@ public class NumericData : MonoBehaviour
 				dataAmount.text = "CENTER";
 				if (degreeLabel != null)
 				{
-					degreeLabel.gameObject.SetActive(value: false);
+					degreeLabel.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
 				if (degreeLabel != null)
 				{
-					degreeLabel.gameObject.SetActive(value: true);
+					degreeLabel.gameObject.SetActive(true);
 				}
 				dataAmount.text = Mathf.RoundToInt(startingAmount) + special;
 			}
@@ -146,7 +146,7 @@ public class NumericData : MonoBehaviour
 		// value.
 		if (needle == null)
 		{
-			needle = base.gameObject.GetComponentInChildren<UI_NeedleAnimator>();
+			needle = gameObject.GetComponentInChildren<UI_NeedleAnimator>();
 			if (needle != null)
 			{
 				needle.SetUpDialValues(startingAmount, maxAmount);
@@ -186,7 +186,7 @@ public class NumericData : MonoBehaviour
 		UpdateBarGraph(currentDataAmount, maxAmount);
 		UpdateRollObject(currentDataAmount);
 		UpdateFilledSpriteAndNeedle(currentDataAmount, currentDataAmount, maxAmount);
-		if (base.gameObject.activeInHierarchy)
+		if (gameObject.activeInHierarchy)
 		{
 			if (_valueArrowAnim != null)
 			{
@@ -200,7 +200,7 @@ public class NumericData : MonoBehaviour
 	{
 		// Coroutines cannot start on an inactive object, so nothing animates until this is active
 		// in the hierarchy.
-		if (initialized && base.gameObject.activeInHierarchy)
+		if (initialized && gameObject.activeInHierarchy)
 		{
 			if (_valueArrowAnim != null)
 			{
@@ -224,7 +224,7 @@ public class NumericData : MonoBehaviour
 					dataAmount.text = "CENTER";
 					if (degreeLabel != null)
 					{
-						degreeLabel.gameObject.SetActive(value: false);
+						degreeLabel.gameObject.SetActive(false);
 					}
 				}
 				else
@@ -269,7 +269,7 @@ public class NumericData : MonoBehaviour
 		{
 			// Values strictly inside the band from -|centeredValue| to |centeredValue| count as
 			// centred, for example centeredValue 2 treats -1.5 as centred but 2 as not.
-			if (originalDataAmount > 0f - Mathf.Abs(centeredValue) && originalDataAmount < Mathf.Abs(centeredValue))
+			if (originalDataAmount > -Mathf.Abs(centeredValue) && originalDataAmount < Mathf.Abs(centeredValue))
 			{
 				dataAmount.fontSize = 50;
 			}
@@ -288,30 +288,28 @@ public class NumericData : MonoBehaviour
 	{
 		if (canCenter)
 		{
-			if (originalDataAmount > 0f - Mathf.Abs(centeredValue) && originalDataAmount < Mathf.Abs(centeredValue))
+			if (originalDataAmount > -Mathf.Abs(centeredValue) && originalDataAmount < Mathf.Abs(centeredValue))
 			{
 				dataAmount.text = "CENTER";
 				if (degreeLabel != null)
 				{
-					degreeLabel.gameObject.SetActive(value: false);
+					degreeLabel.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
 				if (degreeLabel != null)
 				{
-					degreeLabel.gameObject.SetActive(value: true);
+					degreeLabel.gameObject.SetActive(true);
 				}
 				// Only the magnitude is shown, rounded; direction is conveyed by the arrow and
 				// fills rather than a minus sign.
-				float f = Mathf.Abs(fillDataAmount);
-				dataAmount.text = Mathf.RoundToInt(f) + specialChar;
+				dataAmount.text = Mathf.RoundToInt(Mathf.Abs(fillDataAmount)) + specialChar;
 			}
 		}
 		else
 		{
-			float f2 = Mathf.Abs(fillDataAmount);
-			dataAmount.text = Mathf.RoundToInt(f2) + specialChar;
+			dataAmount.text = Mathf.RoundToInt(Mathf.Abs(fillDataAmount)) + specialChar;
 		}
 	}
 
@@ -321,7 +319,7 @@ public class NumericData : MonoBehaviour
 		{
 			// The fill is the magnitude over maxAmount, for example -30 with max 60 gives 0.5; a
 			// zero maxAmount skips the fills to avoid dividing by zero.
-			float fillAmount = Mathf.Abs(fillDataAmount) / (float)maxAmount;
+			float fillAmount = Mathf.Abs(fillDataAmount) / maxAmount;
 			if (filledSpriteL != null)
 			{
 				// With two fills, the sign of the final value picks the side, so the side stays
@@ -384,7 +382,7 @@ public class NumericData : MonoBehaviour
 		{
 			// The roll object turns by minus the value in degrees, so positive values rotate
 			// clockwise.
-			rollObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f - dataAmount);
+			rollObject.transform.localEulerAngles = new Vector3(0f, 0f, -dataAmount);
 		}
 	}
 
@@ -392,7 +390,7 @@ public class NumericData : MonoBehaviour
 	{
 		if (barGraph != null)
 		{
-			if (barGraph.maxValue != (float)maxAmount)
+			if (barGraph.maxValue != maxAmount)
 			{
 				barGraph.maxValue = maxAmount;
 			}
@@ -407,11 +405,11 @@ public class NumericData : MonoBehaviour
 			if (isVerticalArrow)
 			{
 				// Arrow points by sign only; zero is treated as negative.
-				arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, (!(dataAmount > 0f)) ? (-90) : 90);
+				arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, dataAmount > 0f ? 90 : -90);
 			}
 			else
 			{
-				arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, (!(dataAmount > 0f)) ? 0 : 180);
+				arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, dataAmount > 0f ? 180 : 0);
 			}
 			yield return new WaitForSeconds(0.5f);
 			// The arrow fades in after half a second, reaching full opacity in about one second of
