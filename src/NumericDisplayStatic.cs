@@ -262,21 +262,21 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
     /// </summary>
     private void UpdateDistanceDisplay(TFlightData data)
     {
-        var carryM = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.carry);
-        var rollM = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.roll);
+        var carryDistance = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.carry);
+        var rollDistance = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.roll);
 
-        var carrydy = Mathf.RoundToInt(carryM);
-        var rolldy = Mathf.RoundToInt(rollM);
+        var carry = Mathf.RoundToInt(carryDistance);
+        var roll = Mathf.RoundToInt(rollDistance);
 
         if (isMainDistanceTotalDistance)
         {
-            mainDistanceDisplay.UpdateData(carrydy + rolldy, maxYardage, defColor);
-            secondaryDistanceDisplay.UpdateData(carrydy, maxYardage, defColor);
+            mainDistanceDisplay.UpdateData(carry + roll, maxYardage, defColor);
+            secondaryDistanceDisplay.UpdateData(carry, maxYardage, defColor);
         }
         else
         {
-            mainDistanceDisplay.UpdateData(carrydy, maxYardage, defColor);
-            secondaryDistanceDisplay.UpdateData(carrydy + rolldy, maxYardage, defColor);
+            mainDistanceDisplay.UpdateData(carry, maxYardage, defColor);
+            secondaryDistanceDisplay.UpdateData(carry + roll, maxYardage, defColor);
         }
     }
 

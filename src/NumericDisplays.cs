@@ -209,8 +209,8 @@ public class NumericDisplays : MonoBehaviour
 		Color32 partnerColor = ClubData3pSettings.GetTextColorByPartnerId(mostRecentFlight.partnerId3p);
 		// A third-party club head speed, when present, wins over the simulator's own value and is
 		// tinted with that partner's colour.
-		float clubSpeed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.clubHeadSpeed3p ?? mostRecentFlight.clubSpeed);
-		this.clubSpeed.AnimateData(clubSpeed, SpeedMaxCap, mostRecentFlight.clubHeadSpeed3p == null ? defColor : partnerColor);
+		float speed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.clubHeadSpeed3p ?? mostRecentFlight.clubSpeed);
+		clubSpeed.AnimateData(speed, SpeedMaxCap, mostRecentFlight.clubHeadSpeed3p == null ? defColor : partnerColor);
 	}
 
 	/// <summary>
@@ -219,21 +219,21 @@ public class NumericDisplays : MonoBehaviour
 	/// </summary>
 	private void UpdateDistanceDisplay(TFlightData data)
 	{
-		var roundedCarry = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.carry);
-		var roundedRoll = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.roll);
-		var totalDistance = Mathf.RoundToInt(roundedCarry);
-		var roll = Mathf.RoundToInt(roundedRoll);
+		var carryDistance = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.carry);
+		var rollDistance = data == null ? 0 : UnitsConverter.Instance.GetDistance(data.roll);
+		var carry = Mathf.RoundToInt(carryDistance);
+		var roll = Mathf.RoundToInt(rollDistance);
 		// The main dial shows carry plus roll and the secondary dial shows carry, or the other way
 		// round when the setting is carry.
 		if (isMainDistanceTotalDistance)
 		{
-			mainDistanceDisplay.UpdateData(totalDistance+roll, maxYardage, defColor);
-			secondaryDistanceDisplay.UpdateData(totalDistance, maxYardage, defColor);
+			mainDistanceDisplay.UpdateData(carry+roll, maxYardage, defColor);
+			secondaryDistanceDisplay.UpdateData(carry, maxYardage, defColor);
 		}
 		else
 		{
-			mainDistanceDisplay.UpdateData(totalDistance, maxYardage, defColor);
-			secondaryDistanceDisplay.UpdateData(totalDistance + roll, maxYardage, defColor);
+			mainDistanceDisplay.UpdateData(carry, maxYardage, defColor);
+			secondaryDistanceDisplay.UpdateData(carry + roll, maxYardage, defColor);
 		}
 	}
 
@@ -260,8 +260,8 @@ public class NumericDisplays : MonoBehaviour
 		mostRecentFlight = CFlightDataStorage.instance.GetFlightData(_selectedShot - 1);
 		if (mostRecentFlight != null)
 		{
-			var ballSpeed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.totalSpeedMPH);
-			this.ballSpeed.AnimateData(ballSpeed, SpeedMaxCap, defColor);
+			var speed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.totalSpeedMPH);
+			ballSpeed.AnimateData(speed, SpeedMaxCap, defColor);
 			if (_clubDataCoroutine != null) StopCoroutine(_clubDataCoroutine);
 			_clubDataCoroutine = StartCoroutine(AnimateClubData());
 		}
@@ -618,14 +618,14 @@ public class NumericDisplays : MonoBehaviour
 			spinAxis.UpdateData(flightData.spinAxis, 360, defColor, 3f, true);
 			totalSpin.UpdateData(flightData.totalSpin, SpinMaxCap, defColor);
 
-			var offline = UnitsConverter.Instance.GetDistance(flightData.offline);
-			this.offline.UpdateData(offline, OfflineMaxCap, defColor);
+			var offlineDistance = UnitsConverter.Instance.GetDistance(flightData.offline);
+			offline.UpdateData(offlineDistance, OfflineMaxCap, defColor);
 			var height = UnitsConverter.Instance.GetDistance(flightData.maxHeight);
 			_shotHeight.UpdateData(height, HeightMaxCap, defColor);
 			_shotDescentAngle.UpdateData(flightData.descentAngle, launchAngleEuler, defColor);
 			Color32 partnerColor = ClubData3pSettings.GetTextColorByPartnerId(flightData.partnerId3p);
-			float clubSpeed = UnitsConverter.Instance.GetSpeed(flightData.clubHeadSpeed3p ?? flightData.clubSpeed);
-			this.clubSpeed.UpdateData(clubSpeed, SpeedMaxCap, flightData.clubHeadSpeed3p == null ? defColor : partnerColor);
+			float speed = UnitsConverter.Instance.GetSpeed(flightData.clubHeadSpeed3p ?? flightData.clubSpeed);
+			clubSpeed.UpdateData(speed, SpeedMaxCap, flightData.clubHeadSpeed3p == null ? defColor : partnerColor);
 			UpdateDistanceDisplay(flightData);
 		}
 		
