@@ -68,17 +68,17 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
     void Awake()
     {
         _numericDisplays = CGameManager.instance.UiHolder.NumericDisplays;
-        backSpin.Initialize(0, 10000, "BACK SPIN", "", false);
-        launchAngle.Initialize(0, 90, "LAUNCH ANGLE", "", false);
+        backSpin.Initialize(0, NumericDisplays.SpinMaxCap, "BACK SPIN", "", false);
+        launchAngle.Initialize(0, NumericDisplays.launchAngleEuler, "LAUNCH ANGLE", "", false);
         OnUnitsChanged();
-        sideAngle.Initialize(0, 60, "SIDE ANGLE", "", true);
+        sideAngle.Initialize(0, NumericDisplays.sideAngleEuler, "SIDE ANGLE", "", true);
         sideSpin.Initialize(0, 5000, "SIDE SPIN", "", true);
         mainDistanceDisplay.Initialize(0, maxYardage, "TOTAL DISTANCE", "", false);
         secondaryDistanceDisplay.Initialize(0, maxYardage, "CARRY", "", false);
         avgTotal.Initialize(0, maxYardage, "AVG TOTAL", "", false);
         avgCarry.Initialize(0, maxYardage, "AVG CARRY", "", false);
         spinAxis.Initialize(0, 360, "SPIN AXIS", "", true);
-        totalSpin.Initialize(0, 10000, "TOTAL SPIN", "", false);
+        totalSpin.Initialize(0, NumericDisplays.SpinMaxCap, "TOTAL SPIN", "", false);
 
         // Must run after the avg dials are initialized. animationIsRequested is still false here,
         // so the stored last-known averages are shown.
@@ -104,8 +104,8 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
     /// </summary>
     public void OnUnitsChanged()
     {
-        ballSpeed.Initialize(0, 250, "BALL SPEED", UnitsConverter.CurrentSpeedUnits, false);
-        clubSpeed.Initialize(0, 250, "CLUB SPEED", UnitsConverter.CurrentSpeedUnits, false);
+        ballSpeed.Initialize(0, NumericDisplays.SpeedMaxCap, "BALL SPEED", UnitsConverter.CurrentSpeedUnits, false);
+        clubSpeed.Initialize(0, NumericDisplays.SpeedMaxCap, "CLUB SPEED", UnitsConverter.CurrentSpeedUnits, false);
         offline.Initialize(0, maxYardage, UnitsConverter.Instance.GetUnits("OFFLINE (yd)"), "", false);
     }
 
@@ -167,7 +167,7 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         {
             var speed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.totalSpeedMPH);
 
-            ballSpeed.AnimateData(speed, 250, defColor);
+            ballSpeed.AnimateData(speed, NumericDisplays.SpeedMaxCap, defColor);
 
             // Only one club-speed coroutine may run; a second would animate the dial twice.
             if (_clubDataCoroutine != null)
@@ -302,17 +302,17 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         mostRecentFlight = CFlightDataStorage.instance.GetMostRecentFlight();
         if (mostRecentFlight == null) return;
 
-        backSpin.AnimateData(mostRecentFlight.backSpin, 10000, defColor);
-        launchAngle.AnimateData(mostRecentFlight.launchAngle, 90, defColor);
+        backSpin.AnimateData(mostRecentFlight.backSpin, NumericDisplays.SpinMaxCap, defColor);
+        launchAngle.AnimateData(mostRecentFlight.launchAngle, NumericDisplays.launchAngleEuler, defColor);
 
         var speed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.totalSpeedMPH);
 
-        ballSpeed.AnimateData(speed, 250, defColor);
+        ballSpeed.AnimateData(speed, NumericDisplays.SpeedMaxCap, defColor);
 
-        sideAngle.AnimateData(mostRecentFlight.side, 60, defColor, 1.5f, true);
+        sideAngle.AnimateData(mostRecentFlight.side, NumericDisplays.sideAngleEuler, defColor, 1.5f, true);
         sideSpin.AnimateData(mostRecentFlight.sideSpin, 5000, defColor, 200f, true);
 
-        totalSpin.AnimateData(mostRecentFlight.totalSpin, 10000, defColor);
+        totalSpin.AnimateData(mostRecentFlight.totalSpin, NumericDisplays.SpinMaxCap, defColor);
         spinAxis.AnimateData(mostRecentFlight.spinAxis, 360, defColor, 3f, true);
 
         // Cached so the avg dials can show these values when animation is not allowed.
@@ -323,7 +323,7 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         var offlineDistance = UnitsConverter.Instance.GetDistance(mostRecentFlight.offline);
         
         // Offline uses a range of 200, not maxYardage.
-        offline.AnimateData(offlineDistance, 200, defColor);
+        offline.AnimateData(offlineDistance, NumericDisplays.OfflineMaxCap, defColor);
 
         lineGraphManager.CreateLineGraph(mostRecentFlight, CGameManager.instance.IsReplay);
         DrawLines();
@@ -353,7 +353,7 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         // Third-party club head speed wins over the measured one and is drawn in the partner's
         // color.
         var speed = UnitsConverter.Instance.GetSpeed(mostRecentFlight.clubHeadSpeed3p ??  mostRecentFlight.clubSpeed);
-        clubSpeed.AnimateData(speed, 250, mostRecentFlight.clubHeadSpeed3p == null ? defColor : color);
+        clubSpeed.AnimateData(speed, NumericDisplays.SpeedMaxCap, mostRecentFlight.clubHeadSpeed3p == null ? defColor : color);
     }
 
     public void OnMainDistanceSettingChanged(bool isTotal)
@@ -443,12 +443,12 @@ public class NumericDisplayStatic : MonoBehaviour, IShowable
         var data = CFlightDataStorage.instance.GetFlightData(_numericDisplays.SelectedShot - 1);
         if (data != null)
         {
-            backSpin.AnimateData(data.backSpin, 10000, defColor);
+            backSpin.AnimateData(data.backSpin, NumericDisplays.SpinMaxCap, defColor);
 
             sideSpin.AnimateData(data.sideSpin, 5000, defColor, 200f, true);
 
             spinAxis.AnimateData(data.spinAxis, 360, defColor, 3f, true);
-            totalSpin.AnimateData(data.totalSpin, 10000, defColor);
+            totalSpin.AnimateData(data.totalSpin, NumericDisplays.SpinMaxCap, defColor);
         }
     }
 
