@@ -302,9 +302,8 @@ public class ClubDataView : MonoBehaviour, IShowable
         var offline = Math.Abs(Mathf.RoundToInt(UnitsConverter.Instance.GetDistance(flight.offline)));
         var carry = UnitsConverter.Instance.GetDistance(flight.carry);
         var roll = UnitsConverter.Instance.GetDistance(flight.roll);
-        var textColor = new Color32(50, 50, 50, 255);
 
-        _offlineArrow.AnimateArrow(flight.offline,  textColor, 0.01f, true);
+        _offlineArrow.AnimateArrow(flight.offline,  _defaultTextColor, 0.01f, true);
 
         var time = 0f;
 
@@ -395,11 +394,9 @@ public class ClubDataView : MonoBehaviour, IShowable
         UpdateOptimalRanges(_backSpinOptimalRange, _backSpinBg, flight.backSpin, club?.MinBackspin ?? 0, club?.MaxBackspin ?? 0, 500);
         UpdateOptimalRanges(_descentAngleOptimalRange, _descentAngleBg, flight.descentAngle, club?.MinLanding ?? 0, club?.MaxLanding ?? 0, 2);
 
-        var arrowTextColor = new Color32(50, 50, 50, 255);
-
-        _angleOfAttackArrow.AnimateArrow(attackAngle, arrowTextColor, 0.01f, true);
-        _sideSpinArrow.AnimateArrow(flight.sideSpin, arrowTextColor, 0.01f, true);
-        _sideAngleArrow.AnimateArrow(flight.side, arrowTextColor, 0.01f, true);
+        _angleOfAttackArrow.AnimateArrow(attackAngle, _defaultTextColor, 0.01f, true);
+        _sideSpinArrow.AnimateArrow(flight.sideSpin, _defaultTextColor, 0.01f, true);
+        _sideAngleArrow.AnimateArrow(flight.side, _defaultTextColor, 0.01f, true);
 
         var gameSettings = CGameManager.instance.UiHolder.GameSettings;
 
