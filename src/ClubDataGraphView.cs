@@ -98,11 +98,10 @@ public class ClubDataGraphView : MonoBehaviour
         if (fullTrajectory.Count > maxCount)
             divisor = fullTrajectory.Count / maxCount;
 
-        List<TFlightPoint> newList = new List<TFlightPoint>();
-        newList.Add(fullTrajectory[0]);
-        IEnumerable<TFlightPoint> list = fullTrajectory.Where((point, idx) => idx % divisor == 0);
-        newList.AddRange(list);
-        return newList;
+        List<TFlightPoint> subset = new List<TFlightPoint>();
+        subset.Add(fullTrajectory[0]);
+        subset.AddRange(fullTrajectory.Where((point, idx) => idx % divisor == 0));
+        return subset;
     }
 
     private int GetStep(int maxPoint, int sliceCount, int minStep)
@@ -149,8 +148,8 @@ public class ClubDataGraphView : MonoBehaviour
     {
         _maxHeight.text = UnitsConverter.Instance.GetDistance(maxHeight).ToString("F1");
         _flightTime.text = flightTime.ToString("F1");
-        Vector2[] text = traj.Select(point => new Vector2(point.location.z * xZoomCoeff * unitsConvertCoeff, point.location.y * yZoomCoeff * unitsConvertCoeff)).ToArray();
-        _leftGraph.Points = text;
+        Vector2[] points = traj.Select(point => new Vector2(point.location.z * xZoomCoeff * unitsConvertCoeff, point.location.y * yZoomCoeff * unitsConvertCoeff)).ToArray();
+        _leftGraph.Points = points;
         // Adding deltaTime fades the chart in over about one second. The markers only appear once
         // it is fully opaque.
         while (_leftGraphGroup1.alpha < 1)
@@ -180,8 +179,8 @@ public class ClubDataGraphView : MonoBehaviour
     {
         // X is shifted by xOffset before scaling. The landing marker uses the same shift so it
         // lands on the line.
-        var array = traj.Select(point => new Vector2((point.location.x - xOffset) * zoomCoeff * unitsConvertCoeff, point.location.z * zoomCoeff * unitsConvertCoeff)).ToArray();
-        _rightGraph.Points = array;
+        var points = traj.Select(point => new Vector2((point.location.x - xOffset) * zoomCoeff * unitsConvertCoeff, point.location.z * zoomCoeff * unitsConvertCoeff)).ToArray();
+        _rightGraph.Points = points;
         while (_rightGraphGroup1.alpha < 1)
         {
             _rightGraphGroup1.alpha += Time.deltaTime;

@@ -388,11 +388,11 @@ public class ClubDataView : MonoBehaviour, IShowable
         var clubId = Club.GetClubIDFromName(flight.clubName);
         // Optimal ranges depend on both the club and ball speed. A null result leaves every range
         // at 0-0.
-        var club = Club.GetClubOptimalShotRanges(clubId, flight.totalSpeedMPH);
+        var optimalRanges = Club.GetClubOptimalShotRanges(clubId, flight.totalSpeedMPH);
 
-        UpdateOptimalRanges(_launchAngleOptimalRange, _launchAngleBg, flight.launchAngle, club?.MinLaunch ?? 0, club?.MaxLaunch ?? 0, 2);
-        UpdateOptimalRanges(_backSpinOptimalRange, _backSpinBg, flight.backSpin, club?.MinBackspin ?? 0, club?.MaxBackspin ?? 0, 500);
-        UpdateOptimalRanges(_descentAngleOptimalRange, _descentAngleBg, flight.descentAngle, club?.MinLanding ?? 0, club?.MaxLanding ?? 0, 2);
+        UpdateOptimalRanges(_launchAngleOptimalRange, _launchAngleBg, flight.launchAngle, optimalRanges?.MinLaunch ?? 0, optimalRanges?.MaxLaunch ?? 0, 2);
+        UpdateOptimalRanges(_backSpinOptimalRange, _backSpinBg, flight.backSpin, optimalRanges?.MinBackspin ?? 0, optimalRanges?.MaxBackspin ?? 0, 500);
+        UpdateOptimalRanges(_descentAngleOptimalRange, _descentAngleBg, flight.descentAngle, optimalRanges?.MinLanding ?? 0, optimalRanges?.MaxLanding ?? 0, 2);
 
         _angleOfAttackArrow.AnimateArrow(attackAngle, _defaultTextColor, 0.01f, true);
         _sideSpinArrow.AnimateArrow(flight.sideSpin, _defaultTextColor, 0.01f, true);
@@ -463,7 +463,7 @@ public class ClubDataView : MonoBehaviour, IShowable
         {
             color = _yellowColor;
         }
-        else if (Mathf.RoundToInt(val) >= Mathf.RoundToInt(minVal) && Mathf.RoundToInt(val) <= Mathf.RoundToInt(maxVal))
+        else if (shownVal >= minRange && shownVal <= maxRange)
             color = _greenColor;
 
         bg.color = color;
