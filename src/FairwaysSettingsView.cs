@@ -233,15 +233,15 @@ public class FairwaysSettingsView : MonoBehaviour
     {
         if (_easyTabToggle.isOn)
         {
-            return (PracticeAreaFieldType)(_easy1Toggle.isOn ? (int)PracticeAreaFieldType.Easy1 : _easy2Toggle.isOn ? (int)PracticeAreaFieldType.Easy2 : (int)PracticeAreaFieldType.Easy3);
+            return _easy1Toggle.isOn ? PracticeAreaFieldType.Easy1 : _easy2Toggle.isOn ? PracticeAreaFieldType.Easy2 : PracticeAreaFieldType.Easy3;
         }
         else if (_mediumTabToggle.isOn)
         {
-            return (PracticeAreaFieldType)(_med1Toggle.isOn ? (int)PracticeAreaFieldType.Med1 : _med2Toggle.isOn ? (int)PracticeAreaFieldType.Med2 : (int)PracticeAreaFieldType.Med3);
+            return _med1Toggle.isOn ? PracticeAreaFieldType.Med1 : _med2Toggle.isOn ? PracticeAreaFieldType.Med2 : PracticeAreaFieldType.Med3;
         }
         else if (_hardTabToggle.isOn)
         {
-            return (PracticeAreaFieldType)(_hard1Toggle.isOn ? (int)PracticeAreaFieldType.Hard1 : _hard2Toggle.isOn ? (int)PracticeAreaFieldType.Hard2 : (int)PracticeAreaFieldType.Hard3);
+            return _hard1Toggle.isOn ? PracticeAreaFieldType.Hard1 : _hard2Toggle.isOn ? PracticeAreaFieldType.Hard2 : PracticeAreaFieldType.Hard3;
         }
 
         return PracticeAreaFieldType.Easy1;
@@ -250,7 +250,7 @@ public class FairwaysSettingsView : MonoBehaviour
     private FieldComplexity GetCurrentComplexity()
     {
         // Returns Hard whenever Easy and Medium are both off.
-        return (FieldComplexity)(_easyTabToggle.isOn ? (int)FieldComplexity.Easy : _mediumTabToggle.isOn ? (int)FieldComplexity.Medium :  (int)FieldComplexity.Hard);
+        return _easyTabToggle.isOn ? FieldComplexity.Easy : _mediumTabToggle.isOn ? FieldComplexity.Medium : FieldComplexity.Hard;
     }
 
     public void SettingsClicked()

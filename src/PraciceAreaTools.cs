@@ -32,7 +32,7 @@ public static class PraciceAreaTools
             Shots = shotList.Count,
             Hits = hits,
             Misses = misses,
-            Accuracy = (float)hits / (float)shotList.Count,
+            Accuracy = (float)hits / shotList.Count,
             GameType = gameType
         };
         return result;
