@@ -295,7 +295,7 @@ public class PracticeAreaController : IPracticeAreaController
         if (!LoginManager.IsUserLoggedIn)
             return;
         _subActivity = SessionAndActivityManager.Instance.CreateSubActivity();
-        _subActivity.TypeId = 101;
+        _subActivity.TypeId = Activity.PracticeTypeId;
         _subActivity.SubTypeId = (int)(_practiceGreensController.IsTurnedOn ? _practiceGreensController.FieldType : _fairwaysController.FieldType);
         // Stored as a whole number, e.g. a distance of 146.6 is stored as 147.
         _subActivity.DistanceToTarget = Mathf.RoundToInt(_practiceGreensController.IsTurnedOn ? _practiceGreensController.Distance : _fairwaysController.Distance);
