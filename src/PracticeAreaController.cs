@@ -210,23 +210,23 @@ public class PracticeAreaController : IPracticeAreaController
             .RemoveDeletedShots()
             .SplitShotsByGameType();
         
-        foreach(var kvp in shotsSeparatedByGameType)
+        foreach(var gameTypeShots in shotsSeparatedByGameType)
         {
-            List<List<Shot>> shotsByField = kvp.Value.SplitShotsByTargetField(activitySubTypeToIndexMap);
+            List<List<Shot>> shotsByField = gameTypeShots.Value.SplitShotsByTargetField(activitySubTypeToIndexMap);
             foreach (var shotListByField in shotsByField)
             {
                 // A null slot is a field that has no shots.
                 if (shotListByField == null)
                     continue;
                 Dictionary<string, List<Shot>> shotsByClub = shotListByField.SplitShotsByClubName();
-                foreach (var kvpc in shotsByClub)
+                foreach (var clubShots in shotsByClub)
                 {
-                    Dictionary<int, List<Shot>> shotsByDistance = kvpc.Value.SplitShotsByDistance();
-                    foreach(var kvpd in shotsByDistance)
+                    Dictionary<int, List<Shot>> shotsByDistance = clubShots.Value.SplitShotsByDistance();
+                    foreach(var distanceShots in shotsByDistance)
                     {
                         // All shots in this group share a field, and the group is never empty, so
                         // the first shot gives the field index.
-                        var perfomanceData = kvpd.Value.GetPerformance(((PracticeAreaFieldType)kvpd.Value[0].Activity.SubTypeId).ToIndex(), kvp.Key);
+                        var perfomanceData = distanceShots.Value.GetPerformance(((PracticeAreaFieldType)distanceShots.Value[0].Activity.SubTypeId).ToIndex(), gameTypeShots.Key);
                         performanceList.Add(perfomanceData);
                     }
                 }
