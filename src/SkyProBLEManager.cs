@@ -200,14 +200,14 @@ public class SkyProBLEManager
                     break;
                 case AttackAngleImpact:
                     // Radians to degrees: 0.1 rad becomes 5.73°. The log still prints radians.
-                    skyProData.AngleOfAttack = values[i].val *57.29578f;
+                    skyProData.AngleOfAttack = values[i].val * Mathf.Rad2Deg;
                     values_str.Append(@"AngleOfAttack = " + values[i].val.ToString("F2"));
                     break;
                 case PathDirectionImpact:
                     values_str.Append(@"PathDirectionImpact = " + values[i].val.ToString("F2"));
                     break;
                 case DynamicLoftImpact:
-                    skyProData.DynamicLoft = values[i].val*57.29578f;
+                    skyProData.DynamicLoft = values[i].val * Mathf.Rad2Deg;
                     values_str.Append(@"DynamicLoftImpact = " + values[i].val.ToString("F2"));
                     break;
             }
