@@ -25,8 +25,8 @@ public class AsyncSceneLoadingView : MonoBehaviour
 	{
 		GameObject canvas = GameObject.FindGameObjectWithTag("MainCanvas");
 		GameObject loadingView = Instantiate(Resources.Load(PrefabName), canvas.transform) as GameObject; 
-		AsyncSceneLoadingView scriptVeview = loadingView.GetComponent<AsyncSceneLoadingView>();
-		scriptVeview.InitLoadingScene(sceneName, loadignTime);
+		AsyncSceneLoadingView view = loadingView.GetComponent<AsyncSceneLoadingView>();
+		view.InitLoadingScene(sceneName, loadignTime);
 	}
 
 	private void InitLoadingScene(string sceneName, float loadignTime)

@@ -11,13 +11,13 @@ public class GameFieldEllipseView : MonoBehaviour
     private Vector3 PinInitPos = new Vector3(118.5399f, 0.01f, 0);
     private int _clubIndex = 0;
 
-    public static GameFieldEllipseView Create(int colorIndex, ShotsDispersionData data)
+    public static GameFieldEllipseView Create(int clubIndex, ShotsDispersionData data)
     {
-        GameObject prefab = Instantiate(Resources.Load<GameObject>("Prefabs/GameFieldEllipse"));
-        var script = prefab.GetComponent<GameFieldEllipseView>();
-        script.Init(colorIndex, data);
+        GameObject ellipseObject = Instantiate(Resources.Load<GameObject>("Prefabs/GameFieldEllipse"));
+        var view = ellipseObject.GetComponent<GameFieldEllipseView>();
+        view.Init(clubIndex, data);
 
-        return script;
+        return view;
     }
 
     private void Init(int clubIndex, ShotsDispersionData data)
