@@ -33,7 +33,7 @@ public class DispersionCirclesOverheadView : MonoBehaviour
     public void DrawDispersionEllipse(int clubIndex)
     {
         // The list position is the club index. A club whose data was never added is ignored, and
-        // 318 rejects a repeated entry.
+        // AddData rejects a repeated entry.
         if (clubIndex + 1 > _dispersionCirclesDataList.Count)
             return;
 
