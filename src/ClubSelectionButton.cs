@@ -41,7 +41,7 @@ public class ClubSelectionButton : MonoBehaviour
         // Names that Club cannot map to an icon type are displayed as "UNDEFINED".
         _clubName.text = (iconType == Club.ClubIconType.Undefined) ? "UNDEFINED" : clubName;
 
-        if ((iconType != Club.ClubIconType.Undefined))
+        if (iconType != Club.ClubIconType.Undefined)
         {
             // The sprite is loaded by name from Resources. Resources.Load returns null if nothing
             // is found at that path.

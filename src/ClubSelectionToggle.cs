@@ -87,7 +87,7 @@ public class ClubSelectionToggle : MonoBehaviour
 
     public void UnfixColors()
     {
-        _selectedImage.color = Club.GetClubColorByIndex((0));
+        _selectedImage.color = Club.GetClubColorByIndex(0);
         _unselectedImage.color = _unselectedDefaultColor;
         IsFixed = false;
     }
