@@ -214,7 +214,7 @@ public class ClubSelectionPopup : MonoBehaviour
         {
             // A null toggle is reported as "UNDEFINED", the same name OnClubWasChanged treats as
             // no club.
-            OnClubSelectedEvent.Invoke(toggle == null ? "UNDEFINED" : toggle.ClubName);
+            OnClubSelectedEvent.Invoke(toggle == null ? Club.UNDEFINED : toggle.ClubName);
         }
 
         Show(false);
@@ -225,7 +225,7 @@ public class ClubSelectionPopup : MonoBehaviour
         var curClubName = CGameManager.instance.GetCurrentClubName();
         
         // Both spellings mean no club, so any highlighted toggle is cleared.
-        if (curClubName.Equals("UNDEFINED") || curClubName.Equals("Undefined"))
+        if (curClubName.Equals(Club.UNDEFINED) || curClubName.Equals("Undefined"))
         {
             if(_currentSelectedToggle != null)
                 _currentSelectedToggle.SelectButton(false);
