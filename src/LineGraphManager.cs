@@ -34,31 +34,29 @@ public class LineGraphManager : MonoBehaviour
 		{
 			return;
 		}
-		GraphCurve component = Object.Instantiate(lineGraph.gameObject, lineGraph.transform.parent).GetComponent<GraphCurve>();
-		component.transform.position = lineGraph.transform.position;
+		GraphCurve curve = Object.Instantiate(lineGraph.gameObject, lineGraph.transform.parent).GetComponent<GraphCurve>();
+		curve.transform.position = lineGraph.transform.position;
 		// A null or empty trajectory both fall back to a generated one, so every curve has points
 		// to draw.
 		if (flightData.trajectory != null)
 		{
 			if (flightData.trajectory.Count > 0)
 			{
-				component.RenderLine(flightData.trajectory, false);
+				curve.RenderLine(flightData.trajectory, false);
 			}
 			else
 			{
-				List<TFlightPoint> points = TFlightData.GenerateMissingTrajectory(flightData);
-				component.RenderLine(points, false);
+				curve.RenderLine(TFlightData.GenerateMissingTrajectory(flightData), false);
 			}
 		}
 		else
 		{
-			List<TFlightPoint> points = TFlightData.GenerateMissingTrajectory(flightData);
-			component.RenderLine(points, false);
+			curve.RenderLine(TFlightData.GenerateMissingTrajectory(flightData), false);
 		}
 		if (!isReplay)
 		{
-			lineGraphDict.Add(flightData.esnShotId, component);
-			component.gameObject.name = $"Graph_{flightData.esnShotId}";
+			lineGraphDict.Add(flightData.esnShotId, curve);
+			curve.gameObject.name = $"Graph_{flightData.esnShotId}";
 		}
 		else
 		{
@@ -66,7 +64,7 @@ public class LineGraphManager : MonoBehaviour
 			{
 				ResetReplayCurve();
 			}
-			_replayCurve = component;
+			_replayCurve = curve;
 			_replayCurve.gameObject.name = "Graph_Replay";
 		}
 	}
@@ -92,45 +90,41 @@ public class LineGraphManager : MonoBehaviour
 		{
 			return;
 		}
-		List<KeyValuePair<int, GraphCurve>> dataStorage = lineGraphDict.ToList();
 		// Order by shot id, so list index i follows ascending id and selectedShot - 1 is compared
 		// against that position, not against insertion order.
-		List<GraphCurve> list = dataStorage.OrderBy((KeyValuePair<int, GraphCurve> pair) => pair.Key).Select((KeyValuePair<int, GraphCurve> pair) => pair.Value).ToList();
+		List<GraphCurve> curves = lineGraphDict.OrderBy(pair => pair.Key).Select(pair => pair.Value).ToList();
 		if (_enableShotSelection)
 		{
-			_tracerManager.CalulateMinMaxDisplayedTracers(tracersAmount, list.Count, ref _minSelectedShotIdx, ref _maxSelectedShotIdx);
+			_tracerManager.CalulateMinMaxDisplayedTracers(tracersAmount, curves.Count, ref _minSelectedShotIdx, ref _maxSelectedShotIdx);
 		}
 		else
 		{
-			_maxSelectedShotIdx = list.Count - 1;
+			_maxSelectedShotIdx = curves.Count - 1;
 			// Shows the newest tracersAmount shots; for example 7 curves and 3 tracers give
 			// indices 4 to 6, and fewer curves than tracers clamp the start to 0.
-			_minSelectedShotIdx = Mathf.Max(0, list.Count - tracersAmount);
+			_minSelectedShotIdx = Mathf.Max(0, curves.Count - tracersAmount);
 		}
-		float num = 20f;
-		float num2 = 1f;
 		for (int i = _minSelectedShotIdx; i <= _maxSelectedShotIdx; i++)
 		{
-			GraphCurve graphCurve = list[i];
+			GraphCurve graphCurve = curves[i];
 			if (i == selectedShot - 1)
 			{
 				if (_replayCurve != null)
 				{
 					graphCurve = _replayCurve;
 				}
-				// The selected curve gets a depth past every index, 20 + list.Count, so it sits
+				// The selected curve gets a depth past every index, 20 + curves.Count, so it sits
 				// apart from the grey ones at 20 + i.
-				graphCurve.SetZDepth(num + num2 * (float)list.Count);
+				graphCurve.SetZDepth(20f + curves.Count);
 				graphCurve.RenderLine();
 			}
 			else
 			{
-				graphCurve.SetZDepth(num + num2 * (float)i);
-				IList<TFlightPoint> flightPoint = graphCurve.FlightData;
-				graphCurve.RenderLine(flightPoint, Color.gray, false, 1f, 1f, true, 350);
+				graphCurve.SetZDepth(20f + i);
+				graphCurve.RenderLine(graphCurve.FlightData, Color.gray, false, 1f, 1f, true, 350);
 				graphCurve.SetGraphColor(Color.gray, Color.gray, false);
 			}
-			graphCurve.gameObject.SetActive(value: true);
+			graphCurve.gameObject.SetActive(true);
 		}
 	}
 
@@ -149,9 +143,9 @@ public class LineGraphManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (GraphCurve value in lineGraphDict.Values)
+		foreach (GraphCurve curve in lineGraphDict.Values)
 		{
-			value.gameObject.SetActive(value: false);
+			curve.gameObject.SetActive(false);
 		}
 	}
 
@@ -172,9 +166,9 @@ public class LineGraphManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (GraphCurve value in lineGraphDict.Values)
+		foreach (GraphCurve curve in lineGraphDict.Values)
 		{
-			Object.Destroy(value.gameObject);
+			Object.Destroy(curve.gameObject);
 		}
 		lineGraphDict.Clear();
 	}
