@@ -68,14 +68,14 @@ public class GraphCurve : MonoBehaviour
         
         // With throttling, every tenth point is drawn, e.g. 95 points give 9 positions from
         // indexes 0, 10 … 80. Fewer than 10 points give no line positions.
-        var i = useSamplingThrottle ? flightData.Count / SamplingThrottle : flightData.Count;
+        var positionCount = useSamplingThrottle ? flightData.Count / SamplingThrottle : flightData.Count;
 
         // Z becomes -zDepth, so SetZDepth must be called before this to take effect.
         gameObject.transform.localPosition = new Vector3
         (gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, - zDepth);
         if (lr != null)
         {
-            lr.positionCount = i;
+            lr.positionCount = positionCount;
             lr.startColor = color;
             lr.endColor = color;
         }
@@ -87,7 +87,7 @@ public class GraphCurve : MonoBehaviour
 
             lr.startColor = color;
             lr.endColor = color;
-            lr.positionCount = i;
+            lr.positionCount = positionCount;
         }
 
         TFlightPoint origin = flightData[0];
@@ -102,15 +102,15 @@ public class GraphCurve : MonoBehaviour
                                      (_viewType != ViewType.TopView ? .98f : 0.49f);
 
         // Graph units per distance unit along the axis, e.g. a 700 high graph over 350 gives 2.
-        var coef = 1f * ((_axisDirection == CoordinateAxisTextureUGUI.AxisDirection.Vertical ?
-            _graphTransform.rect.height : _graphTransform.rect.width)) / maxDistance;
+        var coef = (_axisDirection == CoordinateAxisTextureUGUI.AxisDirection.Vertical ?
+            _graphTransform.rect.height : _graphTransform.rect.width) / maxDistance;
         
         var limitHit = false;
 
-        for (int j = 0; j < i; j++)
+        for (int j = 0; j < positionCount; j++)
         {
-            var element = useSamplingThrottle ? SamplingThrottle * j : j;
-            newDot = flightData[element].location - origin.location;
+            var pointIndex = useSamplingThrottle ? SamplingThrottle * j : j;
+            newDot = flightData[pointIndex].location - origin.location;
             // Front view measures height (y); any other view measures side (x).
             var sideDistance = (_viewType != ViewType.FrontView ? newDot.x : newDot.y);
 
@@ -129,7 +129,7 @@ public class GraphCurve : MonoBehaviour
                 }
             
             //In case we draw approx graph (need to draw whole graph)
-            if (j + 1 == i)
+            if (j + 1 == positionCount)
             {
                 // The last sampled slot takes the final point, so a throttled line still ends at
                 // the landing spot.
@@ -145,9 +145,8 @@ public class GraphCurve : MonoBehaviour
         _endDot.GetComponent<SpriteRenderer>().color = color;
         _endDot.SetActive(!limitHit);
 
-        var metricEnd = end;
         // The end dot sits at the landing x and z with y forced to 0.
-        _endDot.transform.localPosition = new Vector3(metricEnd.x * scale * metricCoefficient * coef, 0, metricEnd.z * scale * metricCoefficient * coef);
+        _endDot.transform.localPosition = new Vector3(end.x * scale * metricCoefficient * coef, 0, end.z * scale * metricCoefficient * coef);
         SetLineThickness(UnselectedLineThickness, dotsScale * NormalDotThickness);
     }
 
