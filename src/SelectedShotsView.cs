@@ -45,7 +45,7 @@ public class SelectedShotsView : MonoBehaviour
         }
         else
         {
-            RemoveShowView(rowView);
+            RemoveShotView(rowView);
         }
     }
 
@@ -80,7 +80,7 @@ public class SelectedShotsView : MonoBehaviour
         _selectedShots.Add(rowView, go);
     }
 
-    private void RemoveShowView(ShotHistoryRowView rowView)
+    private void RemoveShotView(ShotHistoryRowView rowView)
     {
         if (_selectedShots.ContainsKey(rowView))
         {

@@ -51,12 +51,12 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
     public void Init(List<SessionDataSort> globalSortedData)
     {
         _globalSortedData = globalSortedData;
-        foreach (var g in globalSortedData)
+        foreach (var group in globalSortedData)
         {
             // Averages each group's flights into a single trajectory resampled to 100 points.
-            IList<TFlightPoint> data = TFlightData.CalculateAverageTrajectory(g.dataListTFlightData, 100).TotalTrajectory;
-            var key = GetClubKey(g.clubLabel, g.swingType);
-            _averageTrajectories.Add(key, data);
+            IList<TFlightPoint> averageTrajectory = TFlightData.CalculateAverageTrajectory(group.dataListTFlightData, 100).TotalTrajectory;
+            var key = GetClubKey(group.clubLabel, group.swingType);
+            _averageTrajectories.Add(key, averageTrajectory);
         }
 
         _selectedShotsView.OnGraphShotSelectedAction = OnGraphShotSelected;
@@ -88,21 +88,21 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
     private void AddShotDispersionData(bool isAdd, ShotHistoryRowView rowView)
     {
         // A row with no matching group is ignored.
-        var data = GroupOf(rowView);
-        if (data == null) return;
+        var group = GroupOf(rowView);
+        if (group == null) return;
 
-        if (data.HistoryDispersionData.SelectedShotsDispData == null)
-            data.HistoryDispersionData.SelectedShotsDispData = new ShotsDispersionData();
+        if (group.HistoryDispersionData.SelectedShotsDispData == null)
+            group.HistoryDispersionData.SelectedShotsDispData = new ShotsDispersionData();
         // The average row only flags the group; its ellipse then comes from FullDispersionData
         // rather than the individual selected shots.
         if (rowView.IsAvg)
-            data.HistoryDispersionData.IsAvgSelected = isAdd;
+            group.HistoryDispersionData.IsAvgSelected = isAdd;
         else
         {
             if (isAdd)
-                data.HistoryDispersionData.SelectedShotsDispData.AddShot(rowView.FlightData);
+                group.HistoryDispersionData.SelectedShotsDispData.AddShot(rowView.FlightData);
             else
-                data.HistoryDispersionData.SelectedShotsDispData.DeleteShot(rowView.FlightData);
+                group.HistoryDispersionData.SelectedShotsDispData.DeleteShot(rowView.FlightData);
         }
     }
 
@@ -222,20 +222,20 @@ public class ShotHistoryGraphView : MonoBehaviour, IShotHistoryGraphView
 
         // Scales distances so that 350 units span the image width, matching the 350 passed to
         // RenderLine.
-        float camOffset = _ellipseImage.Width / 350f;
+        float distanceScale = _ellipseImage.Width / 350f;
 
         Vector2 centerPoint = !useTotal ? dispData.EllipseCarryCenterPoint : dispData.EllipseTotalCenterPoint;
         centerPoint = new Vector2(UnitsConverter.Instance.GetDistance(centerPoint.x), UnitsConverter.Instance.GetDistance(centerPoint.y));
         // Shifts down by half the width so the origin sits at the image's vertical centre.
-        centerPoint = centerPoint * camOffset - new Vector2(0, _ellipseImage.Width * 0.5f);
+        centerPoint = centerPoint * distanceScale - new Vector2(0, _ellipseImage.Width * 0.5f);
         // Swaps axes and negates, turning (forward, lateral) into image (x, y).
         centerPoint = new Vector2(centerPoint.y, -1 * centerPoint.x);
 
         var eA = (!useTotal ? UnitsConverter.Instance.GetDistance(dispData.EllipseCarryAYards) :
-            UnitsConverter.Instance.GetDistance(dispData.EllipseTotalAYards)) * camOffset;
+            UnitsConverter.Instance.GetDistance(dispData.EllipseTotalAYards)) * distanceScale;
 
         var eB = (!useTotal ? UnitsConverter.Instance.GetDistance(dispData.EllipseCarryBYards) :
-            UnitsConverter.Instance.GetDistance(dispData.EllipseTotalBYards)) * camOffset;
+            UnitsConverter.Instance.GetDistance(dispData.EllipseTotalBYards)) * distanceScale;
 
         // Turns the stored angle into the rotated image frame; for example, a stored angle of 0
         // becomes 270.

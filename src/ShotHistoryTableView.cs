@@ -86,13 +86,13 @@ public class ShotHistoryTableView : MonoBehaviour, IShotHistoryTableView
         {
             // The prefab is cloned beside itself under the same parent; the template stays in the
             // hierarchy and the clones are activated.
-            var obj = Instantiate(_shotHistoryClubViewPrefab, _shotHistoryClubViewPrefab.transform.parent);
+            var clubObj = Instantiate(_shotHistoryClubViewPrefab, _shotHistoryClubViewPrefab.transform.parent);
 
-            var clubView = (ShotHistoryClubView)obj.GetComponent(typeof(ShotHistoryClubView));
+            var clubView = clubObj.GetComponent<ShotHistoryClubView>();
 
             clubView.InitItem(this, oneClubDataSorted);
-            obj.SetActive(true);
-            _clubItems.Add(obj);
+            clubObj.SetActive(true);
+            _clubItems.Add(clubObj);
         }
     }
 

@@ -179,14 +179,14 @@ public class ShotHistoryView : MonoBehaviour, IShowable
 
             // Shots sharing a club key and swing type go into one group. A new group takes the
             // colour of its first shot.
-            var list = _globalSortedData.FirstOrDefault(data1 => data1.clubLabel.Equals(sortID) && data1.swingType == swingType);
-            if (list == null) // New session data was not given, lets add it
+            var group = _globalSortedData.FirstOrDefault(sorted => sorted.clubLabel.Equals(sortID) && sorted.swingType == swingType);
+            if (group == null) // New session data was not given, lets add it
             {
-                list = new SessionDataSort(sortID, data.flightColor, swingType);
-                _globalSortedData.Add(list);
+                group = new SessionDataSort(sortID, data.flightColor, swingType);
+                _globalSortedData.Add(group);
             }
 
-            list.dataListTFlightData.Add(data);
+            group.dataListTFlightData.Add(data);
         }
 
         // Reorder sorted by esnShodId
@@ -194,7 +194,7 @@ public class ShotHistoryView : MonoBehaviour, IShowable
         {
             // Shots within each group are listed in esnShotId order, whatever order grouping left
             // them in.
-            data.dataListTFlightData = data.dataListTFlightData.OrderBy(data1 => data1.esnShotId).ToList();
+            data.dataListTFlightData = data.dataListTFlightData.OrderBy(shot => shot.esnShotId).ToList();
         }
     }
 

@@ -301,17 +301,17 @@ public class ShotsDispersionData
             Vector2 shotsAvgPointToCheck = isTotal ? _shotsTotalAvgPoint : _shotsCarryAvgPoint;
 
             Vector2 pointToCheck = pointPos - shotsAvgPointToCheck;
-            float tempMinB = EllipseImage.CalcEllipseB(pointToCheck.x, pointToCheck.y, ellipseCenterPoint.x, ellipseCenterPoint.y, angle, ellipseA);
+            float ellipseB = EllipseImage.CalcEllipseB(pointToCheck.x, pointToCheck.y, ellipseCenterPoint.x, ellipseCenterPoint.y, angle, ellipseA);
 
             // Results that are infinite or NaN are ignored rather than taken as a maximum.
-            if ( float.IsInfinity(tempMinB) || float.IsNaN(tempMinB) )
+            if ( float.IsInfinity(ellipseB) || float.IsNaN(ellipseB) )
             {
                 continue;
             }
 
-            if ( tempMinB > maxB )
+            if ( ellipseB > maxB )
             {
-                maxB = tempMinB;
+                maxB = ellipseB;
             }
         }
 
