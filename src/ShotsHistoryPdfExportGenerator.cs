@@ -98,7 +98,7 @@ public static class ShotsHistoryPdfExportGenerator
 
     private static List<string> GetShotRowData(int shotNumber, TFlightData flightData)
     {
-        var rowData = new List<string>
+        return new List<string>
         {
             shotNumber.ToString(),
             flightData.isLefty ? "L" : "R",
@@ -117,15 +117,13 @@ public static class ShotsHistoryPdfExportGenerator
             UnitsConverter.Instance.GetSpeed(flightData.clubHeadSpeed3p ?? flightData.clubSpeed).ToString("F0"),
             (flightData.clubHeadSpeed3p == null ? flightData.smashFactor : flightData.totalSpeedMPH / flightData.clubHeadSpeed3p.Value).ToString("F2")
         };
-
-        return rowData;
     }
 
     private static List<string> GetAvgRowData(IList<TFlightData> shotList)
     {
         var avgData = AvgShotsData.Get(shotList);
 
-        var rowData = new List<string>
+        return new List<string>
         {
             "AVG",
             "",
@@ -144,7 +142,5 @@ public static class ShotsHistoryPdfExportGenerator
             avgData.clubSpdAvg.ToString(),
             avgData.ptiAvg.ToString("F2")
         };
-
-        return rowData;
     }
 }

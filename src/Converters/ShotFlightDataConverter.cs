@@ -41,7 +41,7 @@ namespace Converters
 			flightData.dateOfHit = shot.ShotDate;
 			// Only an exact "L" counts as left-handed; any other value, including null, gives
 			// false.
-			flightData.isLefty = shot.Dexterity == "L" ? true : false;
+			flightData.isLefty = shot.Dexterity == "L";
 			flightData.carryPosX = shot.CarryPosX;
 			flightData.carryPosY = shot.CarryPosY;
 			flightData.totalPosX = shot.TotalPosX;
