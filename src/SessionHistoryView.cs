@@ -158,7 +158,7 @@ public class SessionHistoryView : MonoBehaviour
             _asyncOpInProgress = true;
             DatabaseManager.GetHistoryActivityDataByUserAsync(LoginManager.UserData.Id.ToString(),
                                                               _currentActivityType,
-                                                              (HistoryActivityData[] historyData) =>
+                                                              historyData =>
                                                               {
                                                                   // The list is replaced on each load, and FillTable
                                                                   // later mutates it by filling ShotsData and removing
@@ -166,7 +166,7 @@ public class SessionHistoryView : MonoBehaviour
                                                                   _historyActivities = historyData.ToList();
                                                                   _asyncOpInProgress = false;
                                                               },
-                                                              (Exception exception) =>
+                                                              exception =>
                                                               {
                                                                   AppLog.LogException(exception, true);
                                                                   _historyActivities = new List<HistoryActivityData>();
@@ -208,15 +208,15 @@ public class SessionHistoryView : MonoBehaviour
                 continue;
             }
 
-            var item  = _historyActivities[index];
-            if (item.ShotsData == null)
+            var activity = _historyActivities[index];
+            if (activity.ShotsData == null)
             {
                 // Shots are loaded lazily and cached on the activity, so revisiting a page does
                 // not query them again.
-                item.ShotsData = DatabaseManager.GetHistoryShotsAsFlightData(item.MainActivityId).ToList();
+                activity.ShotsData = DatabaseManager.GetHistoryShotsAsFlightData(activity.MainActivityId).ToList();
             }
 
-            if (item.ShotsData.Count == 0)
+            if (activity.ShotsData.Count == 0)
             {
                 // Sessions with no shots are dropped from the list, and n is decremented so the
                 // same row takes the next activity. The last page index is counted again.
@@ -230,10 +230,10 @@ public class SessionHistoryView : MonoBehaviour
 
             var shotsCount = 0;
             // Empty lists were already removed above, so this branch always holds here.
-            if (item.ShotsData != null && item.ShotsData.Count > 0)
+            if (activity.ShotsData != null && activity.ShotsData.Count > 0)
             {   
                 // we can display correct session data and error will not occure
-                shotsCount = item.ShotsData.Count;
+                shotsCount = activity.ShotsData.Count;
             }
             else
             {
@@ -241,20 +241,20 @@ public class SessionHistoryView : MonoBehaviour
             }
 
             _historyItems[n].gameObject.SetActive(true);
-            _historyItems[n].UpdateItem(item, shotsCount);
+            _historyItems[n].UpdateItem(activity, shotsCount);
 
             switch (_currentActivityType)
             {
                 case DatabaseManager.QueryType.Practices:
                     // Only sessions that have sub-activities are checked for practice-area game
                     // types; the others show the not-available marker.
-                    var hasSubActivity = DatabaseManager.QueryExistsSubActivity(item.MainActivityId); // Practice Area and Hybrid Practice Area
+                    var hasSubActivity = DatabaseManager.QueryExistsSubActivity(activity.MainActivityId); // Practice Area and Hybrid Practice Area
                     var pgEnabled = false;
                     var isHybrid = false;
 
                     if (hasSubActivity)
                     {
-                        DatabaseManager.CheckPracticeAreaGameTypes(item.MainActivityId, out pgEnabled, out isHybrid);
+                        DatabaseManager.CheckPracticeAreaGameTypes(activity.MainActivityId, out pgEnabled, out isHybrid);
                     }
 
                     _historyItems[n].SetPGAvailable(pgEnabled, isHybrid);
@@ -262,15 +262,15 @@ public class SessionHistoryView : MonoBehaviour
 
                 case DatabaseManager.QueryType.Challenges:
                 {
-                    var hasLeaderboard = DatabaseManager.DoesChallengeHaveLeaderboard(item.MainActivityId);
+                    var hasLeaderboard = DatabaseManager.DoesChallengeHaveLeaderboard(activity.MainActivityId);
                     // A challenge without a leaderboard keeps its icon but has it greyed and made
                     // non-clickable.
-                    _historyItems[n].SetChallengeIcon(item.ActivityType, !hasLeaderboard);
+                    _historyItems[n].SetChallengeIcon(activity.ActivityType, !hasLeaderboard);
                     break;
                 }
 
                 case DatabaseManager.QueryType.GameImprovements:
-                    _historyItems[n].SetGameImprovementIcon(item.ActivityType, false);
+                    _historyItems[n].SetGameImprovementIcon(activity.ActivityType, false);
                     break;
             }
         }
