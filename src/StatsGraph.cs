@@ -39,8 +39,7 @@ public class StatsGraph : MonoBehaviour
         {
             var xPos = distanceBetweenBars * point.x - halfBarWidth;
             var yPos = heightOfBar * point.y;
-            Vector3 pt = new Vector3(xPos , yPos, 0);
-            ptsToGraph.Add(pt);
+            ptsToGraph.Add(new Vector3(xPos , yPos, 0));
         }
         
         //Sort our points from lowest to highest x.

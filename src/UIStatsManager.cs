@@ -121,7 +121,7 @@ public class UIStatsManager : MonoBehaviour
 
     public void OpenStats()
     {
-        KillsStuff();
+        DestroySpawnedObjects();
 
         // Only the slider ends 0 and 1 draw anything; a value in between leaves the graph empty.
         if (_sliderStatsView.value <= 0)
@@ -136,7 +136,6 @@ public class UIStatsManager : MonoBehaviour
 
     public void SpawnWeeks()
     {
-        var numWeeks = numWeeksToShow;
         var points = new List<Vector2>();
 
         var currDate = DateTime.Now;
@@ -146,7 +145,7 @@ public class UIStatsManager : MonoBehaviour
         // stale labels showing.
         DateInfoPanels.ForEach(g => g.SetActive(false));
 
-        for (int i = 0; i < numWeeks; i++)
+        for (int i = 0; i < numWeeksToShow; i++)
         {
             // The first period runs from the start of this week to now; later ones cover whole
             // earlier weeks.
@@ -195,8 +194,6 @@ public class UIStatsManager : MonoBehaviour
 
     public void SpawnMonths()
     {
-        var numMonths = numMonthsToDisplay;
-
         DateInfoPanels.ForEach(g => g.SetActive(false));
 
         var points = new List<Vector2>();
@@ -204,7 +201,7 @@ public class UIStatsManager : MonoBehaviour
         var currDate = DateTime.Now;
         var startDate = new DateTime(currDate.Year, currDate.Month, 1);
 
-        for (int i = 0; i < numMonths; i++)
+        for (int i = 0; i < numMonthsToDisplay; i++)
         {
             var count = GetCountOfActivitiesForPeriod(startDate, currDate);
 
@@ -267,8 +264,7 @@ public class UIStatsManager : MonoBehaviour
         {
             startDate = GetStartDateMonths();
         }
-        TimeSpan timeSpan = new TimeSpan();
-        timeSpan = DateTime.Today - startDate;
+        TimeSpan timeSpan = DateTime.Today - startDate;
 
         int maxYAxisValue = GetMaxYAxisValue(points);
         UpdateYAxisLabels(maxYAxisValue);
@@ -276,7 +272,7 @@ public class UIStatsManager : MonoBehaviour
         graph.CreateGraph(points, timeSpan, maxYAxisValue);
     }
 
-    private void KillsStuff()
+    private void DestroySpawnedObjects()
     {
         foreach (var g in objectList)
         {
