@@ -25,7 +25,7 @@ public class UIData : MonoSingleton<UIData>
     public DebugPanelData mDebugPanelData;
 
     private GameObject upgradeWindowPrefab = null;
-    private GameObject lowBatteryPrefab = null;
+    private GameObject menuPopupPrefab = null;
     private GameObject mainInformationPrefab = null;
     private GameObject evaluationPeriodPrefab = null;
     private GameObject batteryPanelPrefab = null;
@@ -127,9 +127,8 @@ public class UIData : MonoSingleton<UIData>
 
     private void CreateUpgradeWindow(int level)
     {
-        string prefabPath = "Prefabs/UpgradeRequiredWindow";
         if (upgradeWindowPrefab == null)
-            upgradeWindowPrefab = Resources.Load(prefabPath, typeof(GameObject)) as GameObject;
+            upgradeWindowPrefab = Resources.Load("Prefabs/UpgradeRequiredWindow", typeof(GameObject)) as GameObject;
 
         GameObject window = Instantiate(upgradeWindowPrefab, UiRoot.transform);
         if (window != null)
@@ -144,11 +143,10 @@ public class UIData : MonoSingleton<UIData>
 
     private void CreateMenuPopup(int level)
     {
-        string prefabPath = "Prefabs/MenuPopup";
-        if (lowBatteryPrefab == null)
-            lowBatteryPrefab = Resources.Load(prefabPath, typeof(GameObject)) as GameObject;
+        if (menuPopupPrefab == null)
+            menuPopupPrefab = Resources.Load("Prefabs/MenuPopup", typeof(GameObject)) as GameObject;
 
-        GameObject popup = Instantiate(lowBatteryPrefab, UiRoot.transform);
+        GameObject popup = Instantiate(menuPopupPrefab, UiRoot.transform);
         if (popup != null)
         {
             popup.transform.SetParent(UiRoot.transform);

@@ -55,8 +55,7 @@ public class UpgradeRequiredWindowData
             RectTransform rectTransform = callerObject.transform as RectTransform;
             if (rectTransform != null)
             {
-                Vector3 centerLocation = rectTransform.TransformPoint(rectTransform.rect.center);
-                callerLocation = centerLocation;
+                callerLocation = rectTransform.TransformPoint(rectTransform.rect.center);
             }
 
             Ui.Root.SetActive(true);
