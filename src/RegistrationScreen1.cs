@@ -96,7 +96,7 @@ public class RegistrationScreen1 : MonoBehaviour
 
         // True means at least one field failed. Every check runs, so all faulty fields show at
         // once rather than only the first.
-        bool err = false;
+        bool hasError = false;
         // A name of only spaces counts as empty.
         if (string.IsNullOrEmpty(FirstName.text.Trim()))
         {
@@ -105,7 +105,7 @@ public class RegistrationScreen1 : MonoBehaviour
             _fNameCaption.color = RegistrationView.ErrorTextColor;
             _fNameText.color    = RegistrationView.ErrorTextColor;
 
-            err = true;
+            hasError = true;
         }
 
         if (string.IsNullOrEmpty(LastName.text.Trim()))
@@ -115,7 +115,7 @@ public class RegistrationScreen1 : MonoBehaviour
             _lNameCaption.color = RegistrationView.ErrorTextColor;
             _lNameText.color    = RegistrationView.ErrorTextColor;
 
-            err = true;
+            hasError = true;
         }
 
         // The empty test trims, but the validator receives the raw text, so surrounding spaces are
@@ -126,7 +126,7 @@ public class RegistrationScreen1 : MonoBehaviour
             _emailText.color    = RegistrationView.ErrorTextColor;
             _emailError.SetActive(true);
             _emailError.GetComponentsInChildren<Image>().ForEach(i => i.color = RegistrationView.ErrorFillColor);
-            err = true;
+            hasError = true;
         }
 
         // This only requires at least one of the two toggles to be on.
@@ -135,17 +135,17 @@ public class RegistrationScreen1 : MonoBehaviour
             _genderError.SetActive(true);
             // Gender and hand have no caption or text to recolour, only the marker images.
             _genderError.GetComponentsInChildren<Image>().ForEach(i => i.color = RegistrationView.ErrorFillColor);
-            err = true;
+            hasError = true;
         }
 
         if (!LeftHandToggle.isOn && !RightHandToggle.isOn)
         {
             _handsError.SetActive(true);
             _handsError.GetComponentsInChildren<Image>().ForEach(i => i.color = RegistrationView.ErrorFillColor);
-            err = true;
+            hasError = true;
         }
 
-        return err;
+        return hasError;
     }
 
     /// <summary>

@@ -150,7 +150,7 @@ public class RegistrationScreen2 : MonoBehaviour
     {
         DisableErrors();
 
-        bool err = false;
+        bool hasError = false;
 
         if (string.IsNullOrEmpty(Address1.text.Trim()))
         {
@@ -159,7 +159,7 @@ public class RegistrationScreen2 : MonoBehaviour
             AddressTextError.color    = RegistrationView.ErrorTextColor;
             AddressCaptionError.color = RegistrationView.ErrorTextColor;
 
-            err = true;
+            hasError = true;
         }
 
         if (string.IsNullOrEmpty(City.text.Trim()))
@@ -169,7 +169,7 @@ public class RegistrationScreen2 : MonoBehaviour
             CityTextError.color    = RegistrationView.ErrorTextColor;
             CityCaptionError.color = RegistrationView.ErrorTextColor;
 
-            err = true;
+            hasError = true;
         }
 
         // "Tap to Select" is the placeholder entry, and choosing it counts as no country picked.
@@ -182,7 +182,7 @@ public class RegistrationScreen2 : MonoBehaviour
             CountryTextError.color    = RegistrationView.ErrorTextColor;
             CountryCaptionError.color = RegistrationView.ErrorTextColor;
 
-            err = true;
+            hasError = true;
         }
 
         // Any other country skips both the zip check and the state check.
@@ -196,7 +196,7 @@ public class RegistrationScreen2 : MonoBehaviour
                 ZipTextError.color    = RegistrationView.ErrorTextColor;
                 ZipCaptionError.color = RegistrationView.ErrorTextColor;
 
-                err = true;
+                hasError = true;
             }
 
             // A blank state fails, and so does the placeholder.
@@ -207,11 +207,11 @@ public class RegistrationScreen2 : MonoBehaviour
                 StateTextError.color    = RegistrationView.ErrorTextColor;
                 StateCaptionError.color = RegistrationView.ErrorTextColor;
 
-                err = true;
+                hasError = true;
             }
         }
 
-        return err;
+        return hasError;
     }
 
     /// <summary>
@@ -292,8 +292,7 @@ public class RegistrationScreen2 : MonoBehaviour
 
     public void StateValueChange(int curValue)
     {
-        string s = State.options[curValue].text;
-        _currentStateValue = s.Replace("\r", "");
+        _currentStateValue = State.options[curValue].text.Replace("\r", "");
     }
 
     private void ReadConfigs()

@@ -253,7 +253,7 @@ public class RegistrationView : MonoBehaviour
 	/// </summary>
 	private Dictionary<string, string> GenerateParameters()
 	{
-		Dictionary<string, string> json = new Dictionary< string, string>()
+		Dictionary<string, string> parameters = new Dictionary< string, string>()
 		{
 			{ "username", _regScreen3.EmailUsernameReg.text	},
 			{ "password", _regScreen3.RegistrationPassword.text	},
@@ -268,26 +268,26 @@ public class RegistrationView : MonoBehaviour
 
 		// "Select..." is the placeholder caption, meaning nothing was chosen.
 		if (!string.IsNullOrEmpty(_regScreen1.WhereFindUs.captionText.text) && !_regScreen1.WhereFindUs.captionText.text.Equals("Select..."))
-			json.Add("lead_source", _regScreen1.WhereFindUs.captionText.text.Replace(" ", "%20"));
+			parameters.Add("lead_source", _regScreen1.WhereFindUs.captionText.text.Replace(" ", "%20"));
 		// The mapped code is sent, not the shown name. Values missing from the map are left out.
 		if (!string.IsNullOrEmpty(_regScreen2.CountryValue)
 			&& _regScreen2.CountryCodes.ContainsKey(_regScreen2.CountryValue))
-			json.Add("country", _regScreen2.CountryCodes[_regScreen2.CountryValue]);
+			parameters.Add("country", _regScreen2.CountryCodes[_regScreen2.CountryValue]);
 		if (!string.IsNullOrEmpty(_regScreen2.Address1.text))
-			json.Add("shipping_address1", _regScreen2.Address1.text.Replace(" ", "%20"));
+			parameters.Add("shipping_address1", _regScreen2.Address1.text.Replace(" ", "%20"));
 		if (!string.IsNullOrEmpty(_regScreen2.Address2.text))
-			json.Add("shipping_address2", _regScreen2.Address2.text.Replace(" ", "%20"));
+			parameters.Add("shipping_address2", _regScreen2.Address2.text.Replace(" ", "%20"));
 		if (!string.IsNullOrEmpty(_regScreen2.City.text))
-			json.Add("shipping_city", _regScreen2.City.text.Replace(" ", "%20"));
+			parameters.Add("shipping_city", _regScreen2.City.text.Replace(" ", "%20"));
 		if (!string.IsNullOrEmpty(_regScreen2.StateValue) 
 			&& _regScreen2.StateCodes.ContainsKey(_regScreen2.StateValue))
-			json.Add("shipping_state", _regScreen2.StateCodes[_regScreen2.StateValue]);
+			parameters.Add("shipping_state", _regScreen2.StateCodes[_regScreen2.StateValue]);
 		if (!string.IsNullOrEmpty(_regScreen2.Zip.text))
-			json.Add("shipping_postal_code", _regScreen2.Zip.text);
+			parameters.Add("shipping_postal_code", _regScreen2.Zip.text);
 		if (!string.IsNullOrEmpty(_regScreen1.Telephone.text))
-			json.Add("phone_number", _regScreen1.Telephone.text);
+			parameters.Add("phone_number", _regScreen1.Telephone.text);
 
-		return json;
+		return parameters;
 	}
 
 	/// <summary>
