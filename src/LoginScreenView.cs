@@ -193,7 +193,7 @@ public class LoginScreenView : MonoBehaviour
 		}
         else
 		{
-			AppLog.Log(string.Format("Send login request"), true);
+			AppLog.Log("Send login request", true);
 			PlayAnimatorState(AnimatorHideState);
 			_loadingScreen.SetActive(true);
 

@@ -19,7 +19,6 @@ public static class Validator
 	internal static bool EmailIsValid(string emailAddress)
 	{
 		// Empty input gives false. Null makes Regex.IsMatch throw.
-		var res = ValidEmailRegex.IsMatch(emailAddress);
-		return res;
+		return ValidEmailRegex.IsMatch(emailAddress);
 	}
 }
