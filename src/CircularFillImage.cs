@@ -18,9 +18,8 @@ public class CircularFillImage : MonoBehaviour
         _image = GetComponent<Image>();
         // The material is copied so that setting shader properties does not change other Images
         // that share it.
-        Material imgMat = Instantiate(_image.material);
-        _imageMaterial = imgMat;
-        _image.material = imgMat;
+        _imageMaterial = Instantiate(_image.material);
+        _image.material = _imageMaterial;
 
         _lastFillColor = _image.color;
     }

@@ -18,9 +18,8 @@ public class TwoSidesFillImage : MonoBehaviour
     {
         _image = GetComponent<Image>();
         // The material is copied so the fill factor does not change other Images sharing it.
-        Material imgMat = Instantiate(_image.material);
-        _imageMaterial = imgMat;
-        _image.material = imgMat;
+        _imageMaterial = Instantiate(_image.material);
+        _image.material = _imageMaterial;
 
         _lastFillColor = _image.color;
     }
