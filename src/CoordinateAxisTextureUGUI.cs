@@ -176,10 +176,10 @@ public class CoordinateAxisTextureUGUI : MonoBehaviour
                     var z = Mathf.FloorToInt(x);
                     var diff = x - Mathf.Floor(x);
                     var dimAlfa = diff*_axisColor.a;
-                    Color color = new Color(_axisColor.r, _axisColor.g, _axisColor.b, dimAlfa);
-                    Color color2 = new Color(_axisColor.r, _axisColor.g, _axisColor.b, _axisColor.a - dimAlfa);
-                    SetPixel4(y, z, color2);
-                    SetPixel4(y, z + 1, color);
+                    Color outerColor = new Color(_axisColor.r, _axisColor.g, _axisColor.b, dimAlfa);
+                    Color innerColor = new Color(_axisColor.r, _axisColor.g, _axisColor.b, _axisColor.a - dimAlfa);
+                    SetPixel4(y, z, innerColor);
+                    SetPixel4(y, z + 1, outerColor);
                 }
             }
 
@@ -191,10 +191,10 @@ public class CoordinateAxisTextureUGUI : MonoBehaviour
                     var z = Mathf.FloorToInt(x);
                     var diff = x - Mathf.Floor(x);
                     var dimAlfa = diff*_axisColor.a;
-                    Color color = new Color(_axisColor.r, _axisColor.g, _axisColor.b, dimAlfa);
-                    Color color2 = new Color(_axisColor.r, _axisColor.g, _axisColor.b, _axisColor.a - dimAlfa);
-                    SetPixel4(z, y, color2);
-                    SetPixel4(z + 1, y, color);
+                    Color outerColor = new Color(_axisColor.r, _axisColor.g, _axisColor.b, dimAlfa);
+                    Color innerColor = new Color(_axisColor.r, _axisColor.g, _axisColor.b, _axisColor.a - dimAlfa);
+                    SetPixel4(z, y, innerColor);
+                    SetPixel4(z + 1, y, outerColor);
                 }
             }
         }
