@@ -39,24 +39,24 @@ public class SliderElementsColorChanger : MonoBehaviour
 
     private void OnSliderValueChanged(float val)
     {
-        // The local "enabled" is true while the slider is below 1, so the off position tints
-        // _disabledElements with _enabledColor.
-        var enabled = val >= 1 ? false : true;
+        // isOff is true while the slider is below 1, so the off position tints _disabledElements
+        // with _enabledColor.
+        var isOff = val >= 1 ? false : true;
       
         foreach (var element in _disabledElements)
         {
-            element.color = enabled ? _enabledColor : _disabledColor; 
+            element.color = isOff ? _enabledColor : _disabledColor; 
         }
       
         foreach (var element in _enabledElements)
         {
-            element.color = enabled ? _disabledColor : _enabledColor; 
+            element.color = isOff ? _disabledColor : _enabledColor; 
         }
 
         // The background is optional; when the slider is below 1 it gets _offColor.
         if (_background != null)
         {
-            _background.color = enabled ? _offColor : _onColor; 
+            _background.color = isOff ? _offColor : _onColor; 
         }
     }
 }
