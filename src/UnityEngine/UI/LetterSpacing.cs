@@ -83,13 +83,13 @@ namespace UnityEngine.UI
 
             for (int i = 0; i < lines.Length; i++)
             {
-                string line_ = lines[i];
+                string line = lines[i];
 
                 // This shifts the line back to keep its alignment. For 5 letters, offset 2,
                 // centred: lineOffset 4, so the letters move -4, -2, 0, 2, 4.
-                float lineOffset = (line_.Length - 1) * letterOffset * alignmentFactor;
+                float lineOffset = (line.Length - 1) * letterOffset * alignmentFactor;
 
-                for (int c = 0; c < line_.Length; c++)
+                for (int c = 0; c < line.Length; c++)
                 {
                     int index1 = glyphIdx * 6;
                     int index2 = glyphIdx * 6 + 1;
