@@ -58,17 +58,17 @@ public class WidgetScreenshotUGUI : MonoBehaviour
                 Vector3 bottomLeftCorner = _sourceTransform.TransformPoint(_sourceTransform.rect.min);
                 Vector3 upperRightCorner = _sourceTransform.TransformPoint(_sourceTransform.rect.max);
 
-                Vector3 screenCoordinates01 = _camera.WorldToScreenPoint(bottomLeftCorner);
-                Vector3 screenCoordinates02 = _camera.WorldToScreenPoint(upperRightCorner);
+                Vector3 screenBottomLeft = _camera.WorldToScreenPoint(bottomLeftCorner);
+                Vector3 screenUpperRight = _camera.WorldToScreenPoint(upperRightCorner);
 
                 // Size comes from the panel's screen-space corners, truncated to whole pixels.
-                int width = (int)Mathf.Abs(screenCoordinates01.x - screenCoordinates02.x);
-                int height = (int)Mathf.Abs(screenCoordinates01.y - screenCoordinates02.y);
+                int width = (int)Mathf.Abs(screenBottomLeft.x - screenUpperRight.x);
+                int height = (int)Mathf.Abs(screenBottomLeft.y - screenUpperRight.y);
 
                 _texture = new Texture2D(width, height, TextureFormat.RGBA32, false);
                 // Screen coordinates start at the bottom left, so the read starts at the panel's
                 // lower-left corner.
-                _texture.ReadPixels(new Rect(screenCoordinates01.x, screenCoordinates01.y, width, height), 0, 0);
+                _texture.ReadPixels(new Rect(screenBottomLeft.x, screenBottomLeft.y, width, height), 0, 0);
                 _texture.Apply();
 
 
